@@ -1,0 +1,123 @@
+using System.Windows.Forms;
+using System.ComponentModel;
+
+using MELTAZA.ELNOREN.Data;
+
+namespace MELTAZA.ELNOREN.Editors
+{
+	/// <summary>
+	/// Chopart variant; differs from ZalbeNo only in using a ChopartLimbBuild.
+	/// </summary>
+	[LoadableEditor(true)]
+	public class ChopartOrderEditor : ZalbeNo
+    {
+        private System.ComponentModel.Container components = null;
+
+        #region Constructors and Destructors
+
+        public ChopartOrderEditor()
+        {
+            // This call is required by the Win Form Designer.
+            InitializeComponent();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #endregion
+
+        #region Component Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.obhpProductDetails.SuspendLayout();
+            this.obhpItemList.SuspendLayout();
+            this.SuspendLayout();
+            // 
+            // rtbSummary
+            // 
+            this.rtbSummary.Name = "rtbSummary";
+            // 
+            // lblSummaryHeader
+            // 
+            this.lblSummaryHeader.Name = "lblSummaryHeader";
+            // 
+            // picPreview
+            // 
+            this.picPreview.Name = "picPreview";
+            // 
+            // obhpProductDetails
+            // 
+            this.obhpProductDetails.Name = "obhpProductDetails";
+            this.obhpProductDetails.Controls.SetChildIndex(this.pnlCatalogueInfoText, 0);
+            this.obhpProductDetails.Controls.SetChildIndex(this.picPreview, 0);
+            // 
+            // obhpItemList
+            // 
+            this.obhpItemList.Name = "obhpItemList";
+            this.obhpItemList.Controls.SetChildIndex(this.obolItems, 0);
+            // 
+            // obolItems
+            // 
+            this.obolItems.Name = "obolItems";
+            // 
+            // ChopartOrderEditor
+            // 
+            this.Name = "ChopartOrderEditor";
+            this.obhpProductDetails.ResumeLayout(false);
+            this.obhpItemList.ResumeLayout(false);
+            this.ResumeLayout(false);
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// The typed cast only holds because CreateNewLimbBuildInstance below creates a
+        /// ChopartLimbBuild.
+        /// </summary>
+        protected new ChopartLimbBuild CurrentLimbBuild
+        {
+            get { return (ChopartLimbBuild)base.CurrentLimbBuild; }
+            set { base.CurrentLimbBuild = value; }
+        }
+
+        protected override string LimbBuildPropertyName
+        {
+            get { return "ChopartLimbBuild"; }
+        }
+
+		#endregion
+
+		#region IEditor Members
+
+        public override string MyName
+        {
+            get
+            {
+                return "ChopartOrderEditor";
+            }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Must create the same type the CurrentLimbBuild property casts to.
+        /// </summary>
+        protected override void CreateNewLimbBuildInstance()
+        {
+            CurrentLimbBuild = new ChopartLimbBuild(OSHandler, Language);
+        }
+
+        #endregion
+    }
+}
