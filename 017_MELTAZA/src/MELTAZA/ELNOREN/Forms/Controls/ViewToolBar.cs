@@ -15,7 +15,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		/// </summary>
 		private System.ComponentModel.Container components=null;
 
-		private ViewToolBarApplicationType whichApplication=ViewToolBarApplicationType.DefaultToolBar;
+		private ViewToolBarApplicationType whichApplication=ViewToolBarApplicationType.TFViewToolBar;
 		private ViewToolBarButton mode=ViewToolBarButton.ViewToolBarSelect;
 		private System.Windows.Forms.PictureBox ViewToolBarRotate;
 		private System.Windows.Forms.PictureBox ViewToolBarSelect;

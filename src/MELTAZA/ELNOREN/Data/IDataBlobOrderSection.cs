@@ -1,0 +1,10 @@
+namespace MELTAZA.ELNOREN.Data
+{
+	/// <summary>
+	/// One order of a job.
+	/// </summary>
+	public interface IDataBlobOrderSection
+	{
+		int OrderID { get; }
+	}
+}
