@@ -31,6 +31,8 @@ namespace MELTAZA.ELNOREN
 		private DataBlob jobBlob;
 		private List<IEditor> editors = new List<IEditor>();
 		private IEditor activeEditor;
+		private List<IAboutPlugin> aboutPlugins = new List<IAboutPlugin>();
+		private string helpBaseFileName = String.Empty;
 		#endregion
 
 		public JobWindow()
@@ -42,6 +44,7 @@ namespace MELTAZA.ELNOREN
 			tabEditors.SelectedIndexChanged += new EventHandler(tabEditors_SelectedIndexChanged);
 			statusStrip.Items.Add(lblStatus);
 			BuildMenus();
+			FindAboutPlugins();
 			Controls.Add(tabEditors);
 			Controls.Add(statusStrip);
 			Controls.Add(menuStrip);
@@ -100,7 +103,52 @@ namespace MELTAZA.ELNOREN
 
 		private void about_Click(object sender, EventArgs e)
 		{
-			MessageBox.Show(this, Text + " " + Assembly.GetExecutingAssembly().GetName().Version, "About");
+			using (AboutWindow about = new AboutWindow(aboutPlugins))
+				about.ShowDialog(this);
+		}
+		#endregion
+
+		#region About plug-ins
+		/// <summary>
+		/// Creates the about plug-ins of the loaded assemblies and asks them for the help base
+		/// file name that context help opens topics under.
+		/// </summary>
+		private void FindAboutPlugins()
+		{
+			foreach (Type type in LoadedTypes())
+			{
+				if (type.IsAbstract || !typeof(IAboutPlugin).IsAssignableFrom(type))
+					continue;
+				IAboutPlugin plugin = (IAboutPlugin)Activator.CreateInstance(type);
+				aboutPlugins.Add(plugin);
+				AboutPluginContext context = new AboutPluginContext("GetHelpBaseFileName");
+				plugin.PerformAction(context);
+				if (helpBaseFileName.Length == 0 && context.Answer != null)
+					helpBaseFileName = context.Answer.ToString();
+			}
+		}
+
+		public IList<IAboutPlugin> AboutPlugins
+		{
+			get { return aboutPlugins.AsReadOnly(); }
+		}
+
+		/// <summary>
+		/// What the window asks an about plug-in, and its answer.
+		/// </summary>
+		private class AboutPluginContext : IAboutPluginContext
+		{
+			private string anyText;
+			private object answer;
+
+			public AboutPluginContext(string anyText)
+			{
+				this.anyText = anyText;
+			}
+
+			public string AnyText { get { return anyText; } }
+			public object AnyObject { set { answer = value; } }
+			public object Answer { get { return answer; } }
 		}
 		#endregion
 
@@ -249,6 +297,26 @@ namespace MELTAZA.ELNOREN
 		/// </summary>
 		private static IEditor CreateEditor(string editorName, IDataAccessible blob)
 		{
+			foreach (Type type in LoadedTypes())
+			{
+				if (type.Name != editorName || type.IsAbstract)
+					continue;
+				LoadableEditorAttribute loadable = (LoadableEditorAttribute)Attribute.GetCustomAttribute(type, typeof(LoadableEditorAttribute));
+				if (loadable == null || !loadable.Loadable)
+					continue;
+				if (typeof(IEditorLauncher).IsAssignableFrom(type))
+					return ((IEditorLauncher)Activator.CreateInstance(type)).LaunchEditor(blob);
+				if (typeof(IEditor).IsAssignableFrom(type))
+					return (IEditor)Activator.CreateInstance(type);
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The types of the loaded assemblies, where the plug-ins are found.
+		/// </summary>
+		private static IEnumerable<Type> LoadedTypes()
+		{
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;
@@ -261,19 +329,8 @@ namespace MELTAZA.ELNOREN
 					continue;
 				}
 				foreach (Type type in types)
-				{
-					if (type.Name != editorName || type.IsAbstract)
-						continue;
-					LoadableEditorAttribute loadable = (LoadableEditorAttribute)Attribute.GetCustomAttribute(type, typeof(LoadableEditorAttribute));
-					if (loadable == null || !loadable.Loadable)
-						continue;
-					if (typeof(IEditorLauncher).IsAssignableFrom(type))
-						return ((IEditorLauncher)Activator.CreateInstance(type)).LaunchEditor(blob);
-					if (typeof(IEditor).IsAssignableFrom(type))
-						return (IEditor)Activator.CreateInstance(type);
-				}
+					yield return type;
 			}
-			return null;
 		}
 
 		private void Subscribe(IEditor editor)
@@ -320,7 +377,7 @@ namespace MELTAZA.ELNOREN
 		#region Answers to the editors
 		private void editor_ContextHelpRequest(object sender, ContextHelpRequestEventArgs e)
 		{
-			ShowStatus("Help: " + e.HelpTopic);
+			ShowStatus("Help: " + helpBaseFileName + " " + e.HelpTopic);
 		}
 
 		/// <summary>
