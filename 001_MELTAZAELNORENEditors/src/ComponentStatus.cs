@@ -5,7 +5,6 @@ using System.Collections;
 
 namespace MELTAZA.ELNOREN.Editors
 {
-	public delegate void AssemblyChangedEventHandler(ComponentStatus component, EventArgs e);
 
 	/// <summary>
 	/// Tracks one component slot during configuration: which assembly is chosen, which refresh

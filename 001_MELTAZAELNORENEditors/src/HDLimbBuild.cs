@@ -209,7 +209,7 @@ namespace MELTAZA.ELNOREN.Editors
             // A weight of 0 means unset, and then no weight limit is applied.
             if (PatientWeight > 0) 
 			{
-				pvc.Add("MaxWeight", PatientWeight, osComparisonType.ogtLessOrEqual);
+				pvc.Add("MaxWeight", PatientWeight, osComparisonType.GreaterThanOrEqual);
 			}
 			// Both bounds are the AK clearance minus the remaining AK system height. For example,
 			// clearance 300 with max 120 and min 80 gives 180 and 220.
@@ -222,8 +222,8 @@ namespace MELTAZA.ELNOREN.Editors
 			PropertyValueCollection pvc = new PropertyValueCollection();
 
 			// Sorts by displayOrder and breaks ties with articleNumber.
-			pvc.Add("displayOrder", sortOrder.ogsAscending).sortPriority = 0;
-			pvc.Add("articleNumber", sortOrder.ogsAscending).sortPriority = 1;
+			pvc.Add("displayOrder", sortOrder.ascending).sortPriority = 0;
+			pvc.Add("articleNumber", sortOrder.ascending).sortPriority = 1;
 			pvc.Add(new PropertyValuePair(DisplayNameKey, "displayName"));
 			pvc.Add("imageCode");
 			// FilterHips reads alignmentType for every queried hip, so it must always be fetched.
@@ -438,7 +438,7 @@ namespace MELTAZA.ELNOREN.Editors
 
 			if (PatientWeight > 0) 
 			{
-				pvc.Add("maxWeight", PatientWeight, osComparisonType.ogtLessOrEqual);
+				pvc.Add("maxWeight", PatientWeight, osComparisonType.GreaterThanOrEqual);
 			}
             pvc.Add("validFor", AmputationLevel);
             return pvc;

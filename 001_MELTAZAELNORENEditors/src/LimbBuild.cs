@@ -212,7 +212,7 @@ namespace MELTAZA.ELNOREN.Editors {
 		///<summary>
 		/// The mode the limb build is working in.
 		///</summary>
-		private ESMode esMode;
+		private Enums.ESMode esMode;
 
 		///<summary>
 		/// The countryID of the initial dataset.
@@ -3433,10 +3433,10 @@ namespace MELTAZA.ELNOREN.Editors {
 				criteria.Add("systemHeight", maxClearanceRemaining + clearanceToleranceAbove, osComparisonType.LessThanOrEqualsTo, "systemHeight");				
 			
 				// allow item if its max between the ranges
-				PropertyValuePair x = criteria.Add("systemHeightMax", minClearanceRemaining - clearanceToleranceBelow, osComparisonType.GreaterThanOrEqualsTo, "systemHeightMax1");
+				PropertyValuePair x = criteria.Add("systemHeightMax", minClearanceRemaining - clearanceToleranceBelow, osComparisonType.GreaterThanOrEqual, "systemHeightMax1");
 				x.groupName = "maxHeightAlternative";
 				// allow item if its max == 0, since it gets set to the same as min for consistency
-				x = criteria.Add("systemHeight", minClearanceRemaining - clearanceToleranceBelow, osComparisonType.GreaterThanOrEqualsTo, "systemHeightMax2");
+				x = criteria.Add("systemHeight", minClearanceRemaining - clearanceToleranceBelow, osComparisonType.GreaterThanOrEqual, "systemHeightMax2");
 				x.groupName = "maxHeightAlternative";
 			
 			} else {
@@ -3449,7 +3449,7 @@ namespace MELTAZA.ELNOREN.Editors {
 				// don't allow items which don't reach to min available
 				criteria.Add("systemHeight",
 					minClearanceRemaining - clearanceToleranceBelow,
-					osComparisonType.GreaterThanOrEqualsTo,
+					osComparisonType.GreaterThanOrEqual,
 					"systemHeightMax");
 			}
 			return criteria;
@@ -4848,7 +4848,7 @@ namespace MELTAZA.ELNOREN.Editors {
 		///				are reset.  Use the option selector infrastructure to
 		///				accomplish if necessary.
 		///</remarks>
-		public ESMode ESMode {
+		public Enums.ESMode ESMode {
 			get {
 				return this.esMode;
 			}

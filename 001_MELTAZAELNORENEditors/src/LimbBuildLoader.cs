@@ -85,7 +85,7 @@ namespace MELTAZA.ELNOREN.Editors
             else if(null != whichComponent && whichComponent.ItemOtherManufacturerSelected)
                 name = "%nob%";
 
-            return TargetDataBlob.SetJobValue(key, name, DB.Category.JOB, "LimbBuild", ComponentSelectionPackage);
+            return TargetDataBlob.SetJobValue(key, name, DB.Category.Job, "LimbBuild", ComponentSelectionPackage);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace MELTAZA.ELNOREN.Editors
             // finds no value.
             if(null != whichProcedure)
                 return TargetDataBlob.SetJobValue(key, whichProcedure["name"].getFirstValueOrDefault(""),
-                                                  DB.Category.JOB, "LimbBuild", ProceduresPackage);
+                                                  DB.Category.Job, "LimbBuild", ProceduresPackage);
             return TargetDataBlob.DeleteJobValue(key, ProceduresPackage);
         }
 
@@ -147,7 +147,7 @@ namespace MELTAZA.ELNOREN.Editors
                     name = "%nob%";
             }
 
-            return TargetDataBlob.SetJobValue(propertyName, name, DB.Category.JOB, "", ComponentSelectionPackage);
+            return TargetDataBlob.SetJobValue(propertyName, name, DB.Category.Job, "", ComponentSelectionPackage);
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace MELTAZA.ELNOREN.Editors
         public virtual bool SaveLimbBuildToBlob()
         {
             // This always returns true, whatever the two writes report.
-            TargetDataBlob.SetJobValue("ShowAll", TargetLimbBuild.ShowAll, DB.Category.JOB, "LimbBuildLoader", ComponentConfigPackage);
+            TargetDataBlob.SetJobValue("ShowAll", TargetLimbBuild.ShowAll, DB.Category.Job, "LimbBuildLoader", ComponentConfigPackage);
             SaveProcedureToBlob(TargetLimbBuild.BenchAlignmentProcedure, "BenchAlignment");
 
             return true;

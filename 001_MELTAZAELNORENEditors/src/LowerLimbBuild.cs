@@ -976,11 +976,11 @@ namespace MELTAZA.ELNOREN.Editors
 				criteria.Add( "productionModeOnly", false );
 			}
 			
-			if ( ESMode == ESMode.ESMeasure )
+			if ( ESMode == Enums.ESMode.ESMeasure )
 			{
 				criteria.Add( "validForESStandalone", true );
 			}
-			else if ( ESMode == ESMode.ESSocket )
+			else if ( ESMode == Enums.ESMode.ESSocket )
 			{
 				criteria.Add( "validForSocketDesign", true );
 			}
@@ -1035,7 +1035,7 @@ namespace MELTAZA.ELNOREN.Editors
 				if ( diameter > 0 )
 				{
 					criteria.Add( "MaxCircDist", diameter, osComparisonType.GreaterThanOrEqual );
-					criteria.Add( "MinCircDist", diameter, osComparisonType.Equal );
+					criteria.Add( "MinCircDist", diameter, osComparisonType.LessThanOrEqualsTo );
 				}
 				
 				criteria = AddCriteriaForConnections( criteria, downConnector, null );
@@ -1059,7 +1059,7 @@ namespace MELTAZA.ELNOREN.Editors
 			if ( heelHeight >= 0 )
 			{
 				// Use a range centred on the requested heel height rather than >= to the requested heel height.
-				criteria.Add( "heelHeight", heelHeight + 5, osComparisonType.LessThan, "heelHeightMax" );
+				criteria.Add( "heelHeight", heelHeight + 5, osComparisonType.lessThan, "heelHeightMax" );
 				criteria.Add( "heelHeight", heelHeight - 5, osComparisonType.GreaterThanOrEqual, "heelHeightMin" );
 			}
 			
@@ -1074,17 +1074,17 @@ namespace MELTAZA.ELNOREN.Editors
 				if ( this.FootFlexibility == 1 )		// shift left
 				{
 					criteria.Add( "shiftLeftMaxWeight", patientWeight, osComparisonType.GreaterThanOrEqual );
-					criteria.Add( "shiftLeftMinWeight", patientWeight, osComparisonType.Equal );
+					criteria.Add( "shiftLeftMinWeight", patientWeight, osComparisonType.LessThanOrEqualsTo );
 				}
 				else if ( this.FootFlexibility == 3 )	// shift right
 				{
 					criteria.Add( "shiftRightMaxWeight", patientWeight, osComparisonType.GreaterThanOrEqual );
-					criteria.Add( "shiftRightMinWeight", patientWeight, osComparisonType.Equal );
+					criteria.Add( "shiftRightMinWeight", patientWeight, osComparisonType.LessThanOrEqualsTo );
 				}
 				else
 				{
 					criteria.Add( "MaxWeight", patientWeight, osComparisonType.GreaterThanOrEqual );
-					criteria.Add( "MinWeight", patientWeight, osComparisonType.Equal );
+					criteria.Add( "MinWeight", patientWeight, osComparisonType.LessThanOrEqualsTo );
 				}
 			}
 			

@@ -7,12 +7,8 @@ using System.ComponentModel;
 using OBED;
 using MELTAZA.ELNOREN.Data;
 
-using osEngine;
 
-using DataBlob;
-using DataBlob.QueryBlob;
 
-using DBUtilities;
 
 namespace MELTAZA.ELNOREN.Editors
 {

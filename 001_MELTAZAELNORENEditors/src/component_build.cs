@@ -5,12 +5,8 @@ using System.Windows.Forms;
 using OBED;
 using MELTAZA.ELNOREN.Data;
 
-using osEngine;
 
-using DataBlob;
-using DataBlob.QueryBlob;
 
-using DBUtilities;
 
 namespace MELTAZA.ELNOREN.Editors
 {

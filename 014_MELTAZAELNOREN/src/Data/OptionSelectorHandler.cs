@@ -481,7 +481,7 @@ namespace MELTAZA.ELNOREN.Data
             prettyDisplayNameCache = new Hashtable();
             umbrellaArticleNumberCache = new Hashtable();
             PropertyValueCollection requiredProperties = new PropertyValueCollection();
-            requiredProperties.Add("CatalogueCode");
+            requiredProperties.Add("catalogueCode");
 
             requiredProperties.Add(displayNameKey);
 
@@ -509,7 +509,7 @@ namespace MELTAZA.ELNOREN.Data
                 {
                     // Articles with no CatalogueCode get a placeholder key of "k" plus the row
                     // index, such as "k0" or "k1", so they do not collide with each other.
-                    string catalogueCode = article["CatalogueCode"].getFirstValueOrDefault("k" + counter++).ToString();
+                    string catalogueCode = article["catalogueCode"].getFirstValueOrDefault("k" + counter++).ToString();
 
                     try
                     {
