@@ -1,0 +1,349 @@
+-- The option-selector catalogue (LLProstheticsConfig): schema and a small sample catalogue.
+-- OSEngine runs this script into data/LLProstheticsConfig.db at first use.
+-- Articles belong to a component of a product, assemblies to an assembly category. Each property
+-- row holds one value; a property with several values has several rows, kept in row order.
+-- Values are text unless PropertyType gives the property another CLR type.
+
+-- ---------------------------------------------------------------------------------------------
+-- Schema
+-- ---------------------------------------------------------------------------------------------
+CREATE TABLE DBConfig (releaseVersion TEXT NOT NULL, releaseDate TEXT NOT NULL);
+
+-- clrType: double, int, bool, bytes or string (the default for a property not listed here).
+-- queryable = 0: the property cannot be a criterion (RemoveUnqueryableProperties drops it).
+CREATE TABLE PropertyType (name TEXT PRIMARY KEY COLLATE NOCASE, clrType TEXT NOT NULL DEFAULT 'string', queryable INTEGER NOT NULL DEFAULT 1);
+
+CREATE TABLE Product (id INTEGER PRIMARY KEY, name TEXT NOT NULL UNIQUE COLLATE NOCASE);
+CREATE TABLE Component (id INTEGER PRIMARY KEY, productId INTEGER NOT NULL REFERENCES Product(id), name TEXT NOT NULL COLLATE NOCASE, position INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE Article (id INTEGER PRIMARY KEY, componentId INTEGER NOT NULL REFERENCES Component(id), name TEXT NOT NULL COLLATE NOCASE, obsolete INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE ArticleProperty (articleId INTEGER NOT NULL REFERENCES Article(id), property TEXT NOT NULL COLLATE NOCASE, value);
+CREATE INDEX ArticlePropertyByArticle ON ArticleProperty (articleId);
+
+CREATE TABLE Assembly (id INTEGER PRIMARY KEY, category TEXT NOT NULL COLLATE NOCASE, name TEXT NOT NULL COLLATE NOCASE, obsolete INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE AssemblyProperty (assemblyId INTEGER NOT NULL REFERENCES Assembly(id), property TEXT NOT NULL COLLATE NOCASE, value);
+CREATE INDEX AssemblyPropertyByAssembly ON AssemblyProperty (assemblyId);
+-- Each content row is an article or a nested assembly.
+CREATE TABLE AssemblyContent (assemblyId INTEGER NOT NULL REFERENCES Assembly(id), position INTEGER NOT NULL,
+	articleId INTEGER REFERENCES Article(id), subAssemblyId INTEGER REFERENCES Assembly(id),
+	isOptionalContent INTEGER NOT NULL DEFAULT 0, isPlaceholder INTEGER NOT NULL DEFAULT 0, suppressInShortName INTEGER NOT NULL DEFAULT 0);
+
+-- The values of the displayLevel property, in the order the material dialog shows their rows.
+CREATE TABLE DisplayLevel (name TEXT PRIMARY KEY, position INTEGER NOT NULL);
+
+-- ---------------------------------------------------------------------------------------------
+-- Release, property types, products and components
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO DBConfig VALUES ('0001.0002', '2024-03-01');
+
+INSERT INTO PropertyType (name, clrType) VALUES
+	('systemHeight', 'double'), ('systemHeightMax', 'double'), ('rotationCentre', 'double'),
+	('adapterMomentFactor', 'double'), ('adapterMomentOffset', 'double'), ('moment', 'double'),
+	('MaxWeight', 'double'), ('MinWeight', 'double'), ('shiftLeftMaxWeight', 'double'), ('shiftLeftMinWeight', 'double'),
+	('shiftRightMaxWeight', 'double'), ('shiftRightMinWeight', 'double'),
+	('mobility', 'int'), ('FootSize', 'int'), ('heelHeight', 'int'), ('impact', 'int'), ('defaultImpact', 'int'),
+	('flexibility', 'int'), ('defaultFlexibility', 'int'), ('displayOrder', 'int'), ('linerSize', 'int'),
+	('MaxCircDist', 'int'), ('MinCircDist', 'int'), ('diameter', 'int'), ('size', 'int'), ('orderableDefault', 'int'),
+	('tilt', 'int'), ('topX', 'int'), ('topY', 'int'), ('bottomX', 'int'), ('bottomY', 'int'),
+	('clearanceMeasureTopX', 'int'), ('clearanceMeasureTopY', 'int'), ('clearanceMeasureBottomX', 'int'), ('clearanceMeasureBottomY', 'int'),
+	('includesTube', 'bool'), ('allowNoToleranceForTubes', 'bool'), ('includedTube', 'bool'), ('alternativeToIncludedTube', 'bool'),
+	('isStandard', 'bool'), ('forHarmony', 'bool'), ('allowsHarmony', 'bool'), ('providesHarmony', 'bool'),
+	('integratedSocketAdapter', 'bool'), ('isDefinitive', 'bool'), ('allowsCoveredPatellaChoice', 'bool'),
+	('extensibleArticleNumber', 'bool'), ('topOverlaps', 'bool'), ('isServiceFab', 'bool'), ('excludeFromOrderForm', 'bool'),
+	('productionModeOnly', 'bool'), ('validForSocketDesign', 'bool'), ('validForESStandalone', 'bool'),
+	('availableProximally', 'bool'), ('availableDistally', 'bool'), ('availableAK', 'bool'), ('interimOnlyTT', 'bool'),
+	('vacuumSocket', 'bool'), ('validForVacuumSocket', 'bool'), ('validForNonVacuumSocket', 'bool'), ('TSWB', 'bool'),
+	('isModel', 'bool'), ('isCurrentVersion', 'bool'), ('isCustomerVersion', 'bool'), ('isIndividual', 'bool'),
+	('allowsDistalCup', 'bool'), ('allowsOuterLiner', 'bool'),
+	('articleNumber', 'string'), ('catalogueCode', 'string'), ('name', 'string'), ('displayName_English', 'string'),
+	('upConnector', 'string'), ('downConnector', 'string'), ('connectsTo', 'string'), ('alignmentType', 'string'),
+	('validFor', 'string'), ('availableIn', 'string'), ('side', 'string'), ('type', 'string'), ('imageCode', 'string');
+INSERT INTO PropertyType (name, clrType, queryable) VALUES ('image', 'bytes', 0), ('componentRowImage', 'bytes', 0);
+
+INSERT INTO Product VALUES (1, 'Lower Limb Prosthesis'), (2, 'Connectors'), (3, 'Config'), (4, 'Catalogue'), (5, 'Images');
+
+INSERT INTO Component VALUES
+	(1, 1, 'Feet', 1), (2, 1, 'Knee Joints', 2), (3, 1, 'Hip Joints', 3), (4, 1, 'Tubes', 4), (5, 1, 'Tube Clamps', 5),
+	(6, 1, 'Socket Adapters', 6), (7, 1, 'Rotation Adapters', 7), (8, 1, 'Sockets', 8), (9, 1, 'Socket Style', 9),
+	(10, 1, 'Inner Liners', 10), (11, 1, 'Outer Liners', 11), (12, 1, 'Valves', 12), (13, 1, 'Socks', 13),
+	(14, 1, 'Cosmetic Covers', 14), (15, 1, 'General Procedures', 15), (16, 1, 'Additional', 16),
+	(20, 2, 'Connectors', 1),
+	(30, 3, 'Mobility Dependencies', 1), (31, 3, 'SupportedCountries', 2),
+	(40, 4, 'Info', 1),
+	(50, 5, 'Feet', 1), (51, 5, 'Knee Joints', 2), (52, 5, 'Hip Joints', 3), (53, 5, 'SocketAdapterAssemblies', 4),
+	(54, 5, 'StructuralComponentAssemblies', 5), (55, 5, 'Catalogue', 6);
+
+INSERT INTO DisplayLevel VALUES ('main', 1), ('adapter', 2), ('tube', 3);
+
+-- ---------------------------------------------------------------------------------------------
+-- Lower Limb Prosthesis: the articles that assemblies contain
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name, obsolete) VALUES
+	(101, 1, '1E10', 0), (102, 1, '1E20', 0), (103, 1, '1E30', 0), (104, 1, '1E05', 1),
+	(201, 2, '3R60', 0), (202, 2, '3R15', 0), (203, 2, '3R90', 0),
+	(301, 3, '7E7', 0),
+	(401, 4, '2R57', 0), (501, 5, '2R49', 0), (601, 6, '4R41', 0), (701, 7, '4R57', 0);
+
+-- Contained-article properties (AdditionalAssemblyContentsRequiredProperties).
+INSERT INTO ArticleProperty VALUES
+	(101, 'articleNumber', '1E10-{size}{side}'), (101, 'catalogueCode', 'C1E10'), (101, 'extensibleArticleNumber', '1'),
+	(101, 'imageCode', 'img1E10'), (101, 'material', 'carbon'), (101, 'isServiceFab', '0'), (101, 'displayLevel', 'main'),
+	(102, 'articleNumber', '1E20-{size}{side}'), (102, 'catalogueCode', 'C1E20'), (102, 'extensibleArticleNumber', '1'),
+	(102, 'imageCode', 'img1E20'), (102, 'material', 'carbon'), (102, 'isServiceFab', '0'),
+	(103, 'articleNumber', '1E30'), (103, 'catalogueCode', 'C1E30'), (103, 'extensibleArticleNumber', '0'),
+	(103, 'imageCode', 'img1E30'), (103, 'material', 'titanium'), (103, 'isServiceFab', '0'),
+	(104, 'articleNumber', '1E05'), (104, 'catalogueCode', 'C1E05'), (104, 'extensibleArticleNumber', '0'), (104, 'isServiceFab', '0'),
+	(201, 'articleNumber', '3R60'), (201, 'catalogueCode', 'C3R60'), (201, 'imageCode', 'img3R60'), (201, 'material', 'aluminium'),
+	(201, 'isServiceFab', '0'), (201, 'systemHeight', '140.0'), (201, 'displayLevel', 'main'),
+	(202, 'articleNumber', '3R15'), (202, 'catalogueCode', 'C3R15'), (202, 'imageCode', 'img3R15'), (202, 'material', 'aluminium'), (202, 'isServiceFab', '0'),
+	(203, 'articleNumber', '3R90'), (203, 'catalogueCode', 'C3R90'), (203, 'imageCode', 'img3R90'), (203, 'material', 'steel'), (203, 'isServiceFab', '0'),
+	(301, 'articleNumber', '7E7'), (301, 'catalogueCode', 'C7E7'), (301, 'imageCode', 'img7E7'), (301, 'material', 'steel'), (301, 'isServiceFab', '0'),
+	(401, 'articleNumber', '2R57'), (401, 'catalogueCode', 'C2R57'), (401, 'material', 'aluminium'), (401, 'isServiceFab', '0'),
+	(401, 'forHarmony', '0'), (401, 'displayLevel', 'tube'),
+	(501, 'articleNumber', '2R49'), (501, 'catalogueCode', 'C2R49'), (501, 'material', 'aluminium'), (501, 'isServiceFab', '0'), (501, 'forHarmony', '0'),
+	(601, 'articleNumber', '4R41'), (601, 'catalogueCode', 'C4R41'), (601, 'material', 'titanium'), (601, 'isServiceFab', '0'), (601, 'displayLevel', 'adapter'),
+	(701, 'articleNumber', '4R57'), (701, 'catalogueCode', 'C4R57'), (701, 'material', 'titanium'), (701, 'isServiceFab', '0'), (701, 'displayLevel', 'adapter');
+
+-- ---------------------------------------------------------------------------------------------
+-- Lower Limb Prosthesis: articles looked up by name or by criteria
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name) VALUES
+	(801, 8, 'SOCKET_PTB'), (802, 8, 'SOCKET_IC'),
+	(901, 9, 'STYLE_PTB'),
+	(1001, 10, 'LINER_CUSHION'),
+	(1101, 11, 'OUTER_PELITE'),
+	(1201, 12, 'VALVE_21Y'),
+	(1301, 13, 'SOCK_3PLY'),
+	(1401, 14, 'COVER_FOAM'),
+	(1501, 15, 'BA_STANDARD'), (1502, 15, 'PATELLA_OPEN'), (1503, 15, 'TF_SOCKET_FIT'), (1504, 15, 'VALVE_DISTAL'),
+	(1601, 16, 'DONNING_LARGE'), (1602, 16, 'DONNING_SMALL'), (1603, 16, 'FITKIT_HARMONY'), (1604, 16, 'EHARMONY_PUMP');
+
+INSERT INTO ArticleProperty VALUES
+	(801, 'socketType', 'ptb'), (801, 'validFor', 'TT'), (801, 'availableIn', 'all'), (801, 'validForSocketDesign', '1'),
+	(801, 'validForESStandalone', '1'), (801, 'vacuumSocket', '0'), (801, 'vacuumType', 'none'), (801, 'forHarmony', '0'),
+	(801, 'harmonyType', ''), (801, 'isDefinitive', '1'), (801, 'isModel', '0'), (801, 'systemHeight', '10.0'),
+	(801, 'isServiceFab', '1'), (801, 'imageCode', 'imgSocket'), (801, 'catalogueCode', 'CSOCKET'), (801, 'articleNumber', 'S-PTB'),
+	(801, 'displayName_English', 'PTB socket'),
+	(802, 'socketType', 'ic'), (802, 'validFor', 'TF'), (802, 'availableIn', 'all'), (802, 'validForSocketDesign', '1'),
+	(802, 'validForESStandalone', '1'), (802, 'vacuumSocket', '0'), (802, 'vacuumType', 'none'), (802, 'forHarmony', '0'),
+	(802, 'harmonyType', ''), (802, 'isDefinitive', '1'), (802, 'isModel', '0'), (802, 'systemHeight', '15.0'),
+	(802, 'isServiceFab', '1'), (802, 'imageCode', 'imgSocket'), (802, 'catalogueCode', 'CSOCKET'), (802, 'articleNumber', 'S-IC'),
+	(802, 'displayName_English', 'Ischial containment socket'),
+	(901, 'allowsCoveredPatellaChoice', '1'), (901, 'isCurrentVersion', '1'), (901, 'isCustomerVersion', '0'),
+	(901, 'validFor', 'TT'), (901, 'availableIn', 'all'), (901, 'TSWB', '0'), (901, 'validForVacuumSocket', '1'),
+	(901, 'ReferenceFile', 'ptb.pkd'), (901, 'articleNumber', 'ST-PTB'), (901, 'isServiceFab', '1'),
+	(901, 'displayName_English', 'PTB style'),
+	(1001, 'downConnector', 'liner_no_locking_m'), (1001, 'linerSize', '26'), (1001, 'systemHeight', '6.0'), (1001, 'forHarmony', '0'),
+	(1001, 'isServiceFab', '0'), (1001, 'validFor', 'TT'), (1001, 'validFor', 'TF'), (1001, 'validFor', 'Symes'),
+	(1001, 'availableIn', 'all'), (1001, 'isIndividual', '0'), (1001, 'Manufacturer', 'OB'), (1001, 'articleNumber', '6Y70-26'),
+	(1001, 'catalogueCode', 'CLINER'), (1001, 'displayName_English', 'Cushion liner'),
+	(1101, 'systemHeight', '5.0'), (1101, 'isServiceFab', '1'), (1101, 'validForSocketDesign', '1'), (1101, 'validForESStandalone', '1'),
+	(1101, 'articleNumber', 'OL-PE'), (1101, 'displayName_English', 'Pelite outer liner'),
+	(1201, 'validFor', 'TT'), (1201, 'validFor', 'TF'), (1201, 'availableIn', 'all'), (1201, 'forHarmony', '0'),
+	(1201, 'socketType', 'ptb'), (1201, 'socketType', 'ic'), (1201, 'articleNumber', '21Y'), (1201, 'orderFormAlternativesBase', '21Y'),
+	(1201, 'displayName_English', 'Expulsion valve'),
+	(1301, 'systemHeight', '1.0'), (1301, 'isServiceFab', '0'), (1301, 'validFor', 'TT'), (1301, 'validFor', 'TF'),
+	(1301, 'availableIn', 'all'), (1301, 'articleNumber', 'SK-3'), (1301, 'displayName_English', 'Three-ply sock'),
+	(1401, 'validFor', 'TT'), (1401, 'validFor', 'TF'), (1401, 'articleNumber', '3S107'), (1401, 'displayName_English', 'Foam cover'),
+	(1501, 'type', 'ba'), (1501, 'validFor', 'TT'), (1501, 'validFor', 'TF'), (1501, 'validFor', 'KD'), (1501, 'validFor', 'HD'),
+	(1501, 'validFor', 'Symes'), (1501, 'validFor', 'Chopart'), (1501, 'articleNumber', 'P-BA'), (1501, 'isServiceFab', '1'),
+	(1501, 'orderFormAlternativesBase', 'P-BA'),
+	(1502, 'type', 'socketPatella'), (1502, 'validFor', 'TT'), (1502, 'articleNumber', 'P-PAT'), (1502, 'isServiceFab', '1'),
+	(1502, 'orderFormAlternativesBase', 'P-PAT'),
+	(1503, 'type', 'any'), (1503, 'validFor', 'TF'), (1503, 'articleNumber', 'P-FIT'), (1503, 'isServiceFab', '1'),
+	(1503, 'orderFormAlternativesBase', 'P-FIT'),
+	(1504, 'type', 'valvePosition'), (1504, 'validFor', 'TT'), (1504, 'validFor', 'TF'), (1504, 'articleNumber', 'P-VAL'),
+	(1504, 'isServiceFab', '1'), (1504, 'orderFormAlternativesBase', 'P-VAL'),
+	(1601, 'type', 'donningAssist'), (1601, 'size', '2'), (1601, 'orderableDefault', '1'), (1601, 'articleNumber', '99B2-L'),
+	(1601, 'orderFormAlternativesBase', '99B2'), (1601, 'extraQueryCode', ''), (1601, 'catalogueCode', 'CDONNING'), (1601, 'isServiceFab', '0'),
+	(1602, 'type', 'donningAssist'), (1602, 'size', '1'), (1602, 'orderableDefault', '0'), (1602, 'articleNumber', '99B2-S'),
+	(1602, 'orderFormAlternativesBase', '99B2'), (1602, 'extraQueryCode', ''), (1602, 'catalogueCode', 'CDONNING'), (1602, 'isServiceFab', '0'),
+	(1603, 'type', 'fitKit'), (1603, 'articleNumber', '4X100'), (1603, 'orderFormAlternativesBase', '4X100'), (1603, 'extraQueryCode', ''),
+	(1603, 'catalogueCode', 'CFITKIT'), (1603, 'isServiceFab', '0'),
+	(1604, 'type', 'electricHarmony'), (1604, 'articleNumber', '4R160'), (1604, 'orderFormAlternativesBase', '4R160'),
+	(1604, 'extraQueryCode', ''), (1604, 'catalogueCode', 'CEHARMONY'), (1604, 'isServiceFab', '0');
+
+-- ---------------------------------------------------------------------------------------------
+-- Connectors: one article per code, connectsTo symmetric
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name) VALUES
+	(2001, 20, 'liner_no_locking_m'), (2002, 20, 'pyramid_f'), (2003, 20, 'pyramid_m'), (2004, 20, 'tube_30'),
+	(2005, 20, 'tube_clamp_30'), (2006, 20, 'incompatible_x'), (2007, 20, 'incompatible_y');
+INSERT INTO ArticleProperty VALUES
+	(2001, 'connectsTo', 'pyramid_f'),
+	(2002, 'connectsTo', 'liner_no_locking_m'), (2002, 'connectsTo', 'pyramid_m'),
+	(2003, 'connectsTo', 'pyramid_f'),
+	(2004, 'connectsTo', 'tube_clamp_30'), (2005, 'connectsTo', 'tube_30'),
+	(2006, 'connectsTo', 'incompatible_y'), (2007, 'connectsTo', 'incompatible_x');
+
+-- ---------------------------------------------------------------------------------------------
+-- Config
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name) VALUES
+	(3001, 30, 'MOBILITY_1'), (3002, 30, 'MOBILITY_2'), (3003, 30, 'MOBILITY_3'), (3004, 30, 'MOBILITY_4'),
+	(3101, 31, 'COUNTRY_DE'), (3102, 31, 'COUNTRY_GB'), (3103, 31, 'COUNTRY_US');
+INSERT INTO ArticleProperty VALUES
+	(3001, 'mobility', '1'), (3001, 'impact', '0'), (3001, 'impact', '1'), (3001, 'defaultImpact', '1'),
+	(3001, 'flexibility', '2'), (3001, 'defaultFlexibility', '2'),
+	(3002, 'mobility', '2'), (3002, 'impact', '0'), (3002, 'impact', '1'), (3002, 'impact', '2'), (3002, 'defaultImpact', '1'),
+	(3002, 'flexibility', '1'), (3002, 'flexibility', '2'), (3002, 'flexibility', '3'), (3002, 'defaultFlexibility', '2'),
+	(3003, 'mobility', '3'), (3003, 'impact', '0'), (3003, 'impact', '1'), (3003, 'impact', '2'), (3003, 'defaultImpact', '1'),
+	(3003, 'flexibility', '1'), (3003, 'flexibility', '2'), (3003, 'flexibility', '3'), (3003, 'defaultFlexibility', '2'),
+	(3004, 'mobility', '4'), (3004, 'impact', '1'), (3004, 'impact', '2'), (3004, 'defaultImpact', '2'),
+	(3004, 'flexibility', '1'), (3004, 'flexibility', '2'), (3004, 'flexibility', '3'), (3004, 'defaultFlexibility', '2'),
+	(3101, 'availableIn', 'DE'), (3102, 'availableIn', 'GB'), (3103, 'availableIn', 'US');
+
+-- ---------------------------------------------------------------------------------------------
+-- Catalogue / Info: one row per catalogue code
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name) VALUES
+	(4001, 40, 'C1E10'), (4002, 40, 'C1E20'), (4003, 40, 'C1E30'), (4004, 40, 'C1E05'), (4005, 40, 'C3R60'),
+	(4006, 40, 'C3R15'), (4007, 40, 'C3R90'), (4008, 40, 'C7E7'), (4009, 40, 'C2R57'), (4010, 40, 'C2R49'),
+	(4011, 40, 'C4R41'), (4012, 40, 'C4R57');
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'catalogueCode', a.name FROM Article a WHERE a.componentId = 40;
+INSERT INTO ArticleProperty VALUES
+	(4001, 'displayName_English', 'Standard foot'), (4002, 'displayName_English', 'Light foot'),
+	(4003, 'displayName_English', 'Titanium foot'), (4004, 'displayName_English', 'Old foot'),
+	(4005, 'displayName_English', 'Hydraulic knee'), (4006, 'displayName_English', 'Light knee'),
+	(4007, 'displayName_English', 'Steel knee'), (4008, 'displayName_English', 'Hip joint'),
+	(4009, 'displayName_English', 'Tube 30 mm'), (4010, 'displayName_English', 'Tube clamp 30 mm'),
+	(4011, 'displayName_English', 'Socket adapter'), (4012, 'displayName_English', 'Rotation adapter');
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'prettyDisplayName_English', p.value FROM Article a JOIN ArticleProperty p ON p.articleId = a.id AND p.property = 'displayName_English' WHERE a.componentId = 40;
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'catalogueDescription_English', 'Description of ' || p.value FROM Article a JOIN ArticleProperty p ON p.articleId = a.id AND p.property = 'displayName_English' WHERE a.componentId = 40;
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'tooltipDescription_English', p.value FROM Article a JOIN ArticleProperty p ON p.articleId = a.id AND p.property = 'displayName_English' WHERE a.componentId = 40;
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'catalogueNote_English', '' FROM Article a WHERE a.componentId = 40;
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'tooltipNote_English', '' FROM Article a WHERE a.componentId = 40;
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'umbrellaArticleNumber', '' FROM Article a WHERE a.componentId = 40;
+
+-- ---------------------------------------------------------------------------------------------
+-- Images: placement points; the pictures themselves are left empty
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name) VALUES
+	(5001, 50, 'IMG_1E10'), (5101, 51, 'IMG_3R60'), (5201, 52, 'IMG_7E7'), (5301, 53, 'IMG_SA'), (5401, 54, 'IMG_TUBE');
+INSERT INTO ArticleProperty VALUES
+	(5001, 'imageCode', 'img1E10'), (5101, 'imageCode', 'img3R60'), (5201, 'imageCode', 'img7E7'),
+	(5301, 'imageCode', 'imgSA'), (5401, 'imageCode', 'imgTube');
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, p.name, p.value FROM Article a,
+		(SELECT 'tilt' AS name, '0' AS value UNION ALL SELECT 'topX', '50' UNION ALL SELECT 'topY', '0'
+		UNION ALL SELECT 'bottomX', '50' UNION ALL SELECT 'bottomY', '100' UNION ALL SELECT 'clearanceMeasureTopX', '50'
+		UNION ALL SELECT 'clearanceMeasureTopY', '0' UNION ALL SELECT 'clearanceMeasureBottomX', '50'
+		UNION ALL SELECT 'clearanceMeasureBottomY', '100' UNION ALL SELECT 'topOverlaps', '0') p
+	WHERE a.componentId BETWEEN 50 AND 55;
+
+-- ---------------------------------------------------------------------------------------------
+-- Assemblies
+-- F_STD, K_STD, H_STD, S_TUBE, S_AK, SA_STD make the default builds; F_LIGHT and K_LIGHT are
+-- refused by weight (MaxWeight 75), F_MISMATCH and K_MISMATCH by connection (incompatible_y),
+-- F_OLD is obsolete.
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Assembly (id, category, name, obsolete) VALUES
+	(1, 'FootAssemblies', 'F_STD', 0), (2, 'FootAssemblies', 'F_LIGHT', 0), (3, 'FootAssemblies', 'F_MISMATCH', 0),
+	(4, 'FootAssemblies', 'F_OLD', 1),
+	(11, 'KneeAssemblies', 'K_STD', 0), (12, 'KneeAssemblies', 'K_LIGHT', 0), (13, 'KneeAssemblies', 'K_MISMATCH', 0),
+	(21, 'HipAssemblies', 'H_STD', 0),
+	(31, 'StructuralAssemblies', 'S_TUBE', 0), (32, 'StructuralAssemblies', 'S_AK', 0),
+	(41, 'SocketAdapterAssemblies', 'SA_STD', 0),
+	(61, 'SubAssemblies', 'KA_ROTATION', 0);
+
+INSERT INTO AssemblyContent (assemblyId, position, articleId, subAssemblyId, isOptionalContent) VALUES
+	(1, 1, 101, NULL, 0), (2, 1, 102, NULL, 0), (3, 1, 103, NULL, 0), (4, 1, 104, NULL, 0),
+	(11, 1, 201, NULL, 0), (11, 2, NULL, 61, 0), (12, 1, 202, NULL, 0), (13, 1, 203, NULL, 0),
+	(21, 1, 301, NULL, 0),
+	(31, 1, 401, NULL, 0), (31, 2, 501, NULL, 0), (32, 1, 401, NULL, 0),
+	(41, 1, 601, NULL, 0),
+	(61, 1, 701, NULL, 1);
+
+-- Feet: the same rows for each foot, then what sets them apart.
+INSERT INTO AssemblyProperty (assemblyId, property, value)
+	SELECT s.id, p.name, p.value FROM Assembly s,
+		(SELECT 'validFor' AS name, 'TT' AS value UNION ALL SELECT 'validFor', 'TF' UNION ALL SELECT 'validFor', 'KD'
+		UNION ALL SELECT 'validFor', 'HD' UNION ALL SELECT 'validFor', 'Symes' UNION ALL SELECT 'validFor', 'Chopart'
+		UNION ALL SELECT 'side', 'l' UNION ALL SELECT 'side', 'r'
+		UNION ALL SELECT 'mobility', '1' UNION ALL SELECT 'mobility', '2' UNION ALL SELECT 'mobility', '3' UNION ALL SELECT 'mobility', '4'
+		UNION ALL SELECT 'FootSize', '22' UNION ALL SELECT 'FootSize', '23' UNION ALL SELECT 'FootSize', '24'
+		UNION ALL SELECT 'FootSize', '25' UNION ALL SELECT 'FootSize', '26' UNION ALL SELECT 'FootSize', '27'
+		UNION ALL SELECT 'FootSize', '28' UNION ALL SELECT 'FootSize', '29' UNION ALL SELECT 'FootSize', '30'
+		UNION ALL SELECT 'heelHeight', '10' UNION ALL SELECT 'availableIn', 'all' UNION ALL SELECT 'impact', '0'
+		UNION ALL SELECT 'MinWeight', '0.0' UNION ALL SELECT 'shiftLeftMinWeight', '0.0' UNION ALL SELECT 'shiftRightMinWeight', '0.0'
+		UNION ALL SELECT 'systemHeight', '70.0' UNION ALL SELECT 'adapterMomentFactor', '0.0' UNION ALL SELECT 'adapterMomentOffset', '0.0'
+		UNION ALL SELECT 'allowsHarmony', '0' UNION ALL SELECT 'integratedSocketAdapter', '0' UNION ALL SELECT 'productionModeOnly', '0'
+		UNION ALL SELECT 'baseArticle', '1E' UNION ALL SELECT 'material', 'carbon') p
+	WHERE s.category = 'FootAssemblies';
+INSERT INTO AssemblyProperty VALUES
+	(1, 'displayOrder', '1'), (1, 'articleNumber', '1E10'), (1, 'displayName_English', 'Standard foot'), (1, 'imageCode', 'img1E10'),
+	(1, 'alignmentType', 'std'), (1, 'upConnector', 'pyramid_f'),
+	(1, 'MaxWeight', '125.0'), (1, 'shiftLeftMaxWeight', '125.0'), (1, 'shiftRightMaxWeight', '125.0'),
+	(2, 'displayOrder', '2'), (2, 'articleNumber', '1E20'), (2, 'displayName_English', 'Light foot'), (2, 'imageCode', 'img1E20'),
+	(2, 'alignmentType', 'std'), (2, 'upConnector', 'pyramid_f'),
+	(2, 'MaxWeight', '75.0'), (2, 'shiftLeftMaxWeight', '75.0'), (2, 'shiftRightMaxWeight', '75.0'),
+	(3, 'displayOrder', '3'), (3, 'articleNumber', '1E30'), (3, 'displayName_English', 'Titanium foot'), (3, 'imageCode', 'img1E30'),
+	(3, 'alignmentType', 'other'), (3, 'upConnector', 'incompatible_y'),
+	(3, 'MaxWeight', '125.0'), (3, 'shiftLeftMaxWeight', '125.0'), (3, 'shiftRightMaxWeight', '125.0'),
+	(4, 'displayOrder', '4'), (4, 'articleNumber', '1E05'), (4, 'displayName_English', 'Old foot'), (4, 'imageCode', 'img1E05'),
+	(4, 'alignmentType', 'std'), (4, 'upConnector', 'pyramid_f'),
+	(4, 'MaxWeight', '125.0'), (4, 'shiftLeftMaxWeight', '125.0'), (4, 'shiftRightMaxWeight', '125.0');
+
+-- Knees
+INSERT INTO AssemblyProperty (assemblyId, property, value)
+	SELECT s.id, p.name, p.value FROM Assembly s,
+		(SELECT 'validFor' AS name, 'TF' AS value UNION ALL SELECT 'validFor', 'KD' UNION ALL SELECT 'validFor', 'HD'
+		UNION ALL SELECT 'mobility', '1' UNION ALL SELECT 'mobility', '2' UNION ALL SELECT 'mobility', '3' UNION ALL SELECT 'mobility', '4'
+		UNION ALL SELECT 'availableIn', 'all' UNION ALL SELECT 'downConnector', 'pyramid_m'
+		UNION ALL SELECT 'systemHeight', '150.0' UNION ALL SELECT 'rotationCentre', '10.0'
+		UNION ALL SELECT 'includesTube', '0' UNION ALL SELECT 'allowNoToleranceForTubes', '0' UNION ALL SELECT 'cosmesisType', ''
+		UNION ALL SELECT 'baseArticle', '3R' UNION ALL SELECT 'material', 'aluminium') p
+	WHERE s.category = 'KneeAssemblies';
+INSERT INTO AssemblyProperty VALUES
+	(11, 'displayOrder', '1'), (11, 'articleNumber', '3R60'), (11, 'displayName_English', 'Hydraulic knee'), (11, 'imageCode', 'img3R60'),
+	(11, 'alignmentType', 'std'), (11, 'upConnector', 'pyramid_f'), (11, 'MaxWeight', '125.0'), (11, 'displayLevel', 'main'),
+	(12, 'displayOrder', '2'), (12, 'articleNumber', '3R15'), (12, 'displayName_English', 'Light knee'), (12, 'imageCode', 'img3R15'),
+	(12, 'alignmentType', 'std'), (12, 'upConnector', 'pyramid_f'), (12, 'MaxWeight', '75.0'),
+	(13, 'displayOrder', '3'), (13, 'articleNumber', '3R90'), (13, 'displayName_English', 'Steel knee'), (13, 'imageCode', 'img3R90'),
+	(13, 'alignmentType', 'std'), (13, 'upConnector', 'incompatible_y'), (13, 'MaxWeight', '125.0');
+
+-- Hip
+INSERT INTO AssemblyProperty VALUES
+	(21, 'validFor', 'HD'), (21, 'side', 'l'), (21, 'side', 'r'), (21, 'mobility', '1'), (21, 'mobility', '2'),
+	(21, 'mobility', '3'), (21, 'mobility', '4'), (21, 'availableIn', 'all'), (21, 'MaxWeight', '125.0'),
+	(21, 'displayOrder', '1'), (21, 'articleNumber', '7E7'), (21, 'displayName_English', 'Hip joint'), (21, 'imageCode', 'img7E7'),
+	(21, 'alignmentType', 'std'), (21, 'downConnector', 'pyramid_m'), (21, 'systemHeight', '100.0'),
+	(21, 'baseArticle', '7E'), (21, 'material', 'steel');
+
+-- Structural: S_TUBE below the knee / socket adapter, S_AK above the knee (TF)
+INSERT INTO AssemblyProperty VALUES
+	(31, 'validFor', 'TT'), (31, 'validFor', 'TF'), (31, 'validFor', 'KD'), (31, 'validFor', 'HD'),
+	(31, 'mobility', '1'), (31, 'mobility', '2'), (31, 'mobility', '3'), (31, 'mobility', '4'), (31, 'availableIn', 'all'),
+	(31, 'MaxWeight', '150.0'), (31, 'moment', '1000.0'), (31, 'includedTube', '0'), (31, 'alternativeToIncludedTube', '0'),
+	(31, 'providesHarmony', '0'), (31, 'availableProximally', '1'), (31, 'availableDistally', '1'), (31, 'availableAK', '0'),
+	(31, 'interimOnlyTT', '0'), (31, 'upConnector', 'pyramid_f'), (31, 'downConnector', 'pyramid_m'),
+	(31, 'systemHeight', '50.0'), (31, 'systemHeightMax', '300.0'), (31, 'isStandard', '1'), (31, 'diameter', '30'),
+	(31, 'articleNumber', '2R57'), (31, 'displayName_English', 'Tube with clamp'), (31, 'imageCode', 'imgTube'),
+	(31, 'baseArticle', '2R'), (31, 'material', 'aluminium'),
+	(32, 'validFor', 'TF'), (32, 'mobility', '1'), (32, 'mobility', '2'), (32, 'mobility', '3'), (32, 'mobility', '4'),
+	(32, 'availableIn', 'all'), (32, 'MaxWeight', '150.0'), (32, 'includedTube', '0'), (32, 'alternativeToIncludedTube', '0'),
+	(32, 'providesHarmony', '0'), (32, 'availableProximally', '1'), (32, 'availableDistally', '0'), (32, 'availableAK', '1'),
+	(32, 'interimOnlyTT', '0'), (32, 'upConnector', 'pyramid_f'), (32, 'downConnector', 'pyramid_m'),
+	(32, 'systemHeight', '40.0'), (32, 'systemHeightMax', '200.0'), (32, 'isStandard', '0'), (32, 'diameter', '30'),
+	(32, 'articleNumber', '2R57-AK'), (32, 'displayName_English', 'Thigh tube'), (32, 'imageCode', 'imgTube'),
+	(32, 'baseArticle', '2R'), (32, 'material', 'aluminium');
+
+-- Socket adapter
+INSERT INTO AssemblyProperty VALUES
+	(41, 'validFor', 'TT'), (41, 'validFor', 'TF'), (41, 'validFor', 'Symes'), (41, 'availableIn', 'all'),
+	(41, 'productionModeOnly', '0'), (41, 'validForSocketDesign', '1'), (41, 'validForESStandalone', '1'),
+	(41, 'MaxWeight', '125.0'), (41, 'socketType', 'ptbTT'), (41, 'socketType', 'icTF'), (41, 'socketType', 'ptbSymes'),
+	(41, 'MaxCircDist', '40'), (41, 'MinCircDist', '10'), (41, 'allowsHarmony', '0'), (41, 'upConnector', 'pyramid_f'), (41, 'downConnector', 'pyramid_m'),
+	(41, 'systemHeight', '20.0'), (41, 'articleNumber', '4R41'), (41, 'displayName_English', 'Socket adapter'),
+	(41, 'imageCode', 'imgSA'), (41, 'baseArticle', '4R'), (41, 'material', 'titanium'), (41, 'alternativesKey', 'SA'),
+	(41, 'size', '1');
+
+-- Nested in K_STD
+INSERT INTO AssemblyProperty VALUES
+	(61, 'articleNumber', '4R57'), (61, 'displayName_English', 'Rotation adapter'), (61, 'displayLevel', 'adapter');
