@@ -968,15 +968,15 @@ namespace MELTAZA.ELNOREN.Data
 			// None.
 			if (sortOrderValue == 1)
 			{
-				question.SortOrder = sortOrder.Ascending;
+				question.SortOrder = sortOrder.ascending;
 			}
 			else if (sortOrderValue == -1)
 			{
-				question.SortOrder = sortOrder.Descending;
+				question.SortOrder = sortOrder.descending;
 			}
 			else
 			{
-				question.SortOrder = sortOrder.None;
+				question.SortOrder = sortOrder.none;
 			}
 
 			question.QuestionHidden = (bool) questionRow["questionHidden"];

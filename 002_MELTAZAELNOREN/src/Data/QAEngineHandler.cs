@@ -1,5 +1,4 @@
 using System;
-using osEngine;
 using System.Collections;
 using System.Windows.Forms;
 
@@ -138,7 +137,7 @@ namespace MELTAZA.ELNOREN.Data
 
 		public Questioner CreateQuestioner(QuestionCategory category, Interrogator interrogator)
 		{
-			Questioner q = new Questioner(interrogator, category, osHandler);
+			Questioner q = interrogator == null ? null : new Questioner(interrogator, category, osHandler);
 			return q;
 		}
 

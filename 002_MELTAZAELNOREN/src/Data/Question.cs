@@ -36,7 +36,7 @@ namespace MELTAZA.ELNOREN.Data
 			this.questionText = "";
 			this.descriptiveText = "";
 			this.defaultListSelection = QAListSelection.None;
-			this.order = sortOrder.None;
+			this.order = sortOrder.none;
 			this.useDisplayOrderForSort = false;
             this.questionHidden = false;
             this.numberOfColumns = 1;

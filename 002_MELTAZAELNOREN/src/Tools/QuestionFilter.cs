@@ -5,7 +5,6 @@ using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Editors;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.CI;
-using osEngine;
 
 namespace MELTAZA.ELNOREN.Tools
 {
@@ -899,7 +898,7 @@ namespace MELTAZA.ELNOREN.Tools
 		/// <param name="comparisonStr">The (string) type of comparison that was entered.</param>
 		private osComparisonType GetComparisonTypeFromString(string comparisonStr)
 		{
-			osComparisonType retVal = osComparisonType.equals;
+			osComparisonType retVal = osComparisonType.Equal;
 			// Matching ignores case, so "LIKE" also maps to like. Any text that is not listed,
 			// including "=", becomes equals.
 			switch(comparisonStr.ToLower(System.Globalization.CultureInfo.InvariantCulture))
@@ -911,20 +910,20 @@ namespace MELTAZA.ELNOREN.Tools
 					retVal = osComparisonType.greaterThan;
 					break;
 				case "<=":
-					retVal = osComparisonType.lessThanOrEqualsTo;
+					retVal = osComparisonType.LessThanOrEqualsTo;
 					break;
 				case ">=":
-					retVal = osComparisonType.greaterThanOrEqualsTo;
+					retVal = osComparisonType.GreaterThanOrEqual;
 					break;
 				case "like":
-					retVal = osComparisonType.like;
+					retVal = osComparisonType.Like;
 					break;
 				case "<>":
 				case "!=":
 					retVal = osComparisonType.notEqualTo;
 					break;
 				default:
-					retVal = osComparisonType.equals;
+					retVal = osComparisonType.Equal;
 					break;
 			}
 			return retVal;

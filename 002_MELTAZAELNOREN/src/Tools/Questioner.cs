@@ -758,44 +758,44 @@ namespace MELTAZA.ELNOREN.Tools
         /// </summary>
         private osComparisonType GetComparisonTypeFromString(string comparisonStr)
         {
-            osComparisonType comparisonType = osComparisonType.osEqual;
+            osComparisonType comparisonType = osComparisonType.Equal;
 
             switch (comparisonStr.ToLower(CultureInfo.InvariantCulture))
             {
                 case "<":
                     {
-                        comparisonType = osComparisonType.osLess;
+                        comparisonType = osComparisonType.lessThan;
                         break;
                     }
                 case ">":
                     {
-                        comparisonType = osComparisonType.osGreater;
+                        comparisonType = osComparisonType.greaterThan;
                         break;
                     }
                 case "<=":
                     {
-                        comparisonType = osComparisonType.osLessEqual;
+                        comparisonType = osComparisonType.LessThanOrEqualsTo;
                         break;
                     }
                 case ">=":
                     {
-                        comparisonType = osComparisonType.osGreaterEqual;
+                        comparisonType = osComparisonType.GreaterThanOrEqual;
                         break;
                     }
                 case ("like"):
                     {
-                        comparisonType = osComparisonType.osLike;
+                        comparisonType = osComparisonType.Like;
                         break;
                     }
                 case "<>":
                 case "!=":
                     {
-                        comparisonType = osComparisonType.osNotEqual;
+                        comparisonType = osComparisonType.notEqualTo;
                         break;
                     }
                 default:
                     {
-                        comparisonType = osComparisonType.osEqual;
+                        comparisonType = osComparisonType.Equal;
                         break;
                     }
             }
@@ -896,8 +896,8 @@ namespace MELTAZA.ELNOREN.Tools
                 {
                     // When sorting by display order, the name is left unsorted so that
                     // displayOrder alone decides the order.
-                    requiredProps.Add(query, "displayName", sortOrder.osNone).distinct = true;
-                    requiredProps.Add("displayOrder", sortOrder.osAscending);
+                    requiredProps.Add(query, "displayName", sortOrder.none).distinct = true;
+                    requiredProps.Add("displayOrder", sortOrder.ascending);
                 }
                 else
                 {
@@ -968,7 +968,7 @@ namespace MELTAZA.ELNOREN.Tools
             {
                 if (!interrogator.ContainsInterrogatorControl("requiredByUser"))
                 {
-                    interrogator.AddInterrogatorControl(controlType.singleCheckbox, "requiredByUser", textRequiredByUser, "", requiredByUser);
+                    interrogator.AddInterrogatorControl(controlType.Checkbox, "requiredByUser", textRequiredByUser, "", requiredByUser);
                 }
             }
             else
@@ -1040,7 +1040,7 @@ namespace MELTAZA.ELNOREN.Tools
                     if(!answer.IsAnswerIfNoMultipleChoiceSelectionMade){
                         if (!interrogator.ContainsInterrogatorControl(question.QuestionCode + CodeSeparator + answer.AnswerCode))
                         {
-                            answerControl = interrogator.AddInterrogatorControl(controlType.singleCheckbox, question.QuestionCode + CodeSeparator + answer.AnswerCode, answer.AnswerText, questionControl.ControlName);
+                            answerControl = interrogator.AddInterrogatorControl(controlType.Checkbox, question.QuestionCode + CodeSeparator + answer.AnswerCode, answer.AnswerText, questionControl.ControlName);
                         }
                         else
                         {
@@ -1202,7 +1202,7 @@ namespace MELTAZA.ELNOREN.Tools
                     {
                         if (whichQuestion.ShowQuestionTextAboveAnswers)
                         {
-                            interrogator.AddInterrogatorControl(controlType.descriptionOnly, whichQuestion.QuestionCode + "aboveDescriptionLabel", "", "", controlJustification.Left).ShowValueInControl(whichQuestion.QuestionText);
+                            interrogator.AddInterrogatorControl(controlType.Description, whichQuestion.QuestionCode + "aboveDescriptionLabel", "", "", controlJustification.Left).ShowValueInControl(whichQuestion.QuestionText);
 
                             retControl = interrogator.AddInterrogatorControl(controlType.group, whichQuestion.QuestionCode, "", "");
                             retControl.UseDescriptionLabel = true;
@@ -1532,7 +1532,7 @@ namespace MELTAZA.ELNOREN.Tools
             {
                 switch (e.ControlType)
                 {
-                    case (controlType.singleCheckbox):
+                    case (controlType.Checkbox):
                         questionCode = ParseQuestionCode(e.ControlName);
                         break;
                     case (controlType.questionList):
@@ -1561,7 +1561,7 @@ namespace MELTAZA.ELNOREN.Tools
 
                     switch (e.ControlType)
                     {
-                        case (controlType.singleCheckbox):
+                        case (controlType.Checkbox):
                             KeyDisplayPair kdp = (KeyDisplayPair)e.ChangedInterrogatorControl.RelatedValue;
                             answerValue = kdp.KeyValue;
                             answerCode = ParseAnswerCode(e.ControlName);

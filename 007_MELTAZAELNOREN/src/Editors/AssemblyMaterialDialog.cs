@@ -126,7 +126,7 @@ namespace MELTAZA.ELNOREN.Editors
 				| System.Windows.Forms.AnchorStyles.Right)));
 			this.shMain.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(250)), ((System.Byte)(110)), ((System.Byte)(80)));
 			this.shMain.BorderColor = System.Drawing.Color.White;
-			this.shMain.BorderStyle = MELTAZA.ELNOREN.Forms.Controls.OBBorderStyle.Raised;
+			this.shMain.BorderStyle = MELTAZA.ELNOREN.Forms.Controls.OBBorderStyle.Raised3D;
 			this.shMain.CollapsedBorderColor = System.Drawing.Color.White;
 			this.shMain.CollapsedHeaderBackColor = System.Drawing.Color.FromArgb(((System.Byte)(255)), ((System.Byte)(74)), ((System.Byte)(35)));
 			this.shMain.CollapsedHeaderForeColor = System.Drawing.Color.Black;

@@ -1138,7 +1138,7 @@ namespace MELTAZA.ELNOREN.Editors
             dialog.MinimizeBox = false;
             dialog.MaximizeBox = false;
             dialog.MainInterrogator.AddInterrogatorControl(controlType.Description, "descLabel", "", "", base.GetTranslation(0x2775L));
-            dialog.MainInterrogator.AddInterrogatorControl(controlType.GroupFrame, "materialFrame", "", "");
+            dialog.MainInterrogator.AddInterrogatorControl(controlType.group, "materialFrame", "", "");
             InterrogatorControl control = dialog.MainInterrogator.AddInterrogatorControl(controlType.Checkbox, "titan", base.GetTranslation(0x5209L), "materialFrame");
             // An empty preference shows titan as ticked. Confirming the dialog without changes
             // therefore stores "titan".
