@@ -240,8 +240,8 @@ INSERT INTO ArticleProperty (articleId, property, value)
 -- ---------------------------------------------------------------------------------------------
 -- Assemblies
 -- F_STD, K_STD, H_STD, S_TUBE, S_AK, SA_STD make the default builds; F_LIGHT and K_LIGHT are
--- refused by weight (MaxWeight 75), F_MISMATCH and K_MISMATCH by connection (incompatible_y),
--- F_OLD is obsolete.
+-- refused by weight (MaxWeight 75), K_LIGHT also above mobility 2, F_MISMATCH and K_MISMATCH by
+-- connection (incompatible_y), F_OLD is obsolete.
 -- ---------------------------------------------------------------------------------------------
 INSERT INTO Assembly (id, category, name, obsolete) VALUES
 	(1, 'FootAssemblies', 'F_STD', 0), (2, 'FootAssemblies', 'F_LIGHT', 0), (3, 'FootAssemblies', 'F_MISMATCH', 0),
@@ -274,27 +274,28 @@ INSERT INTO AssemblyProperty (assemblyId, property, value)
 		UNION ALL SELECT 'MinWeight', '0.0' UNION ALL SELECT 'shiftLeftMinWeight', '0.0' UNION ALL SELECT 'shiftRightMinWeight', '0.0'
 		UNION ALL SELECT 'systemHeight', '70.0' UNION ALL SELECT 'adapterMomentFactor', '0.0' UNION ALL SELECT 'adapterMomentOffset', '0.0'
 		UNION ALL SELECT 'allowsHarmony', '0' UNION ALL SELECT 'integratedSocketAdapter', '0' UNION ALL SELECT 'productionModeOnly', '0'
-		UNION ALL SELECT 'baseArticle', '1E' UNION ALL SELECT 'material', 'carbon') p
+		UNION ALL SELECT 'baseArticle', '1E') p
 	WHERE s.category = 'FootAssemblies';
 INSERT INTO AssemblyProperty VALUES
 	(1, 'displayOrder', '1'), (1, 'articleNumber', '1E10'), (1, 'displayName_English', 'Standard foot'), (1, 'imageCode', 'img1E10'),
-	(1, 'alignmentType', 'std'), (1, 'upConnector', 'pyramid_f'),
+	(1, 'material', 'carbon'), (1, 'alignmentType', 'std'), (1, 'upConnector', 'pyramid_f'),
 	(1, 'MaxWeight', '125.0'), (1, 'shiftLeftMaxWeight', '125.0'), (1, 'shiftRightMaxWeight', '125.0'),
 	(2, 'displayOrder', '2'), (2, 'articleNumber', '1E20'), (2, 'displayName_English', 'Light foot'), (2, 'imageCode', 'img1E20'),
-	(2, 'alignmentType', 'std'), (2, 'upConnector', 'pyramid_f'),
+	(2, 'material', 'carbon'), (2, 'alignmentType', 'std'), (2, 'upConnector', 'pyramid_f'),
 	(2, 'MaxWeight', '75.0'), (2, 'shiftLeftMaxWeight', '75.0'), (2, 'shiftRightMaxWeight', '75.0'),
 	(3, 'displayOrder', '3'), (3, 'articleNumber', '1E30'), (3, 'displayName_English', 'Titanium foot'), (3, 'imageCode', 'img1E30'),
-	(3, 'alignmentType', 'other'), (3, 'upConnector', 'incompatible_y'),
+	(3, 'material', 'titanium'), (3, 'alignmentType', 'other'), (3, 'upConnector', 'incompatible_y'),
 	(3, 'MaxWeight', '125.0'), (3, 'shiftLeftMaxWeight', '125.0'), (3, 'shiftRightMaxWeight', '125.0'),
 	(4, 'displayOrder', '4'), (4, 'articleNumber', '1E05'), (4, 'displayName_English', 'Old foot'), (4, 'imageCode', 'img1E05'),
-	(4, 'alignmentType', 'std'), (4, 'upConnector', 'pyramid_f'),
+	(4, 'material', 'carbon'), (4, 'alignmentType', 'std'), (4, 'upConnector', 'pyramid_f'),
 	(4, 'MaxWeight', '125.0'), (4, 'shiftLeftMaxWeight', '125.0'), (4, 'shiftRightMaxWeight', '125.0');
 
--- Knees
+-- Knees: alignmentType 'std' meets the feet, 'hip' the hip (HD's FilterKnees wants a different
+-- value of the knee for each of the two).
 INSERT INTO AssemblyProperty (assemblyId, property, value)
 	SELECT s.id, p.name, p.value FROM Assembly s,
 		(SELECT 'validFor' AS name, 'TF' AS value UNION ALL SELECT 'validFor', 'KD' UNION ALL SELECT 'validFor', 'HD'
-		UNION ALL SELECT 'mobility', '1' UNION ALL SELECT 'mobility', '2' UNION ALL SELECT 'mobility', '3' UNION ALL SELECT 'mobility', '4'
+		UNION ALL SELECT 'mobility', '1' UNION ALL SELECT 'mobility', '2'
 		UNION ALL SELECT 'availableIn', 'all' UNION ALL SELECT 'downConnector', 'pyramid_m'
 		UNION ALL SELECT 'systemHeight', '150.0' UNION ALL SELECT 'rotationCentre', '10.0'
 		UNION ALL SELECT 'includesTube', '0' UNION ALL SELECT 'allowNoToleranceForTubes', '0' UNION ALL SELECT 'cosmesisType', ''
@@ -302,18 +303,20 @@ INSERT INTO AssemblyProperty (assemblyId, property, value)
 	WHERE s.category = 'KneeAssemblies';
 INSERT INTO AssemblyProperty VALUES
 	(11, 'displayOrder', '1'), (11, 'articleNumber', '3R60'), (11, 'displayName_English', 'Hydraulic knee'), (11, 'imageCode', 'img3R60'),
-	(11, 'alignmentType', 'std'), (11, 'upConnector', 'pyramid_f'), (11, 'MaxWeight', '125.0'), (11, 'displayLevel', 'main'),
+	(11, 'alignmentType', 'std'), (11, 'alignmentType', 'hip'), (11, 'upConnector', 'pyramid_f'), (11, 'MaxWeight', '125.0'), (11, 'displayLevel', 'main'),
+	(11, 'mobility', '3'), (11, 'mobility', '4'),
 	(12, 'displayOrder', '2'), (12, 'articleNumber', '3R15'), (12, 'displayName_English', 'Light knee'), (12, 'imageCode', 'img3R15'),
-	(12, 'alignmentType', 'std'), (12, 'upConnector', 'pyramid_f'), (12, 'MaxWeight', '75.0'),
+	(12, 'alignmentType', 'std'), (12, 'alignmentType', 'hip'), (12, 'upConnector', 'pyramid_f'), (12, 'MaxWeight', '75.0'),
 	(13, 'displayOrder', '3'), (13, 'articleNumber', '3R90'), (13, 'displayName_English', 'Steel knee'), (13, 'imageCode', 'img3R90'),
-	(13, 'alignmentType', 'std'), (13, 'upConnector', 'incompatible_y'), (13, 'MaxWeight', '125.0');
+	(13, 'alignmentType', 'std'), (13, 'alignmentType', 'hip'), (13, 'upConnector', 'incompatible_y'), (13, 'MaxWeight', '125.0'),
+	(13, 'mobility', '3'), (13, 'mobility', '4');
 
 -- Hip
 INSERT INTO AssemblyProperty VALUES
 	(21, 'validFor', 'HD'), (21, 'side', 'l'), (21, 'side', 'r'), (21, 'mobility', '1'), (21, 'mobility', '2'),
 	(21, 'mobility', '3'), (21, 'mobility', '4'), (21, 'availableIn', 'all'), (21, 'MaxWeight', '125.0'),
 	(21, 'displayOrder', '1'), (21, 'articleNumber', '7E7'), (21, 'displayName_English', 'Hip joint'), (21, 'imageCode', 'img7E7'),
-	(21, 'alignmentType', 'std'), (21, 'downConnector', 'pyramid_m'), (21, 'systemHeight', '100.0'),
+	(21, 'alignmentType', 'hip'), (21, 'downConnector', 'pyramid_m'), (21, 'systemHeight', '100.0'), (21, 'systemHeightMax', '100.0'),
 	(21, 'baseArticle', '7E'), (21, 'material', 'steel');
 
 -- Structural: S_TUBE below the knee / socket adapter, S_AK above the knee (TF)
@@ -347,3 +350,112 @@ INSERT INTO AssemblyProperty VALUES
 -- Nested in K_STD
 INSERT INTO AssemblyProperty VALUES
 	(61, 'articleNumber', '4R57'), (61, 'displayName_English', 'Rotation adapter'), (61, 'displayLevel', 'adapter');
+
+-- ---------------------------------------------------------------------------------------------
+-- Articles the QA questionnaires choose from
+-- The questionnaires of data/LLProstheticsQA.sql narrow each of these components to one article
+-- by the properties their answers restrict (material, thickness, distalAttachment, TSWB,
+-- vacuumSocket, ply, cupSize, valveType). The articles above (SOCKET_PTB, SOCKET_IC, STYLE_PTB,
+-- LINER_CUSHION, OUTER_PELITE, VALVE_21Y, SOCK_3PLY) take part with the properties added here.
+--   Sockets (TT): laminate + no vacuum SOCKET_PTB, laminate + vacuum SOCKET_VACUUM,
+--     thermoplastic SOCKET_THERMO (no vacuum only); SOCKET_IC is the TF laminate socket.
+--   Socket Style: TSWB STYLE_TSWB, PTB STYLE_PTB.
+--   Inner Liners: tpe LINER_TPE (3 mm only); silicone 3 mm LINER_PIN (pin), 6 mm LINER_CUSHION.
+--   Socks: 1 ply SOCK_1PLY, 3 ply SOCK_3PLY; SOCK_PIN for liners with a distal attachment.
+--   Distal Cups: DISTAL_CUP_20, DISTAL_CUP_25. Outer Liners: pelite OUTER_PELITE, silicone OUTER_SILICONE.
+--   Sleeves: gel SLEEVE_GEL (also for vacuum sockets), textile SLEEVE_TEXTILE.
+--   Valves: expulsion VALVE_21Y, electronic VALVE_ELECTRONIC.
+-- ---------------------------------------------------------------------------------------------
+INSERT OR IGNORE INTO PropertyType (name, clrType) VALUES
+	('thickness', 'int'), ('ply', 'int'), ('cupSize', 'int'), ('distalAttachment', 'bool');
+
+INSERT INTO Component VALUES (17, 1, 'Distal Cups', 17), (18, 1, 'Sleeves', 18);
+
+INSERT INTO Article (id, componentId, name) VALUES
+	(6101, 8, 'SOCKET_VACUUM'), (6102, 8, 'SOCKET_THERMO'),
+	(6201, 9, 'STYLE_TSWB'),
+	(6301, 10, 'LINER_PIN'), (6302, 10, 'LINER_TPE'),
+	(6401, 13, 'SOCK_1PLY'), (6402, 13, 'SOCK_PIN'),
+	(6501, 17, 'DISTAL_CUP_20'), (6502, 17, 'DISTAL_CUP_25'),
+	(6601, 11, 'OUTER_SILICONE'),
+	(6701, 18, 'SLEEVE_GEL'), (6702, 18, 'SLEEVE_TEXTILE'),
+	(6801, 12, 'VALVE_ELECTRONIC');
+
+-- Sockets
+INSERT INTO ArticleProperty VALUES
+	(801, 'material', 'laminate'), (802, 'material', 'laminate'),
+	(6101, 'material', 'laminate'), (6101, 'socketType', 'ptb'), (6101, 'validFor', 'TT'), (6101, 'availableIn', 'all'),
+	(6101, 'validForSocketDesign', '1'), (6101, 'validForESStandalone', '1'), (6101, 'vacuumSocket', '1'), (6101, 'vacuumType', 'elevated'),
+	(6101, 'forHarmony', '0'), (6101, 'harmonyType', ''), (6101, 'isDefinitive', '1'), (6101, 'isModel', '0'), (6101, 'systemHeight', '10.0'),
+	(6101, 'isServiceFab', '1'), (6101, 'imageCode', 'imgSocket'), (6101, 'catalogueCode', 'CSOCKET'), (6101, 'articleNumber', 'S-VAC'),
+	(6101, 'displayName_English', 'Vacuum socket'),
+	(6102, 'material', 'thermoplastic'), (6102, 'socketType', 'ptb'), (6102, 'validFor', 'TT'), (6102, 'availableIn', 'all'),
+	(6102, 'validForSocketDesign', '1'), (6102, 'validForESStandalone', '1'), (6102, 'vacuumSocket', '0'), (6102, 'vacuumType', 'none'),
+	(6102, 'forHarmony', '0'), (6102, 'harmonyType', ''), (6102, 'isDefinitive', '0'), (6102, 'isModel', '0'), (6102, 'systemHeight', '8.0'),
+	(6102, 'isServiceFab', '1'), (6102, 'imageCode', 'imgSocket'), (6102, 'catalogueCode', 'CSOCKET'), (6102, 'articleNumber', 'S-THP'),
+	(6102, 'displayName_English', 'Thermoplastic socket');
+
+-- Socket style
+INSERT INTO ArticleProperty VALUES
+	(6201, 'allowsCoveredPatellaChoice', '1'), (6201, 'isCurrentVersion', '1'), (6201, 'isCustomerVersion', '0'),
+	(6201, 'validFor', 'TT'), (6201, 'availableIn', 'all'), (6201, 'TSWB', '1'), (6201, 'validForVacuumSocket', '0'),
+	(6201, 'ReferenceFile', 'tswb.pkd'), (6201, 'articleNumber', 'ST-TSWB'), (6201, 'isServiceFab', '1'),
+	(6201, 'displayName_English', 'TSWB style');
+
+-- Inner liners: the same rows for each, then what sets them apart.
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, p.name, p.value FROM Article a,
+		(SELECT 'allowsDistalCup' AS name, '1' AS value UNION ALL SELECT 'allowsOuterLiner', '1'
+		UNION ALL SELECT 'actualVacuumType', 'nonVacuum' UNION ALL SELECT 'actualVacuumType', 'nonVacuum-swb'
+		UNION ALL SELECT 'actualVacuumType', 'nonVacuum-tswb' UNION ALL SELECT 'actualVacuumType', 'elevated'
+		UNION ALL SELECT 'actualVacuumType', 'elevated-swb' UNION ALL SELECT 'actualVacuumType', 'elevated-tswb') p
+	WHERE a.id IN (1001, 6301, 6302);
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, p.name, p.value FROM Article a,
+		(SELECT 'downConnector' AS name, 'liner_no_locking_m' AS value UNION ALL SELECT 'systemHeight', '6.0'
+		UNION ALL SELECT 'forHarmony', '0' UNION ALL SELECT 'isServiceFab', '0' UNION ALL SELECT 'validFor', 'TT'
+		UNION ALL SELECT 'validFor', 'TF' UNION ALL SELECT 'availableIn', 'all' UNION ALL SELECT 'isIndividual', '0'
+		UNION ALL SELECT 'Manufacturer', 'OB' UNION ALL SELECT 'catalogueCode', 'CLINER') p
+	WHERE a.id IN (6301, 6302);
+INSERT INTO ArticleProperty VALUES
+	(1001, 'material', 'silicone'), (1001, 'thickness', '6'), (1001, 'distalAttachment', '0'),
+	(6301, 'material', 'silicone'), (6301, 'thickness', '3'), (6301, 'distalAttachment', '1'), (6301, 'linerSize', '26'),
+	(6301, 'articleNumber', '6Y75-26'), (6301, 'displayName_English', 'Silicone pin liner'),
+	(6302, 'material', 'tpe'), (6302, 'thickness', '3'), (6302, 'distalAttachment', '0'), (6302, 'linerSize', '26'),
+	(6302, 'articleNumber', '6Y80-26'), (6302, 'displayName_English', 'TPE liner');
+
+-- Socks
+INSERT INTO ArticleProperty VALUES
+	(1301, 'ply', '3'), (1301, 'distalAttachment', '0'),
+	(6401, 'ply', '1'), (6401, 'distalAttachment', '0'), (6401, 'systemHeight', '0.5'), (6401, 'isServiceFab', '0'),
+	(6401, 'validFor', 'TT'), (6401, 'validFor', 'TF'), (6401, 'availableIn', 'all'), (6401, 'articleNumber', 'SK-1'),
+	(6401, 'displayName_English', 'One-ply sock'),
+	(6402, 'ply', '3'), (6402, 'distalAttachment', '1'), (6402, 'systemHeight', '1.0'), (6402, 'isServiceFab', '0'),
+	(6402, 'validFor', 'TT'), (6402, 'validFor', 'TF'), (6402, 'availableIn', 'all'), (6402, 'articleNumber', 'SK-3P'),
+	(6402, 'displayName_English', 'Three-ply sock with pin hole');
+
+-- Distal cups
+INSERT INTO ArticleProperty VALUES
+	(6501, 'cupSize', '20'), (6501, 'isServiceFab', '0'), (6501, 'articleNumber', 'DC-20'), (6501, 'displayName_English', 'Distal cup 20 mm'),
+	(6502, 'cupSize', '25'), (6502, 'isServiceFab', '0'), (6502, 'articleNumber', 'DC-25'), (6502, 'displayName_English', 'Distal cup 25 mm');
+
+-- Outer liners
+INSERT INTO ArticleProperty VALUES
+	(1101, 'material', 'pelite'), (1101, 'availableIn', 'all'),
+	(6601, 'material', 'silicone'), (6601, 'availableIn', 'all'), (6601, 'systemHeight', '3.0'), (6601, 'isServiceFab', '1'),
+	(6601, 'validForSocketDesign', '1'), (6601, 'validForESStandalone', '1'), (6601, 'articleNumber', 'OL-SI'),
+	(6601, 'displayName_English', 'Silicone outer liner');
+
+-- Sleeves
+INSERT INTO ArticleProperty VALUES
+	(6701, 'material', 'gel'), (6701, 'validForVacuumSocket', '1'), (6701, 'validForNonVacuumSocket', '1'), (6701, 'isServiceFab', '0'),
+	(6701, 'articleNumber', 'SL-GEL'), (6701, 'displayName_English', 'Gel sleeve'),
+	(6702, 'material', 'textile'), (6702, 'validForVacuumSocket', '0'), (6702, 'validForNonVacuumSocket', '1'), (6702, 'isServiceFab', '0'),
+	(6702, 'articleNumber', 'SL-TEX'), (6702, 'displayName_English', 'Textile sleeve');
+
+-- Valves
+INSERT INTO ArticleProperty VALUES
+	(1201, 'valveType', 'expulsion'),
+	(6801, 'valveType', 'electronic'), (6801, 'validFor', 'TT'), (6801, 'validFor', 'TF'), (6801, 'availableIn', 'all'),
+	(6801, 'forHarmony', '0'), (6801, 'socketType', 'ptb'), (6801, 'socketType', 'ic'), (6801, 'articleNumber', '21Y-E'),
+	(6801, 'orderFormAlternativesBase', '21Y'), (6801, 'displayName_English', 'Electronic valve');
