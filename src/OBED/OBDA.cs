@@ -13,8 +13,8 @@ namespace OBED
 	/// <summary>
 	/// The data adapter over SQLite, which stands in for SQL Server and Jet. A "sql" database
 	/// is the file &lt;data folder&gt;/&lt;database name&gt;.db, built at its first use from the
-	/// script &lt;database name&gt;.sql beside it; a "jet" database is the file whose path is
-	/// given. Queries come back as tables whose columns have the types the schema declares.
+	/// script &lt;database name&gt;.sql beside it, and built again when the script is newer; a
+	/// "jet" database is the file whose path is given. Queries come back as tables whose columns have the types the schema declares.
 	/// </summary>
 	public class OBDA : IOBDataAdapter
 	{
@@ -72,8 +72,8 @@ namespace OBED
 
 		/// <summary>
 		/// Opens the connection, building a "sql" database from its script first if its file is
-		/// missing. False when there is no database file or it cannot be opened; a script that
-		/// fails throws.
+		/// missing or older than the script (as OSEngine does with the catalogue). False when there
+		/// is no database file or it cannot be opened; a script that fails throws.
 		/// </summary>
 		public bool Open()
 		{
@@ -83,7 +83,8 @@ namespace OBED
 				return true;
 			Close();
 
-			if (scriptPath != null && !File.Exists(databasePath) && File.Exists(scriptPath))
+			if (scriptPath != null && File.Exists(scriptPath)
+				&& (!File.Exists(databasePath) || File.GetLastWriteTimeUtc(scriptPath) > File.GetLastWriteTimeUtc(databasePath)))
 				BuildDatabase();
 			if (!File.Exists(databasePath))
 				return false;
@@ -141,6 +142,8 @@ namespace OBED
 						command.ExecuteNonQuery();
 					}
 				}
+				if (File.Exists(databasePath))
+					File.Delete(databasePath);
 				File.Move(building, databasePath);
 			}
 			catch (Exception e)
