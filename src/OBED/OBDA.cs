@@ -14,7 +14,8 @@ namespace OBED
 	/// The data adapter over SQLite, which stands in for SQL Server and Jet. A "sql" database
 	/// is the file &lt;data folder&gt;/&lt;database name&gt;.db, built at its first use from the
 	/// script &lt;database name&gt;.sql beside it, and built again when the script is newer; a
-	/// "jet" database is the file whose path is given. Queries come back as tables whose columns have the types the schema declares.
+	/// "jet" database is the file whose path is given. Queries come back as tables whose
+	/// columns have the types the schema declares.
 	/// </summary>
 	public class OBDA : IOBDataAdapter
 	{
