@@ -87,8 +87,8 @@ namespace MELTAZA.ELNOREN.Tests
 
 			Assert.Equal(new string[] { "ESSpecificationProbe", "ProbeComponentSelectionEditor" }, window.Editors.Select(e => e.MyName));
 			Assert.Equal(new string[] {
-				"ESSpecificationProbe.SetDataBlob", "ESSpecificationProbe.Initialise",
-				"ProbeComponentSelectionEditor.SetDataBlob", "ProbeComponentSelectionEditor.Initialise",
+				"ESSpecificationProbe.Initialise", "ESSpecificationProbe.SetDataBlob",
+				"ProbeComponentSelectionEditor.Initialise", "ProbeComponentSelectionEditor.SetDataBlob",
 				"ESSpecificationProbe.CompleteJobInitialisation", "ProbeComponentSelectionEditor.CompleteJobInitialisation",
 				"ESSpecificationProbe.JobDataToControlValues", "ProbeComponentSelectionEditor.JobDataToControlValues",
 				"ESSpecificationProbe.BecomeActive" }, ProbeEditor.Calls);

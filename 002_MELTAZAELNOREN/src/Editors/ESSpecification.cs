@@ -1050,13 +1050,13 @@ namespace MELTAZA.ELNOREN.Editors
                     string osDBVersion = ESSpecificationHandler.OSHandler.Engine.GetDBReleaseVersion();
                     DateTime osDBReleaseDate = ESSpecificationHandler.OSHandler.Engine.GetDBReleaseDate();
 
-                    // These values go into the DBConfig package with category ToolActions rather
+                    // These values go into the DBConfig package with category Info rather
                     // than as plain job values.
                     IPackage osBlob = MyDataBlob.GetPackage( "DBConfig", "DBConfig" );
-                    MyDataBlob.SetJobValue("OSDBVersion", osDBVersion, Data.Category.ToolActions, MyName, osBlob);
-                    MyDataBlob.SetJobValue("OSDBReleaseDate", osDBReleaseDate, Data.Category.ToolActions, MyName, osBlob);
-                    MyDataBlob.SetJobValue("OSDBServer", ESSpecificationHandler.OSHandler.Engine.ServerName, Data.Category.ToolActions, MyName, osBlob);
-                    MyDataBlob.SetJobValue("OSDBName", ESSpecificationHandler.OSHandler.Engine.DBName, Data.Category.ToolActions, MyName, osBlob);
+                    MyDataBlob.SetJobValue("OSDBVersion", osDBVersion, Data.Category.Info, MyName, osBlob);
+                    MyDataBlob.SetJobValue("OSDBReleaseDate", osDBReleaseDate, Data.Category.Info, MyName, osBlob);
+                    MyDataBlob.SetJobValue("OSDBServer", ESSpecificationHandler.OSHandler.Engine.ServerName, Data.Category.Info, MyName, osBlob);
+                    MyDataBlob.SetJobValue("OSDBName", ESSpecificationHandler.OSHandler.Engine.DBName, Data.Category.Info, MyName, osBlob);
                 }
             }
             catch (Exception exc)

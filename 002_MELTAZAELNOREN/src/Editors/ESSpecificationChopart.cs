@@ -2,12 +2,9 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using OBC.Business;
-using MELTAZA.DAL;
 using MELTAZA.ELNOREN.Tools;
 using MELTAZA.ELNOREN.Forms;
 
-using DBContext = OBC.Business.DBHandler;
 
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -3,13 +3,10 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using OBC.Business;
 
 using MELTAZA.ELNOREN.Tools;
 using MELTAZA.ELNOREN.Forms;
-using MELTAZA.DAL;
 
-using DBContext = OBC.Business.DBHandler;
 
 namespace MELTAZA.ELNOREN.Editors
 {

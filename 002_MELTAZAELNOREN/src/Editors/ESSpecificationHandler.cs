@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using CI = MELTAZA.CI;
 using Tools = MELTAZA.ELNOREN.Tools;
 using Forms = MELTAZA.ELNOREN.Forms;
-using Control = MELTAZA.ELNOREN.Forms.Controls.Control;
 using Controls = MELTAZA.ELNOREN.Forms.Controls;
 using Data = MELTAZA.ELNOREN.Data;
 
@@ -49,7 +48,7 @@ namespace MELTAZA.ELNOREN.Editors
         public event Tools.SelectedArticleChanged SocketArticleChanged;
         public event Tools.SelectedArticleChanged LinerArticleChanged;
 
-        private CAFS.ESMode esMode;
+        private ESMode esMode;
         private string language;
         private string countryID;
         private string applicationName;
@@ -85,7 +84,7 @@ namespace MELTAZA.ELNOREN.Editors
             ApplicationName = applicationName;
             // The mode stays at this default until Initialise sets it. Criteria built before that
             // use the non-Audiology branch.
-            ESMode = CAFS.ESMode.NotAudiologyOrESStandAlone;
+            ESMode = ESMode.NotAudiologyOrESStandAlone;
             this.language = language;
             this.countryID = countryID;
             customerSocketStyles = null;
@@ -96,7 +95,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// </summary>
         /// <param name="osDBServer"></param>
         /// <param name="osDBName"></param>
-        public bool Initialise(string osDBServer, string osDBName, string qaDBServer, string qaDBName, CAFS.ESMode esMode)
+        public bool Initialise(string osDBServer, string osDBName, string qaDBServer, string qaDBName, ESMode esMode)
         {
 
             return Initialise(osDBServer, osDBName, qaDBServer, qaDBName, esMode, amputationLevel);
@@ -107,7 +106,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// </summary>
         /// <param name="osDBServer"></param>
         /// <param name="osDBName"></param>
-        public bool Initialise(string osDBServer, string osDBName, string qaDBServer, string qaDBName, CAFS.ESMode esMode, string jobTypeName)
+        public bool Initialise(string osDBServer, string osDBName, string qaDBServer, string qaDBName, ESMode esMode, string jobTypeName)
         {
 
             return Initialise(osDBServer, osDBName, "", "", qaDBServer, qaDBName, "", "", esMode, jobTypeName);
@@ -121,7 +120,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// <param name="osDBUserName"></param>
         /// <param name="osDBPassword"></param>
         public bool Initialise(string osDBServer, string osDBName, string osDBUserName, string osDBPassword,
-            string qaDBServer, string qaDBName, string qaDBUserName, string qaDBPassword, CAFS.ESMode esMode)
+            string qaDBServer, string qaDBName, string qaDBUserName, string qaDBPassword, ESMode esMode)
         {
             return Initialise(osDBServer, osDBName, osDBUserName, osDBPassword, qaDBServer, qaDBName, qaDBUserName, qaDBPassword, esMode, amputationLevel);
         }
@@ -134,7 +133,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// <param name="osDBUserName"></param>
         /// <param name="osDBPassword"></param>
         public bool Initialise(string osDBServer, string osDBName, string osDBUserName, string osDBPassword,
-            string qaDBServer, string qaDBName, string qaDBUserName, string qaDBPassword, CAFS.ESMode esMode, string jobTypeName)
+            string qaDBServer, string qaDBName, string qaDBUserName, string qaDBPassword, ESMode esMode, string jobTypeName)
         {
             this.ESMode = esMode;
 
@@ -169,11 +168,11 @@ namespace MELTAZA.ELNOREN.Editors
         /// <param name="qaDBName"></param>
         /// <param name="qaDBUserName"></param>
         /// <param name="qaDBPassword"></param>
-        protected virtual void InitQAHandler(CAFS.ESMode esMode, string qaDBServer, string qaDBName, string qaDBUserName, string qaDBPassword, string jobTypeName)
+        protected virtual void InitQAHandler(ESMode esMode, string qaDBServer, string qaDBName, string qaDBUserName, string qaDBPassword, string jobTypeName)
         {
             // Audiology jobs load the question set under the application name "ES" instead of
             // ApplicationName.
-            if (esMode == CAFS.ESMode.Audiology)
+            if (esMode == ESMode.Audiology)
             {
                 QaHandler = new Data.QAEngineHandler(qaDBServer, qaDBName, qaDBUserName, qaDBPassword, "ES", jobTypeName);
             }
@@ -410,12 +409,12 @@ namespace MELTAZA.ELNOREN.Editors
 
             // In Audiology mode there is no style questioner, and the socket may take a default
             // article when nothing is loaded from the blob.
-            if (esMode == CAFS.ESMode.Audiology)
+            if (esMode == ESMode.Audiology)
             {
                 if (socketQuestioner != null)
                     socketQuestioner.AllowDefaultSelection = true;
             }
-            else
+            else if (deviceStyleInterrogator != null)
             {
                 socketStyleQuestioner = CreateQuestioner(DeviceStyleCategoryName, selectionHandle, deviceStyleInterrogator,
                     GetSocketStyleCriteria(), GetSocketStyleRequiredProperties(),
@@ -462,7 +461,7 @@ namespace MELTAZA.ELNOREN.Editors
             socketCriteria.Add("availableIn", CountryID, "availableInSpecific").groupName = "country";
             socketCriteria.Add("availableIn", "all", "availableInGeneral").groupName = "country";
 
-            if (esMode == CAFS.ESMode.Audiology)
+            if (esMode == ESMode.Audiology)
             {
                 socketCriteria.Add("validForESStandalone", true);
             }
@@ -648,7 +647,7 @@ namespace MELTAZA.ELNOREN.Editors
             outerLinerCriteria.Add("availableIn", "all", "availableInGeneral").groupName = "country";
             // Audiology jobs need articles valid for standalone use. Other jobs need articles
             // valid for socket design.
-            if (esMode == CAFS.ESMode.Audiology)
+            if (esMode == ESMode.Audiology)
             {
                 outerLinerCriteria.Add("validForESStandalone", true);
             }
@@ -1242,7 +1241,7 @@ namespace MELTAZA.ELNOREN.Editors
                 }
                 else
                 {
-                    DisplayHeaderTextForArticle(selectionHandle, null, true, questioner.IsOptional, questioner.UserMadeChoice);
+                    DisplayHeaderTextForArticle(selectionHandle, null, true, false, false);
                 }
             }
         }
@@ -1598,7 +1597,7 @@ namespace MELTAZA.ELNOREN.Editors
             }
         }
 
-        protected CAFS.ESMode ESMode
+        protected ESMode ESMode
         {
             get
             {
@@ -1716,7 +1715,7 @@ namespace MELTAZA.ELNOREN.Editors
 
             SavePropertySelections(blobState, SocketQuestioner);
             SaveState(SocketQuestioner, blobState);
-            if (esMode != CAFS.ESMode.Audiology)
+            if (esMode != ESMode.Audiology)
             {
                 blobState = new Data.DataBlob();
                 SavePropertySelections(blobState, SocketStyleQuestioner);
@@ -1729,9 +1728,9 @@ namespace MELTAZA.ELNOREN.Editors
             {
                 SocketQuestioner.RefreshForUserSelection();
             }
-            if (esMode != CAFS.ESMode.Audiology)
+            if (esMode != ESMode.Audiology)
             {
-                SocketStyleQuestioner.RefreshForUserSelection();
+                SocketStyleQuestioner?.RefreshForUserSelection();
             }
         }
 

@@ -1,24 +1,12 @@
 using System;
 using System.Windows.Forms;
 
-using MELTAZA.Tools;
 using MELTAZA.ELNOREN.Forms;
-using MELTAZA.ELNOREN.WinformExtension;
 using MELTAZA.ELNOREN.Forms.Controls;
-using MELTAZA.ELNOREN.Forms.Builder;
 using MELTAZA.ELNOREN.Data;
 
-using MELTAZA.ELNOREN.DesignerCore;
-using MELTAZA.ELNOREN.ListProcessing;
 
-using MELTAZA.ELNOREN.Processing;
-using MELTAZA.ELNOREN.Text;
 using MELTAZA.ELNOREN.Tools;
-using MELTAZA.ELNOREN.Validating;
-using MELTAZA.ELNOREN.RequestProcessing;
-using MELTAZA.ELNOREN.Drawing;
-using MELTAZA.ELNOREN.Forms.Validation;
-using MELTAZA.ELNOREN.Text.Replace;
 
 namespace MELTAZA.ELNOREN.Editors
 {
@@ -45,7 +33,7 @@ namespace MELTAZA.ELNOREN.Editors
 
             // CheckLinerRequired reads "isTSWB" from the selected suspension article, and the TT
             // handler reads it to build the vacuum type, so it must be requested here.
-            required.Add("TSWB", "isTSWB", sortOrder.NONE);
+            required.Add("TSWB", "isTSWB", sortOrder.none);
             required.Add("validForVacuumSocket");
 
             return required;

@@ -1,24 +1,12 @@
 using System;
 using System.Windows.Forms;
 
-using MELTAZA.Tools;
 using MELTAZA.ELNOREN.Forms;
-using MELTAZA.ELNOREN.WinformExtension;
 using MELTAZA.ELNOREN.Forms.Controls;
-using MELTAZA.ELNOREN.Forms.Builder;
 using MELTAZA.ELNOREN.Data;
 
-using MELTAZA.ELNOREN.DesignerCore;
-using MELTAZA.ELNOREN.ListProcessing;
 
-using MELTAZA.ELNOREN.Processing;
-using MELTAZA.ELNOREN.Text;
 using MELTAZA.ELNOREN.Tools;
-using MELTAZA.ELNOREN.Validating;
-using MELTAZA.ELNOREN.RequestProcessing;
-using MELTAZA.ELNOREN.Drawing;
-using MELTAZA.ELNOREN.Forms.Validation;
-using MELTAZA.ELNOREN.Text.Replace;
 
 namespace MELTAZA.ELNOREN.Editors
 {
@@ -99,7 +87,7 @@ namespace MELTAZA.ELNOREN.Editors
                     // If the lgrSuspension flag is set to false then apply the criteria to the database.
                     if (lgrSuspension == false)
                         criteria.Add("vacuumType", "elevated",
-                                                    osComparisonType.EQUALS,
+                                                    osComparisonType.Equal,
                                                     "vacuumTypeTSWBCheck");
                 }
             }

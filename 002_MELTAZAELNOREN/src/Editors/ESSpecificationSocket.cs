@@ -3,12 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using OBC.Business;
 using MELTAZA.ELNOREN.Forms;
-using MELTAZA.ELNOREN.Properties;
 using MELTAZA.ELNOREN.Tools;
 
-using DBContext = OBC.Business.DBHandler;
 
 namespace MELTAZA.ELNOREN.Editors
 {

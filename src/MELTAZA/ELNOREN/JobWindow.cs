@@ -234,8 +234,8 @@ namespace MELTAZA.ELNOREN
 				editor.OBRootPath = AppDomain.CurrentDomain.BaseDirectory;
 				editor.CommonAppSettings = commonAppSettings;
 				editor.SetDatabaseDefaults(commonAppSettings.GetMachineSetting("DBDefaultServerName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserPassword", String.Empty));
-				editor.SetDataBlob(blob);
 				editor.Initialise();
+				editor.SetDataBlob(blob);
 				Subscribe(editor);
 			}
 			foreach (IEditor editor in editors)

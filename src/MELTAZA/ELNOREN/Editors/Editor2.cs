@@ -11,8 +11,8 @@ using MELTAZA.ELNOREN.Tools;
 namespace MELTAZA.ELNOREN.Editors
 {
 	/// <summary>
-	/// The base of every editor (tab) of a job. The host hands it the job blob and its settings and
-	/// drives it in this order: SetDataBlob, Initialise, CompleteJobInitialisation,
+	/// The base of every editor (tab) of a job. The host hands it its settings and drives it in
+	/// this order: Initialise, SetDataBlob (the job blob), CompleteJobInitialisation,
 	/// JobDataToControlValues, then BecomeActive/BecomeInactive as the tabs change; before a save
 	/// ControlValuesValid, ControlValuesToJobData and PrepareForSave; PrepareForClose at the end.
 	/// </summary>
