@@ -88,11 +88,11 @@ namespace MELTAZA.ELNOREN.Data
         public System.Collections.ArrayList patchNamesLateral  = new System.Collections.ArrayList();
 		public string	referenceFile = "";
         /// <summary>
-        /// Starts at All and X, which are neither anterior nor lateral, so a view has to be chosen
-        /// before landmark levels are used.
+        /// Starts at the coronal (anterior) and sagittal (medial) views that TTSocketBuilder sets
+        /// up for the photos; nothing in the job chooses them otherwise.
         /// </summary>
-        public Direction preferredViewForLandmarkLevels = Direction.All;  // anterior or lateral
-        public Direction unpreferredViewForLandmarkLevels = Direction.X;  // lateral or anterior
+        public Direction preferredViewForLandmarkLevels = Direction.Anterior;  // anterior or lateral
+        public Direction unpreferredViewForLandmarkLevels = Direction.Medial;  // lateral or anterior
 		#endregion
  
         #region SockParameters(ID==39)

@@ -3,12 +3,8 @@ using System.Collections;
 using System.IO;
 using System.Windows.Forms;
 using MELTAZA.ELNOREN;
-using MELTAZA.ELNOREN.CommonGraphics;
-using MELTAZA.ELNOREN.DataTypes;
-using MELTAZA.ELNOREN.GeoTypes;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
-using OBFileUtilities;
 
 namespace MELTAZA.ELNOREN.Tools
 {
@@ -497,15 +493,15 @@ namespace MELTAZA.ELNOREN.Tools
             // 10001.0 is the sentinel these extent queries return when a side is not found. Only
             // the pair of sides that this view direction uses is checked. Forward and backward
             // views use medial and lateral, left and right views use posterior and anterior.
-            if (((viewDir == Direction.forwards || viewDir == Direction.backwards) && (refExtent.m == 10001.0 || refExtent.l == 10001.0)) || ((viewDir == Direction.left || viewDir == Direction.right) && (refExtent.p == 10001.0 || refExtent.a == 10001.0)))
+            if (((viewDir == Direction.Anterior || viewDir == Direction.Posterior) && (refExtent.m == 10001.0 || refExtent.l == 10001.0)) || ((viewDir == Direction.Medial || viewDir == Direction.Lateral) && (refExtent.p == 10001.0 || refExtent.a == 10001.0)))
                 throw new GeoModellerMorphToFotosException("Cannot find extents");
 
             PAMLExtent fotoExtent;
             fotoExtent = GM.FMEnquireFotoContour(z, true);
-            if (((viewDir == Direction.forwards || viewDir == Direction.backwards) && (fotoExtent.m == 10001.0 || fotoExtent.l == 10001.0)) || ((viewDir == Direction.left || viewDir == Direction.right) && (fotoExtent.p == 10001.0 || fotoExtent.a == 10001.0)))
+            if (((viewDir == Direction.Anterior || viewDir == Direction.Posterior) && (fotoExtent.m == 10001.0 || fotoExtent.l == 10001.0)) || ((viewDir == Direction.Medial || viewDir == Direction.Lateral) && (fotoExtent.p == 10001.0 || fotoExtent.a == 10001.0)))
                 throw new GeoModellerMorphToFotosException("Cannot find extents");
 
-            if (viewDir == Direction.forwards || viewDir == Direction.backwards)
+            if (viewDir == Direction.Anterior || viewDir == Direction.Posterior)
                 shift = ((fotoExtent.m + fotoExtent.l) - (refExtent.m + refExtent.l)) / 2.0;
             else
                 shift = ((fotoExtent.p + fotoExtent.a) - (refExtent.p + refExtent.a)) / 2.0;
@@ -522,7 +518,7 @@ namespace MELTAZA.ELNOREN.Tools
 
             double posteriorDiff, anteriorDiff, perimeterSpan;
 
-            if (viewDir == Direction.forwards || viewDir == Direction.backwards)
+            if (viewDir == Direction.Anterior || viewDir == Direction.Posterior)
             {
                 posteriorDiff = refExtent.m - fotoExtent.m;
                 anteriorDiff = refExtent.l - fotoExtent.l;
@@ -565,7 +561,7 @@ namespace MELTAZA.ELNOREN.Tools
                     break;
             }
 
-            if (viewDir == Direction.forwards || viewDir == Direction.backwards)
+            if (viewDir == Direction.Anterior || viewDir == Direction.Posterior)
             {
                 // The landmark ranges match those read into each overlay in OverlaysInitialise:
                 // 20000–20999 with 10016–10018 for coronal, and 21000–21999 with 10019–10021 for

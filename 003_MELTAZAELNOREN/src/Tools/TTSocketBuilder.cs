@@ -3,14 +3,9 @@ using System.Collections;
 using System.IO;
 
 using MELTAZA.ELNOREN;
-using MELTAZA.DBUtilities;
-using MELTAZA.ELNOREN.DataServices;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
 using MELTAZA.ELNOREN.Data;
-using MELTAZA.ELNOREN.Compatibility;
-using MELTAZA.ELNOREN.Compatibility.CommonCode;
-using MELTAZA.ELNOREN.Tools.CommonCode;
 
 
 
@@ -88,8 +83,8 @@ namespace MELTAZA.ELNOREN.Tools
             GMMorphToFotos.CoronalOverlay = data.anteriorOverlay;
             GMMorphToFotos.SagittalOverlay = data.lateralOverlay; 
 
-            GMMorphToFotos.CoronalViewDirection = Direction.ANTERIOR;
-            GMMorphToFotos.SagittalViewDirection = Direction.LEFT_MEDIAL;
+            GMMorphToFotos.CoronalViewDirection = Direction.Anterior;
+            GMMorphToFotos.SagittalViewDirection = Direction.Medial;
 
             GMMorphToFotos.PreferredViewForLandmarkLevels = data.preferredViewForLandmarkLevels;
             GMMorphToFotos.UnpreferredViewForLandmarkLevels = data.unpreferredViewForLandmarkLevels;
@@ -156,7 +151,7 @@ namespace MELTAZA.ELNOREN.Tools
                 // MPT-to-FLARE_TOP span; a longer span is left as it is.
                 if (midZMorSource > midZMor)
                 {
-                    GMMorphToFotos.StretchGeoModelToSourceGeoModel(WorkingBodyPartName, GMMorphToFotos.MiddleLandmarkForScaleToFotos, GMMorphToFotos.ProximalLandmarkForScaleToFotos, Landmark.LANDMARK0, Landmark.LANDMARK0);
+                    GMMorphToFotos.StretchGeoModelToSourceGeoModel(WorkingBodyPartName, GMMorphToFotos.MiddleLandmarkForScaleToFotos, GMMorphToFotos.ProximalLandmarkForScaleToFotos, Landmark.Landmark0, Landmark.Landmark0);
                 }
 
                 GMMorphToFotos.FotoModelCreateSurfaceLandmarks(DeviceType.TTSocket, "WorkingDeviceFotos", GMMorphToFotos.UnpreferredViewForLandmarkLevels);
@@ -164,7 +159,7 @@ namespace MELTAZA.ELNOREN.Tools
 
                 // The distal span is reset to the stump's distal-to-MPT gap measured before any
                 // morph, so the socket keeps the stump's distal length.
-                GM.Stretch(StretchOption.ZSCALE_LMK_TO_LMK, BlendingOption.NONE, GMMorphToFotos.DistalLandmarkForScaleToFotos, GMMorphToFotos.MiddleLandmarkForScaleToFotos, Landmark.LANDMARK0, Landmark.LANDMARK0, distZMorSource);
+                GM.Stretch(StretchOption.ZSCALE_LMK_TO_LMK, BlendingOption.None, GMMorphToFotos.DistalLandmarkForScaleToFotos, GMMorphToFotos.MiddleLandmarkForScaleToFotos, Landmark.Landmark0, Landmark.Landmark0, distZMorSource);
 
                 GM.Copy(GM.Active, ResampledUnadjustedDeviceName);
             }
@@ -177,7 +172,7 @@ namespace MELTAZA.ELNOREN.Tools
             midZMor = GMEnquire.ZGapBetweenLandmarks(GMMorphToFotos.MiddleLandmarkForScaleToFotos, GMMorphToFotos.ProximalLandmarkForScaleToFotos);
             if (midZMorSource > midZMor)
             {
-                GMMorphToFotos.StretchGeoModelToSourceGeoModel(WorkingBodyPartName, GMMorphToFotos.MiddleLandmarkForScaleToFotos, GMMorphToFotos.ProximalLandmarkForScaleToFotos, Landmark.LANDMARK0, Landmark.LANDMARK0);
+                GMMorphToFotos.StretchGeoModelToSourceGeoModel(WorkingBodyPartName, GMMorphToFotos.MiddleLandmarkForScaleToFotos, GMMorphToFotos.ProximalLandmarkForScaleToFotos, Landmark.Landmark0, Landmark.Landmark0);
             }
 
 
@@ -191,7 +186,7 @@ namespace MELTAZA.ELNOREN.Tools
             GMMorphToFotos.FotoModelCreateSurfaceLandmarks(DeviceType.TTSocket, "WorkingDeviceFotos", GMMorphToFotos.PreferredViewForLandmarkLevels);
 
 
-            GM.Stretch(StretchOption.ZSCALE_LMK_TO_LMK, BlendingOption.NONE, GMMorphToFotos.DistalLandmarkForScaleToFotos, GMMorphToFotos.MiddleLandmarkForScaleToFotos, Landmark.LANDMARK0, Landmark.LANDMARK0, distZMorSource);
+            GM.Stretch(StretchOption.ZSCALE_LMK_TO_LMK, BlendingOption.None, GMMorphToFotos.DistalLandmarkForScaleToFotos, GMMorphToFotos.MiddleLandmarkForScaleToFotos, Landmark.Landmark0, Landmark.Landmark0, distZMorSource);
 
             // The unadjusted copy is taken before any adjustments, and the foto-contour check
             // below runs against it.
@@ -426,7 +421,7 @@ namespace MELTAZA.ELNOREN.Tools
                 // Left limbs are mirrored so the PTS patch and scaling work in right-side
                 // orientation, and they are mirrored back at the end; both mirror calls must stay
                 // paired.
-                if (data.amputationSide == Side.LEFT)
+                if (data.amputationSide == Side.Left)
                 {
                     GM.Mirror();
                 }
@@ -480,7 +475,7 @@ namespace MELTAZA.ELNOREN.Tools
                     GM.PatchSetDisplacements("PTSSuspension", 0, 0, requiredPFAPatchML);
                     GM.PatchApply("PTSSuspension");
                 }
-                if (data.amputationSide == Side.LEFT)
+                if (data.amputationSide == Side.Left)
                 {
                     GM.Mirror();
                 }
