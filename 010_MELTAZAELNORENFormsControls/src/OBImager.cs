@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.VisualC;
 using System.Collections;
-using ChameleonAPI;
 
 namespace MELTAZA.ELNOREN.Forms.Controls
 {
@@ -482,6 +481,12 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			{
 				return mouseMode;
 			}
+			set
+			{
+				Mouse old = mouseMode;
+				mouseMode = value;
+				if (old != value) FireMouseModeChanged(old, value);
+			}
 		}
 
         unsafe public Style DrawStyle
@@ -804,7 +809,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             }
         }
 
-        unsafe public void OverlayMirror(CPlusPlusTypes.OBImagerTypes.Axis2D mirrorAxis)
+        unsafe public void OverlayMirror(CPlusPlusTypes.Axis2D mirrorAxis)
         {
             // With no active overlay this silently does nothing instead of throwing.
             if (obImageActive != null)

@@ -13,7 +13,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 
 		private PatchBrowser.PatchSelectedEventHandler m_PatchSelectedEvent;
 
-		protected int m_PatchSize;
+		public int patchSize;
 
 		protected int m_Rows;
 
@@ -85,7 +85,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			this.m_Columns = 0;
 			this.m_MirrorInX = 0;
 			// Default patch edge, in pixels, until changed.
-			this.m_PatchSize = 48;
+			this.patchSize = 48;
 		}
 
 		public static int Initialize()
