@@ -3356,7 +3356,8 @@ namespace MELTAZA.ELNOREN.Editors {
 			if (component != null && component.UserFilterCriteria != null) {
 				foreach (DictionaryEntry pair in component.UserFilterRequiredProperties) {
 					PropertyValuePair newPair = (PropertyValuePair) pair.Value;
-					requiredProperties.Add(newPair.name, newPair.key, newPair.sortType);
+					if (!requiredProperties.propertyExists(newPair.key))
+						requiredProperties.Add(newPair.name, newPair.key, newPair.sortType);
 				}
 			}
 			return requiredProperties;

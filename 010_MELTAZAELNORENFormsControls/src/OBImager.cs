@@ -98,6 +98,8 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             WriteFile = 515,
             ReadFile = 514,
             Unknown = 256,
+            // The alignment tool could not be made from the scale face (fiducial) markers (photo editor, 014).
+            OBImagerError_FIDUCIAL_MARKERS = 1082,
         }
 
         #region enums
@@ -127,6 +129,13 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             MouseShade = 2,
             MousePaint = 1,
             MouseNone = 0,
+            // The photo editor's (014) own modes, which the engine's list above does not hold.
+            SelectPan = 24,
+            SetMarker = 25,
+            MarkerCameraCalibration = 26,
+            ViewContour = 27,
+            AddNotch = 28,
+            ZoomToFit = 29,
         }
 
         public enum Style
@@ -134,6 +143,11 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             Style3 = 3,
             Style2 = 2,
             Style1 = 1,
+            // The photo editor's (014) own drawing styles.
+            Solid = 4,
+            Curves = 5,
+            Halo = 6,
+            Contour = 7,
         }
 
         public enum CoordinateSystem
@@ -176,6 +190,11 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             AlignmentToolTranslate = 2,
             Patch = 1,
             NoEntity = 0,
+            // The edge patches' height handles of the photo editor (014).
+            PatchMedialFlareHeight = 10,
+            PatchLateralFlareHeight = 11,
+            PatchMedialWastageHeight = 12,
+            PatchLateralWastageHeight = 13,
         }
 
         //
@@ -224,6 +243,23 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             // Summary:
             //     Associate changes with the lead bitmap
             LeadBitmap = 1
+,
+            //
+            // Summary:
+            //     No objects
+            None = 0,
+            //
+            // Summary:
+            //     The texts placed at the contour markers (photo editor, 014)
+            ContourMarkerText = 1024,
+            //
+            // Summary:
+            //     The texts made for this session only (photo editor, 014)
+            ThisTimeTexts = 2048,
+            //
+            // Summary:
+            //     The patches interpolated between the views (photo editor, 014)
+            InterpolatedPatches = 4096
         }
 
         /// <summary>
@@ -242,11 +278,23 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             TrigColFromSectionGrad = 8,
             TrigColFromWholeImage = 4,
             BlurWorkingImage = 1,
+            // The photo editor's (014) own options.
+            OBIM_SQUARISE_CONTOUR = 4096,
+            ImageObjectColour = 8192,
+            WhiteObjectOnBlackBackground = 16384,
+            ConnectedWithProximalAreaThresholdCenterMarker = 32768,
+            AutoPhoto = 65536,
+            BackgroundThreshold = 131072,
+            NegativeFirstDerivativeThreshold = 262144,
+            ArrayFilter = 524288,
         }
 
         public enum LoadContourFileOption
         {
             TTUpdateOldProximalAlignToolLength = 1,
+            // The photo editor's (014) own options.
+            CompletionSave = 2,
+            UnPackageAndLoad = 4,
         }
 
         #endregion enums
@@ -500,7 +548,11 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             }
         }
 
-        public int FileFormat
+        /// <summary>
+        /// The format of the pictures the control saves (screenshots); the views keep their photos
+        /// as they were loaded.
+        /// </summary>
+        public MELTAZA.ELNOREN.FileFormat FileFormat
         {
             set { }
         }

@@ -970,7 +970,7 @@ namespace MELTAZA.ELNOREN.Printing
         /// <returns>string - The socket name to print</returns>
         private string GetSocketDisplayName()
         {
-            string socketArticleCode = DataBlob.GetPrintValue("SocketStyle", "").ToString();
+            string socketArticleCode = DataBlob.GetJobValue("SocketStyle", "", "Component Selection", "Components").ToString();
             string socketDisplayName = "";
 
             if (socketArticleCode != "")

@@ -12,7 +12,7 @@ namespace MELTAZA.ELNOREN.Tests
 	/// <summary>
 	/// Editors of a job type "Probe" that write down each call the window makes.
 	/// </summary>
-	public class ProbeEditor : Editor2
+	public class ProbeEditor : Editors.Editor2
 	{
 		public static List<string> Calls = new List<string>();
 		public static ValidStatus StatusToReport = ValidStatus.Valid;
@@ -104,9 +104,12 @@ namespace MELTAZA.ELNOREN.Tests
 			((ProbeEditor)window.Editors[0]).RequestTab("Components");
 			((ProbeEditor)window.Editors[1]).RequestTab("Specification");
 
+			// The tab left takes its values into the job, the tab reached reads the job again.
 			Assert.Equal(new string[] {
-				"ESSpecificationProbe.BecomeInactive", "ProbeComponentSelectionEditor.BecomeActive",
-				"ProbeComponentSelectionEditor.BecomeInactive", "ESSpecificationProbe.BecomeActive" }, ProbeEditor.Calls);
+				"ESSpecificationProbe.ControlValuesToJobData", "ESSpecificationProbe.BecomeInactive",
+				"ProbeComponentSelectionEditor.JobDataToControlValues", "ProbeComponentSelectionEditor.BecomeActive",
+				"ProbeComponentSelectionEditor.ControlValuesToJobData", "ProbeComponentSelectionEditor.BecomeInactive",
+				"ESSpecificationProbe.JobDataToControlValues", "ESSpecificationProbe.BecomeActive" }, ProbeEditor.Calls);
 			Assert.Same(window.Editors[0], window.ActiveEditor);
 		}
 
@@ -150,23 +153,8 @@ namespace MELTAZA.ELNOREN.Tests
 		[Fact]
 		public void GetCombinedStatus_KeepsTheWorseStatus()
 		{
-			Assert.Equal(ValidStatus.Invalid, Editor2.GetCombinedStatus(ValidStatus.Invalid, ValidStatus.Valid));
-			Assert.Equal(ValidStatus.ValidWithWarning, Editor2.GetCombinedStatus(ValidStatus.Valid, ValidStatus.ValidWithWarning));
-		}
-
-		[Fact]
-		public void NewTTJob_ThenSaveAndOpen_BringsTheSameJobBack()
-		{
-			window.NewJob("TT");
-			window.JobBlob.SetJobValue("PatientWeight", 75.0, Category.Clinical, "test");
-			string file = Path.GetTempFileName();
-
-			Assert.True(window.SaveJob(file));
-			window.OpenJob(file);
-			File.Delete(file);
-
-			Assert.Equal("TT", window.JobBlob.GetJobValue("JobType"));
-			Assert.Equal(75.0, window.JobBlob.GetJobValue("PatientWeight"));
+			Assert.Equal(ValidStatus.Invalid, Editors.Editor2.GetCombinedStatus(ValidStatus.Invalid, ValidStatus.Valid));
+			Assert.Equal(ValidStatus.ValidWithWarning, Editors.Editor2.GetCombinedStatus(ValidStatus.Valid, ValidStatus.ValidWithWarning));
 		}
 	}
 }

@@ -461,6 +461,8 @@ namespace MELTAZA.ELNOREN.Editors
             // Put the OSEngine (which was opened when checking the country ID) into the blob.  This way
             // the editors in the next tab will already be connected.
             success &= MyDataBlob.SetStateValue("osEngine", esSpecificationHandler.OSHandler.Engine, Data.Category.Transient, MyName );
+            // The QA engine likewise, which the component editors take up (state value "qaEngine").
+            success &= MyDataBlob.SetStateValue("qaEngine", esSpecificationHandler.QaHandler.QAEngine, Data.Category.Transient, MyName );
 		    
             return success;
 		}

@@ -1573,7 +1573,7 @@ namespace MELTAZA.ELNOREN.Editors
             }
         }
 
-        protected Data.QAEngineHandler QaHandler
+        protected internal Data.QAEngineHandler QaHandler
         {
             get
             {

@@ -72,7 +72,7 @@ namespace MELTAZA.ELNOREN.Data
         protected virtual void CheckWhetherCustomerUpdateAvailable()
         {
             DataSet versionSet = new DataSet();
-            string path = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+            string path = Path.GetDirectoryName((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location);
             path = Path.Combine(path, "CustomerVersionInfo.xml");  // fixed filename, never get location from customer 
             if (File.Exists(path))
             {

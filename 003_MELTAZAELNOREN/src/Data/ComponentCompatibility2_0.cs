@@ -1,7 +1,5 @@
 using MELTAZA.ELNOREN;
 using System;
-using MELTAZA.ELNOREN.SDM;
-using OBCommonType;
 
 namespace MELTAZA.ELNOREN.Data
 {

@@ -1,6 +1,4 @@
 using MELTAZA.ELNOREN;
-using MELTAZA.ELNOREN.SDM;
-using OBCommonType;
 
 namespace MELTAZA.ELNOREN.Data
 {

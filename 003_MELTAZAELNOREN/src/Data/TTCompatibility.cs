@@ -166,7 +166,7 @@ namespace MELTAZA.ELNOREN.Data
                     // this is a new job so it is already in the current state.
                     // just record the version as the current version because we no
                     // longer store job versions seperately for each domain.
-                    JobBlob.SetJobValue("DataVersion", TargetVersion, Category.JOB, "");
+                    JobBlob.SetJobValue("DataVersion", TargetVersion, Category.Job, "");
                 }
                 else
                 {
@@ -190,7 +190,7 @@ namespace MELTAZA.ELNOREN.Data
                         // the validation run will need to signal a warning because you can't know what will happen, and this will put
                         // the job in an error state.
 
-                        JobBlob.SetJobValue("CompatibilityModeForValidation", true, Category.JOB, "Compatibility");
+                        JobBlob.SetJobValue("CompatibilityModeForValidation", true, Category.Job, "Compatibility");
 
                         // MIGRATE THIS PROCEDURE EASY SELECT INTO THE PROCEDURE NODE
                         UpdateProceduresFromOldEasySelect();
@@ -211,7 +211,7 @@ namespace MELTAZA.ELNOREN.Data
                     // The version is only stamped when some step actually flagged the job as
                     // updated, so a job with nothing to migrate keeps its original version.
                     if (UpdateStatus == CompatibilityStatus.JobUpdated)
-                        JobBlob.SetJobValue("DataVersion", TargetVersion, Category.JOB, "");
+                        JobBlob.SetJobValue("DataVersion", TargetVersion, Category.Job, "");
                 }
             }
 
@@ -587,7 +587,7 @@ namespace MELTAZA.ELNOREN.Data
         private void LoadTTSocketBuilderDataFromBlob()
         {
             data.socketStyle = JobBlob.GetJobValue("SocketStyle", "").ToString();
-            data.amputationSide = (Side)JobBlob.GetJobValue("AmputationSide", Side.SIDELESS);
+            data.amputationSide = (Side)JobBlob.GetJobValue("AmputationSide", Side.None);
             data.anteriorOverlay = JobBlob.GetJobValue("AnteriorOverlay", "").ToString();
             data.lateralOverlay = JobBlob.GetJobValue("LateralOverlay", "").ToString();
 
@@ -628,7 +628,7 @@ namespace MELTAZA.ELNOREN.Data
         /// </summary>
         private void StumpAndSocketBuild()
         {
-            bool defaultFlag = true, negativeLFCMarkerAngle = defaultFlag, negativeMPTMarkerAngle = defaultFlag, negativeTDEMarkerAngle = defaultFlag, negativeFCMarkerAngle = defaultFlag, negativeScaleMarker2Angle = defaultFlag, negativeScaleMarker1Angle = defaultFlag, xAxisProjectiondirection = defaultFlag, lastFlag = defaultFlag;
+            bool defaultFlag = true, anteriorContourOK = defaultFlag, posteriorContourOK = defaultFlag, customPatchesOK = defaultFlag, medialFemoralCondylePatchOK = defaultFlag, medialFlarePatchOK = defaultFlag, poplitealPatchOK = defaultFlag, medialContourOK = defaultFlag, lateralContourOK = defaultFlag;
             GM.Visible = false;
 
             socketBuilder.GM = GM;
@@ -656,7 +656,7 @@ namespace MELTAZA.ELNOREN.Data
 
                 socketBuilder.StumpModelBuild(); // get the stump side and its position after repositioning
 
-                socketBuilder.SocketModelCreate(out negativeScaleMarker1Angle, out negativeScaleMarker2Angle, out negativeFCMarkerAngle, out negativeTDEMarkerAngle, out negativeMPTMarkerAngle, out negativeLFCMarkerAngle, out xAxisProjectiondirection, out lastFlag);
+                socketBuilder.SocketModelCreate(out poplitealPatchOK, out medialFlarePatchOK, out medialFemoralCondylePatchOK, out customPatchesOK, out posteriorContourOK, out anteriorContourOK, out medialContourOK, out lateralContourOK);
             }
         }
 
@@ -712,7 +712,7 @@ namespace MELTAZA.ELNOREN.Data
                     resampledImage = GraphicUtilities.ResampleImage(tempImage, resampleWidth, resampleHeight, true);
                     // The resampled image replaces the original in the job. It is saved with
                     // quality argument 30.
-                    JobBlob.SetJobValue(whichImage, GraphicUtilities.ConvertImageToByteArray(resampledImage, 30), Category.JOB, "Compatibility");
+                    JobBlob.SetJobValue(whichImage, GraphicUtilities.ConvertImageToByteArray(resampledImage, 30), Category.Job, "Compatibility");
                     resampledImage.Dispose();
                 }
 
@@ -734,7 +734,7 @@ namespace MELTAZA.ELNOREN.Data
             // conversion, the wizard resume step and the plate values.
             if (OriginalVersion == PreCompatibilityVersion)
             {
-                JobBlob.SetJobValue("SocketDesignEnabled", true, Category.JOB, "Compatibility");
+                JobBlob.SetJobValue("SocketDesignEnabled", true, Category.Job, "Compatibility");
 
                 // correct misplaced wizard patch
                 RenameProperty("DistalLengthStretchUser", "DistalLengthStretchAdjustment");
@@ -765,7 +765,7 @@ namespace MELTAZA.ELNOREN.Data
                     // The proximal tool length is only corrected for the anterior overlay, and
                     // only the anterior distal plate result is saved to the job.
                     ConvertOverlay(true, ref overlayString, out foundDistalPlateAngle, out foundDistalPlateOffsetY);
-                    JobBlob.SetJobValue("AnteriorOverlay", overlayString, Category.JOB, "Compatibility");
+                    JobBlob.SetJobValue("AnteriorOverlay", overlayString, Category.Job, "Compatibility");
                 }
 
                 // prep the lateral image
@@ -786,7 +786,7 @@ namespace MELTAZA.ELNOREN.Data
                 if (overlayString != "" && overlayString != "%%")
                 {
                     ConvertOverlay(false, ref overlayString, out lateralDistalPlateAngle, out lateralDistalPlateOffsetY);
-                    JobBlob.SetJobValue("LateralOverlay", overlayString, Category.JOB, "Compatibility");
+                    JobBlob.SetJobValue("LateralOverlay", overlayString, Category.Job, "Compatibility");
                 }
 
                 // The resume step defaults to photo selection. Each later branch picks the first
@@ -799,7 +799,7 @@ namespace MELTAZA.ELNOREN.Data
                     {
                         // basically, if we have anterior photo with contour design we want to jump to the lateral anterior scale marker tool
                         // unless it ALREADY exists
-                        lastWorkingStep = "WizardStepPlaceMarkerLateralScaleFoto1";
+                        lastWorkingStep = "WizardStepPlaceMarkerLateralDCP";
                         if (overlayInfo[1].exists)
                         {
                             if (overlayInfo[1].ContourExists)
@@ -808,11 +808,11 @@ namespace MELTAZA.ELNOREN.Data
                             }
                             else if (!overlayInfo[1].hasScaleFoto1Marker)
                             {
-                                lastWorkingStep = "WizardStepPlaceMarkerLateralScaleFoto1";
+                                lastWorkingStep = "WizardStepPlaceMarkerLateralDCP";
                             }
                             else if (!overlayInfo[1].hasScaleFoto2Marker)
                             {
-                                lastWorkingStep = "WizardStepPlaceMarkerLateralScaleFoto2";
+                                lastWorkingStep = "WizardStepPlaceMarkerLateralPCP";
                             }
                             else if (!overlayInfo[1].hasTrueDistalEndMarker)
                             {
@@ -834,11 +834,11 @@ namespace MELTAZA.ELNOREN.Data
                     }
                     else if (!overlayInfo[0].hasScaleFoto1Marker)
                     {
-                        lastWorkingStep = "WizardStepPlaceMarkerAnteriorScaleFoto1";
+                        lastWorkingStep = "WizardStepPlaceMarkerAnteriorDCP";
                     }
                     else if (!overlayInfo[0].hasScaleFoto2Marker)
                     {
-                        lastWorkingStep = "WizardStepPlaceMarkerAnteriorScaleFoto2";
+                        lastWorkingStep = "WizardStepPlaceMarkerAnteriorPCP";
                     }
                     else if (!overlayInfo[0].hasTrueDistalEndMarker)
                     {
@@ -856,14 +856,14 @@ namespace MELTAZA.ELNOREN.Data
                     }
                 }
 
-                JobBlob.SetJobValue("WizardCurrentStepID", lastWorkingStep, Category.JOB, "Compatibility");
+                JobBlob.SetJobValue("WizardCurrentStepID", lastWorkingStep, Category.Job, "Compatibility");
                 // Finished is true only when both photos have contours.
-                JobBlob.SetJobValue("WizardFinished", lastWorkingStep == "WizardFinish", Category.JOB, "Compatibility");
+                JobBlob.SetJobValue("WizardFinished", lastWorkingStep == "WizardFinish", Category.Job, "Compatibility");
                 
                 if (foundDistalPlateAngle != 0)
-                    JobBlob.SetJobValue("LinerDistalPlateAngle", foundDistalPlateAngle, Category.JOB, "Compatibility");
+                    JobBlob.SetJobValue("LinerDistalPlateAngle", foundDistalPlateAngle, Category.Job, "Compatibility");
                 if (foundDistalPlateOffsetY != 0)
-                    JobBlob.SetJobValue("LinerDistalPlateOffsetY", foundDistalPlateOffsetY, Category.JOB, "Compatibility");
+                    JobBlob.SetJobValue("LinerDistalPlateOffsetY", foundDistalPlateOffsetY, Category.Job, "Compatibility");
                 // A nonzero legacy M/L adjustment is kept only when a socket can be built to give
                 // its default. In every other outcome the value is deleted.
                 if (Convert.ToInt32(JobBlob.GetJobValue("ProximalMLAdjustment", 0)) != 0)
@@ -896,7 +896,7 @@ namespace MELTAZA.ELNOREN.Data
                         // A GeoModellerException message is parsed as an error code. A missing ob3
                         // file aborts the update; any other code, or any other exception, just
                         // drops the adjustment.
-                        if (Convert.ToInt32(e.Message) == Convert.ToInt32(CPlusPlusTypes.GMError.NO_SUCH_FILE))
+                        if (Convert.ToInt32(e.Message) == Convert.ToInt32(Forms.Controls.CPlusPlusTypes.GMError.NO_SUCH_FILE))
                             throw new OBException("Missing ob3 file", "", e.Message, e);
                         else
                             JobBlob.DeleteJobValue("ProximalMLAdjustment");
@@ -1001,12 +1001,12 @@ namespace MELTAZA.ELNOREN.Data
                     {
                         amputationSideRight = (bool)jobValue;
                         if (amputationSideRight)
-                            JobBlob.SetJobValue("AmputationSide", (int)Side.RIGHT, Category.JOB, "Compatibility");
+                            JobBlob.SetJobValue("AmputationSide", (int)Side.Right, Category.Job, "Compatibility");
                         else
                             if (amputationSideRight == false)
-                                JobBlob.SetJobValue("AmputationSide", (int)Side.LEFT, Category.JOB, "Compatibility");
+                                JobBlob.SetJobValue("AmputationSide", (int)Side.Left, Category.Job, "Compatibility");
                             else
-                                JobBlob.SetJobValue("AmputationSide", (int)Side.SIDELESS, Category.JOB, "Compatibility");
+                                JobBlob.SetJobValue("AmputationSide", (int)Side.None, Category.Job, "Compatibility");
                     }
 
                     UpdateStatus = CompatibilityStatus.JobUpdated;
@@ -1075,7 +1075,7 @@ namespace MELTAZA.ELNOREN.Data
                     // this is a new job so it is already in the current state.
                     // just record the version as the current version because we no
                     // longer store job versions seperately for each domain.
-                    JobBlob.SetJobValue("DataVersion", TargetVersion, Category.JOB, "Compatibility");
+                    JobBlob.SetJobValue("DataVersion", TargetVersion, Category.Job, "Compatibility");
                 }
                 else
                 {
@@ -1090,7 +1090,7 @@ namespace MELTAZA.ELNOREN.Data
                         UpdateSocket();
                         
                         if (UpdateStatus == CompatibilityStatus.JobUpdated)
-                            JobBlob.SetJobValue("DataVersion", TargetVersion, Category.JOB, "Compatibility");
+                            JobBlob.SetJobValue("DataVersion", TargetVersion, Category.Job, "Compatibility");
                     }
                 }
             }
@@ -1138,7 +1138,7 @@ namespace MELTAZA.ELNOREN.Data
                 // in case socket design was not enabled for the old job because it was incomplete,
                 // we set it to true now if it doesn't exist yet so that the current step will be
                 // 'Side And Style' wizard step and the user can redo the incomplete photos etc...
-                JobBlob.SetJobValue("SocketDesignEnabled", true, Category.JOB, "Compatibility");
+                JobBlob.SetJobValue("SocketDesignEnabled", true, Category.Job, "Compatibility");
                 
                 UpdateStatus = CompatibilityStatus.JobUpdated;
             }

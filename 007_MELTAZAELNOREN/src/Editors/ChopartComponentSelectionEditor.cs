@@ -6,8 +6,6 @@ namespace MELTAZA.ELNOREN.Editors
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using OsEngine.entity;
-	using DataBlob;
 	using Forms;
 	using Forms.Controls;
 	using Data;

@@ -14,7 +14,6 @@ namespace MELTAZA.ELNOREN.Editors
 	using MELTAZA.ELNOREN.Tools;
 	using MELTAZA.ELNOREN.Data;
 	using MELTAZA.ELNOREN.Forms.Controls;
-	using MELTAZA.ELNOREN.CheckinDeltas;
 
 
 	/// <exclude/>
@@ -593,16 +592,17 @@ namespace MELTAZA.ELNOREN.Editors
 				InitBasedOnLimbBuildInstance();
 				CurrentLimbBuild.InitArticleNameExtender(MyDataBlob);
 
-				// Socket design mode limits the build to OSxOnly. Otherwise the full limb mode is
-				// used. The choice is made once, when the build is first set up.
+				// Socket design mode takes socket adapters valid for socket design (ESSocket).
+				// Otherwise the full limb is built on the measured socket (ESMeasure). The choice
+				// is made once, when the build is first set up.
 				bool socketModeEnabled	= (bool) GetJobValue("SocketDesignEnabled", false);
 				if (socketModeEnabled)
 				{
-					CurrentLimbBuild.ESMode				= ESMode.OSxOnly;
+					CurrentLimbBuild.ESMode				= Enums.ESMode.ESSocket;
 				}
 				else
 				{
-					CurrentLimbBuild.ESMode				= ESMode.OSLimb;
+					CurrentLimbBuild.ESMode				= Enums.ESMode.ESMeasure;
 				}
 			}
 
@@ -710,14 +710,14 @@ namespace MELTAZA.ELNOREN.Editors
 			if (status != ValidStatus.Invalid)
 			{
 				// In show-all mode the detailed incompatibility check decides. A user-filter cause
-				// (AssemblyFilter) alone does not make the tab incomplete, since the user chose to
+				// (UserFilter) alone does not make the tab incomplete, since the user chose to
 				// hide those items.
 				if (currentBuild.ShowAll)
 				{
 					IncompatibilityCause reason = CurrentLimbBuild.CheckComponentIncompatibilities();
-					if (reason != IncompatibilityCause.None && reason != IncompatibilityCause.AssemblyFilter)
+					if (reason != IncompatibilityCause.None && reason != IncompatibilityCause.UserFilter)
 					{
-						if (reason == IncompatibilityCause.IncompleteBuild)
+						if (reason == IncompatibilityCause.Incomplete)
 						{
 							controls.AddInvalidElement(null, GetTranslation(90001, "The prosthesis is not fully specified"), ValidStatus.Incomplete);
 						}
@@ -945,13 +945,13 @@ namespace MELTAZA.ELNOREN.Editors
 
 		protected virtual void InitFilterDescriptions()
 		{
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-electronic", IncompatibilityCause.ModuleIncompatibility, GetTranslation(90100)));
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-prosthesisContents", IncompatibilityCause.ModuleIncompatibility, GetTranslation(90101)));
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-physical", IncompatibilityCause.AssemblyIncompatibility, GetTranslation(90102)));
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-general", IncompatibilityCause.AssemblyIncompatibility, GetTranslation(90103)));
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-clearance", IncompatibilityCause.ClearanceFilter, GetTranslation(90104)));
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-patient", IncompatibilityCause.PatientFilter, GetTranslation(90106)));
-			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-userFilter", IncompatibilityCause.AssemblyFilter, GetTranslation(90105)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-electronic", IncompatibilityCause.Electronic, GetTranslation(90100)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-prosthesisContents", IncompatibilityCause.Electronic, GetTranslation(90101)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-physical", IncompatibilityCause.Physical, GetTranslation(90102)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-general", IncompatibilityCause.Physical, GetTranslation(90103)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-clearance", IncompatibilityCause.Clearance, GetTranslation(90104)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-patient", IncompatibilityCause.Patient, GetTranslation(90106)));
+			CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-userFilter", IncompatibilityCause.UserFilter, GetTranslation(90105)));
 		}
 
 		protected virtual bool FillBlobWithComponentInfo()
@@ -1310,7 +1310,7 @@ namespace MELTAZA.ELNOREN.Editors
 								{
 									FunctionalIncompatibilities.AddIncompatibility(item, row, filterDescription.Description, filterDescription.IncompatibilityCause);
 								}
-								else if (itemProperties.propertyExists(filterDescription.FilterName) && filterDescription.IncompatibilityCause == IncompatibilityCause.AssemblyFilter && tickFilteredInItems)
+								else if (itemProperties.propertyExists(filterDescription.FilterName) && filterDescription.IncompatibilityCause == IncompatibilityCause.UserFilter && tickFilteredInItems)
 								{
 									item.AddStatusIcon("filteredInByUser", ilIconSource.Images[6], ContentAlignment.TopLeft);
 								}
@@ -1327,7 +1327,7 @@ namespace MELTAZA.ELNOREN.Editors
 
 								if (componentStatus.ItemNoneDisabled)
 								{
-									FunctionalIncompatibilities.AddIncompatibility(item, row, IncompatibilityCause.AssemblyIncompatibility);
+									FunctionalIncompatibilities.AddIncompatibility(item, row, IncompatibilityCause.Physical);
 								}
 							}
 						}
@@ -1391,15 +1391,15 @@ namespace MELTAZA.ELNOREN.Editors
 				// Only one status icon is chosen, in priority order: assembly or module
 				// incompatibility, then clearance, then user filter, then any other cause. An item
 				// with both a clearance and a module cause shows only the incompatibility icon.
-				if (ShowIncompatibilityIcons && (incompatibility.ContainsCause(IncompatibilityCause.AssemblyIncompatibility) || incompatibility.ContainsCause(IncompatibilityCause.ModuleIncompatibility)))
+				if (ShowIncompatibilityIcons && (incompatibility.ContainsCause(IncompatibilityCause.Physical) || incompatibility.ContainsCause(IncompatibilityCause.Electronic)))
 				{
 					incompatibility.IncompatibleItem.AddStatusIcon("functionallyIncompatible", ilIconSource.Images[2], ContentAlignment.TopRight);
 				}
-				else if (ShowClearanceIcons && incompatibility.ContainsCause(IncompatibilityCause.ClearanceFilter))
+				else if (ShowClearanceIcons && incompatibility.ContainsCause(IncompatibilityCause.Clearance))
 				{
 					incompatibility.IncompatibleItem.AddStatusIcon("clearanceRestricted", ilIconSource.Images[4], ContentAlignment.TopRight);
 				}
-				else if  (incompatibility.ContainsCause(IncompatibilityCause.AssemblyFilter))
+				else if  (incompatibility.ContainsCause(IncompatibilityCause.UserFilter))
 				{
 					if (showUserFilterIcons)
 					{

@@ -434,8 +434,8 @@ namespace MELTAZA.ELNOREN.Editors
                     conditions.Add("catalogueCode", catalogueCode);
 
                     PropertyValueCollection fieldsToGet = new PropertyValueCollection();
-                    fieldsToGet.Add(OSHandler.CatalogueDescription, "catalogueDescription", sortOrder.unsorted);
-                    fieldsToGet.Add(OSHandler.CatalogueNote, "catalogueNote", sortOrder.unsorted);
+                    fieldsToGet.Add(OSHandler.CatalogueDescription, "catalogueDescription", sortOrder.none);
+                    fieldsToGet.Add(OSHandler.CatalogueNote, "catalogueNote", sortOrder.none);
                     fieldsToGet.Add("image");
 
                     OSArticleQueryResultSet result = OSHandler.Engine.performQuery(conditions, fieldsToGet, "Catalogue", "Info");

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using MELTAZA.ELNOREN.CustomControls;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Tools;
 

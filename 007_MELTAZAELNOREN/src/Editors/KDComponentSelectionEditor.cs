@@ -9,17 +9,9 @@ using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Tools;
 using OBED;
 using System.Drawing.Design;
-using OBDataAdapter.Util;
 
-using ILanguage = CI.GUI.ILanguage;
-using EBDictionary = CI.Globalisation.ELanguageBlob;
-using IDataBlobber = CI.Database.ID3DataBlobber;
-using DataBlobRowCell = CI.Database.D3DataBlobRowCell;
 
 using OBObjCollection = MELTAZA.ELNOREN.Forms.Controls.OBObjCollection;
-using OBFileUtilities;
-using OBCommonControls.Forms;
-using OBCommonControls;
 
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -229,7 +229,7 @@ namespace MELTAZA.ELNOREN.Editors
             this.LayoutComboxBoxes();
             // Any side other than right, including a missing value, which defaults to left, maps
             // to "l".
-            if (((AmpSide) base.GetJobValue("AmputationSide", AmpSide.left)) == AmpSide.right)
+            if (((AmpSide) base.GetJobValue("AmputationSide", AmpSide.Left)) == AmpSide.Right)
             {
                 this.CurrentLimbBuild.Side = "r";
             }
@@ -587,8 +587,8 @@ namespace MELTAZA.ELNOREN.Editors
         protected override void InitFilterDescriptions()
         {
             base.InitFilterDescriptions();
-            this.CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-physicalKnee", IncompatibilityCause.Mechanical, base.GetTranslation(0x16058L)));
-            this.CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-physicalFoot", IncompatibilityCause.Mechanical, base.GetTranslation(0x16059L)));
+            this.CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-physicalKnee", IncompatibilityCause.Physical, base.GetTranslation(0x16058L)));
+            this.CurrentLimbBuild.AddFilterDescription(new FilterDescription("esGreyed-physicalFoot", IncompatibilityCause.Physical, base.GetTranslation(0x16059L)));
         }
 
         /// <summary>
@@ -922,7 +922,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// rows' selections is marked mechanically incompatible. Items with no alignment type are
         /// never marked.
         /// </summary>
-        protected void UpdateAlignmentMatrixIcons(OBRowSelector targetRow, OBRowSelector[] comparisonRows)
+        protected void UpdateAlignmentMatrixIcons(OBRowSelector targetRow, params OBRowSelector[] comparisonRows)
         {
             ArrayList matrixAlignment = this.GetMatrixAlignment(comparisonRows);
             foreach (OBRowSelectorItem item in targetRow)
@@ -938,7 +938,7 @@ namespace MELTAZA.ELNOREN.Editors
                 }
                 if (propertys.propertyExists("alignmentType") && (!(propertys["alignmentType"].firstValue is DBNull) && !this.CurrentLimbBuild.CheckForMutualExclusivity(propertys, matrixAlignment, "alignmentType")))
                 {
-                    this.FunctionalIncompatibilities.AddIncompatibility(item, IncompatibilityCause.Mechanical);
+                    this.FunctionalIncompatibilities.AddIncompatibility(item, IncompatibilityCause.Physical);
                 }
             }
         }

@@ -5,8 +5,6 @@ using MELTAZA.ELNOREN;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Tools;   
 using MELTAZA.ELNOREN.Editors;
-using MELTAZA.ELNOREN.ED;
-using MELTAZA.ELNOREN.Technical;
 
 namespace MELTAZA.ELNOREN.Editors
 {

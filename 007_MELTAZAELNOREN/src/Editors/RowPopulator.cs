@@ -207,24 +207,24 @@ namespace MELTAZA.ELNOREN.Editors {
 			}
 
 			if (ShowSideIcons) {
-				Side side = Side.N;
+				Side side = Side.None;
 				// If a part lists both "l" and "r", it is treated as having no side, and no side
 				// icon is shown.
 				if (properties != null && properties.propertyExists("side")) {
 					if (properties["side"].ContainsValue("l") && properties["side"].ContainsValue("r")) {
-						side = Side.N;
+						side = Side.None;
 					} else {
 						if (properties["side"].ContainsValue("l")) {
-							side = Side.L;
+							side = Side.Left;
 						} else if (properties["side"].ContainsValue("r")) {
-							side = Side.R;
+							side = Side.Right;
 						}
 					}
 				}
 
-				if (side == Side.L && LeftIcon != null) {
+				if (side == Side.Left && LeftIcon != null) {
 					rowItem.AddStatusIcon("side", LeftIcon, ContentAlignment.BottomRight);
-				} else if (side == Side.R && RightIcon != null) {
+				} else if (side == Side.Right && RightIcon != null) {
 					rowItem.AddStatusIcon("side", RightIcon, ContentAlignment.BottomRight);
 				} else {
 					// Clears any icon left from an earlier SetText call when the side is gone or

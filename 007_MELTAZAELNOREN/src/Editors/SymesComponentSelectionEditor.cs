@@ -4,11 +4,8 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using MELTAZA.ELNOREN.Hardware;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Forms.Controls;
-using MELTAZA.ELNOREN.JobTechniqueComponent;
-using MELTAZA.ELNOREN.GUI.Handlers;
 
 namespace MELTAZA.ELNOREN.Editors
 {    

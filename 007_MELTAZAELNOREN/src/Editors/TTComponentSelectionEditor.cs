@@ -9,11 +9,6 @@ using System.Windows.Forms;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Tools;
-using MELTAZA.ELNOREN.Utils;
-using OB.Base.Files;
-using OB.Base.Interfaces;
-using OB.Base.Data.ADODB;
-using OB.Base.Messaging;
 
 
 namespace MELTAZA.ELNOREN.Editors

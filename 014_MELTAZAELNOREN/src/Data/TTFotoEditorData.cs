@@ -186,14 +186,14 @@ namespace MELTAZA.ELNOREN.Data {
 		/// per direction.
 		/// </summary>
 		public ArrayList patchInfoList  = new ArrayList (new TTFotoEditor.PatchInfo[8]  {
-																			  new TTFotoEditor.PatchInfo("ET", Direction.CW, 4.0, 35.0), 
-																			  new TTFotoEditor.PatchInfo("Tibia", Direction.CW, 4.0, 120.0),
-																			  new TTFotoEditor.PatchInfo("PTB", Direction.CW, -3.0, 13.0), 
-																			  new TTFotoEditor.PatchInfo("Round", Direction.CW, 4.0, 35.0),
-																			  new TTFotoEditor.PatchInfo("Square", Direction.CW, 4.0, 50.0), 
-																			  new TTFotoEditor.PatchInfo("Fibula", Direction.CCW, 4.0, 60.0), 
-																			  new TTFotoEditor.PatchInfo("Round", Direction.CCW, 4.0, 35.0), 
-																			  new TTFotoEditor.PatchInfo("Square", Direction.CCW, 4.0, 50.0)
+																			  new TTFotoEditor.PatchInfo("ET", Direction.Anterior, 4.0, 35.0), 
+																			  new TTFotoEditor.PatchInfo("Tibia", Direction.Anterior, 4.0, 120.0),
+																			  new TTFotoEditor.PatchInfo("PTB", Direction.Anterior, -3.0, 13.0), 
+																			  new TTFotoEditor.PatchInfo("Round", Direction.Anterior, 4.0, 35.0),
+																			  new TTFotoEditor.PatchInfo("Square", Direction.Anterior, 4.0, 50.0), 
+																			  new TTFotoEditor.PatchInfo("Fibula", Direction.Lateral, 4.0, 60.0), 
+																			  new TTFotoEditor.PatchInfo("Round", Direction.Lateral, 4.0, 35.0), 
+																			  new TTFotoEditor.PatchInfo("Square", Direction.Lateral, 4.0, 50.0)
 																			  });
 
 		/// <summary>

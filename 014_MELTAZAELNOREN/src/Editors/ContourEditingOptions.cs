@@ -5,9 +5,6 @@ using System.Windows.Forms;
 
 using MELTAZA.ELNOREN;
 using MELTAZA.ELNOREN.Data;
-using OBCommonConstant;
-using OBCommonControls;
-using OBTranslation;
 using MELTAZA.CI;
 
 namespace MELTAZA.ELNOREN.Editors

@@ -4,6 +4,8 @@ namespace MELTAZA.ELNOREN.Editors
     using MELTAZA.ELNOREN;
     using MELTAZA.ELNOREN.Forms.Controls;
     using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
+    using OBImagerTypes = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes;
+    using Side = MELTAZA.ELNOREN.Side;
     using System.Drawing;
 
     /// <summary>
@@ -68,7 +70,7 @@ namespace MELTAZA.ELNOREN.Editors
         internal static void ShowAlignmentTool(OBImager obImager, Side amputationSide, Direction viewDirection, int refPieceOrientation, OBImagerTypes.Landmark highLevelMarker, int contourTriggerLevelDefault, double refPieceLength, double alignmentToolRefLengthMM, double alignmentToolAngleSF1SF2Degrees, out int errorCode)
         {
             // Reset and enable marker error cases.
-            errorCode = Convert.ToInt32(OBImager.OBImagerError.OBImagerError_None);
+            errorCode = Convert.ToInt32(OBImager.OBImagerError.OK);
 
             // Lateral views get boundary lines on the calibration piece, placed at half its length
             // and 5 mm short of its end. The offset of 6 points one way or the other, depending on
@@ -79,7 +81,7 @@ namespace MELTAZA.ELNOREN.Editors
                 double boundaryMarkX = refPieceLength / 2;
                 double boundaryMarkY = refPieceLength - 5;
                 double boundaryMarkOffset;
-                if (amputationSide == Side.Medial)
+                if (amputationSide == Side.Left)
                 {
                     if (refPieceOrientation <= 0)
                     {
@@ -107,10 +109,10 @@ namespace MELTAZA.ELNOREN.Editors
             // Using this approach means the searched contour could have holes in it depending on reveal each subsequent
             // filtering step. Why not collect up all contours first and then do the filtering? There is a minimum size for
             // losing data altogether.
-            obImager.FindContour(OBImager.FindContourOption.BackgroundThreshold | OBImager.FindContourOption.NegativeFirstDerivativeThreshold | OBImager.FindContourOption.ArrayFilter, OBImagerTypes.Landmark.GrossAreaRestrictionCentre, contourTriggerLevelDefault, 0.3, 20, 2, 300, 5000, errorCode);
+            errorCode = obImager.FindContour(OBImager.FindContourOption.BackgroundThreshold | OBImager.FindContourOption.NegativeFirstDerivativeThreshold | OBImager.FindContourOption.ArrayFilter, OBImagerTypes.Landmark.GrossAreaRestrictionCentre, (short)contourTriggerLevelDefault, 0.3, 20, 2, 300, 5000, errorCode);
             // If contour finding reports an error, the method returns before any tool is built. A
             // tool that cannot be created is reported as a fiducial marker error.
-            if(errorCode != Convert.ToInt32(OBImager.OBImagerError.OBImagerError_None))
+            if(errorCode != Convert.ToInt32(OBImager.OBImagerError.OK))
             {
                 return;
             }
@@ -150,9 +152,9 @@ namespace MELTAZA.ELNOREN.Editors
             // to radians. For example, a 10 degree setting shifts it by about 0.1745 rad. In
             // coronal and AP views the sign depends only on the side. In the lateral view it also
             // flips with refPieceOrientation. Any other view or side leaves thetaTool unchanged.
-            if ((viewDirection == Direction.Coronal) || (viewDirection == Direction.AnteriorPosterior))
+            if ((viewDirection == Direction.Anterior) || (viewDirection == Direction.Anterior))
             {
-                if (side == Side.Medial)
+                if (side == Side.Left)
                 {
                     // SF1 is lateral (to the left in coronal and AP view) for medial amputation
                     if (refPieceOrientation <= 0)
@@ -164,7 +166,7 @@ namespace MELTAZA.ELNOREN.Editors
                         thetaTool = thetaMarkers - (alignmentToolAngleSF1SF2Degrees * Math.PI / 180);
                     }
                 }
-                else if (side == Side.Lateral)
+                else if (side == Side.Right)
                 {
                     // SF1 is medial (to the right in coronal and AP view) for lateral amputation
                     if (refPieceOrientation <= 0)
@@ -179,7 +181,7 @@ namespace MELTAZA.ELNOREN.Editors
             }
             else if (viewDirection == Direction.Lateral)
             {
-                if (side == Side.Medial)
+                if (side == Side.Left)
                 {
                     if (refPieceOrientation <= 0)
                     {
@@ -190,7 +192,7 @@ namespace MELTAZA.ELNOREN.Editors
                         thetaTool = thetaMarkers - (alignmentToolAngleSF1SF2Degrees * Math.PI / 180);
                     }
                 }
-                else if (side == Side.Lateral)
+                else if (side == Side.Right)
                 {
                     if (refPieceOrientation <= 0)
                     {
@@ -232,7 +234,7 @@ namespace MELTAZA.ELNOREN.Editors
             // the turning direction.
             thetaDiff = Math.Atan2(b.x * a.y - a.x * b.y, b.x * a.x + b.y * a.y);
 
-            if ((viewDirection == Direction.Coronal) || (viewDirection == Direction.AnteriorPosterior))
+            if ((viewDirection == Direction.Anterior) || (viewDirection == Direction.Anterior))
             {
                 if (refPieceOrientation <= 0)
                 {
@@ -241,22 +243,22 @@ namespace MELTAZA.ELNOREN.Editors
                     // with orientation. A zero angle counts as medial, except in a lateral view
                     // with orientation at or below 0, where it counts as medial through the >=
                     // test.
-                    side = (thetaDiff <= 0) ? Side.Medial : Side.Lateral;
+                    side = (thetaDiff <= 0) ? Side.Left : Side.Right;
                 }
                 else
                 {
-                    side = (thetaDiff <= 0) ? Side.Medial : Side.Lateral;
+                    side = (thetaDiff <= 0) ? Side.Left : Side.Right;
                 }
             }
             else if (viewDirection == Direction.Lateral)
             {
                 if (refPieceOrientation <= 0)
                 {
-                    side = (thetaDiff >= 0) ? Side.Medial : Side.Lateral;
+                    side = (thetaDiff >= 0) ? Side.Left : Side.Right;
                 }
                 else
                 {
-                    side = (thetaDiff <= 0) ? Side.Medial : Side.Lateral;
+                    side = (thetaDiff <= 0) ? Side.Left : Side.Right;
                 }
             }
             // Side.None is returned for any view direction other than coronal, AP or lateral.
@@ -347,7 +349,7 @@ namespace MELTAZA.ELNOREN.Editors
                 // An exception from the contour query is turned into a false return. The existing
                 // tool is then left untouched, because the delete happens only after every query
                 // has succeeded.
-                obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FirstIntersect, proximalRefPt, directionAtoB, alignmentPoint, temp); // set base of alignment tool to entry point of alignment line into contour
+                obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindFirstAndLastPoints, proximalRefPt, directionAtoB, alignmentPoint, temp); // set base of alignment tool to entry point of alignment line into contour
             }
             catch
             {
@@ -368,7 +370,7 @@ namespace MELTAZA.ELNOREN.Editors
             {
                 try
                 {
-                    obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.LastIntersect, referencePoint, directionAng90toA, alignmentPoint, temp);
+                    obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindExtremePoints, referencePoint, directionAng90toA, alignmentPoint, temp);
                 }
                 catch
                 {
@@ -383,7 +385,7 @@ namespace MELTAZA.ELNOREN.Editors
             {
                 try
                 {
-                    obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.LastIntersect, referencePoint, directionAng90toA, alignmentPoint, temp);
+                    obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindExtremePoints, referencePoint, directionAng90toA, alignmentPoint, temp);
                 }
                 catch
                 {
@@ -469,9 +471,9 @@ namespace MELTAZA.ELNOREN.Editors
             // get contour if one does not exist
             if (obImager.ContourSize <= 10)
             {
-                int errorCodeFindContour = System.Convert.ToInt32(OBImager.OBImagerError.OBImagerError_None);
+                int errorCodeFindContour = System.Convert.ToInt32(OBImager.OBImagerError.OK);
 
-                obImager.FindContour(OBImager.FindContourOption.BackgroundThreshold | OBImager.FindContourOption.NegativeFirstDerivativeThreshold | OBImager.FindContourOption.ArrayFilter, OBImagerTypes.Landmark.GrossAreaRestrictionCentre, (Int16)contourTriggerLevel, 0.3, 20, 2, 300, 5000, errorCodeFindContour);
+                errorCodeFindContour = obImager.FindContour(OBImager.FindContourOption.BackgroundThreshold | OBImager.FindContourOption.NegativeFirstDerivativeThreshold | OBImager.FindContourOption.ArrayFilter, OBImagerTypes.Landmark.GrossAreaRestrictionCentre, (Int16)contourTriggerLevel, 0.3, 20, 2, 300, 5000, errorCodeFindContour);
 
                 string errorType = string.Empty;
                 ContourChopProximal(obImager, highLevelMarkerToTOC, out errorType);
@@ -536,7 +538,7 @@ namespace MELTAZA.ELNOREN.Editors
                 arrAandBSegmentPoints[i, 1] = new OBImagerTypes.Vec2D();
                 // Each slice crosses the contour at right angles to the scale axis, and its
                 // midpoint estimates the limb centre line.
-                obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FirstIntersect, ageA, unitVectorParallelToB, arrAandBSegmentPoints[i, 0], arrAandBSegmentPoints[i, 1]);
+                obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindFirstAndLastPoints, ageA, unitVectorParallelToB, arrAandBSegmentPoints[i, 0], arrAandBSegmentPoints[i, 1]);
                 arrABMidPoints[i] = new OBImagerTypes.Vec2D();
                 arrABMidPoints[i] = arrAandBSegmentPoints[i, 0] + arrAandBSegmentPoints[i, 1];
                 arrABMidPoints[i].x = arrABMidPoints[i].x / 2;
@@ -647,7 +649,7 @@ namespace MELTAZA.ELNOREN.Editors
             proximalSLOTarget = lineStart + unitVectorParallelToSLOTDE.Scale(dist3);
 
             // find far end of the contour along the fitted line
-            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.LastIntersect, proximalSLOTarget, unitVectorParallelToSLOTDE, intersectionPoint, ageA);
+            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindExtremePoints, proximalSLOTarget, unitVectorParallelToSLOTDE, intersectionPoint, ageA);
 
             // find point at the required depth between the REF/SHI and TDE/SLO offsets
             OBImagerTypes.Vec2D electrodeDepthPoint = new OBImagerTypes.Vec2D();
@@ -664,7 +666,7 @@ namespace MELTAZA.ELNOREN.Editors
             unitVectorParallelToB.y = unitVectorParallelToSLOTDE.x;
             OBImagerTypes.Vec2D intersectionPtA = new OBImagerTypes.Vec2D();
             OBImagerTypes.Vec2D intersectionPtB = new OBImagerTypes.Vec2D();
-            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FirstIntersect, electrodeDepthPoint, unitVectorParallelToB, intersectionPtA, intersectionPtB);
+            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindFirstAndLastPoints, electrodeDepthPoint, unitVectorParallelToB, intersectionPtA, intersectionPtB);
 
             OBImagerTypes.Vec2D midpoint = new OBImagerTypes.Vec2D();
             // The electrode is placed electrodeXRatio of the width across, measured from whichever
@@ -739,9 +741,9 @@ namespace MELTAZA.ELNOREN.Editors
             // get contour if one does not exist
             if (obImager.ContourSize <= 10)
             {
-                int errorCode1 = Convert.ToInt32(OBImager.OBImagerError.OBImagerError_None);
+                int errorCode1 = Convert.ToInt32(OBImager.OBImagerError.OK);
 
-                obImager.FindContour(OBImager.FindContourOption.BackgroundThreshold | OBImager.FindContourOption.NegativeFirstDerivativeThreshold | OBImager.FindContourOption.ArrayFilter, OBImagerTypes.Landmark.GrossAreaRestrictionCentre, (Int16)contourTriggerLevel, 0.3, 20, 2, 300, 5000, errorCode1);
+                errorCode1 = obImager.FindContour(OBImager.FindContourOption.BackgroundThreshold | OBImager.FindContourOption.NegativeFirstDerivativeThreshold | OBImager.FindContourOption.ArrayFilter, OBImagerTypes.Landmark.GrossAreaRestrictionCentre, (Int16)contourTriggerLevel, 0.3, 20, 2, 300, 5000, errorCode1);
 
                 string errorType = string.Empty;
                 ContourChopProximal(obImager, highLevelMarkerToTOC, out errorType);
@@ -798,7 +800,7 @@ namespace MELTAZA.ELNOREN.Editors
                 unitVectorParallelToB.y = unitVectorParallelToA.x;
                 arrAandBSegmentPoints[i, 0] = new OBImagerTypes.Vec2D();
                 arrAandBSegmentPoints[i, 1] = new OBImagerTypes.Vec2D();
-                obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FirstIntersect, ageA, unitVectorParallelToB, arrAandBSegmentPoints[i, 0], arrAandBSegmentPoints[i, 1]);
+                obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindFirstAndLastPoints, ageA, unitVectorParallelToB, arrAandBSegmentPoints[i, 0], arrAandBSegmentPoints[i, 1]);
                 arrABMidPoints[i] = new OBImagerTypes.Vec2D();
                 arrABMidPoints[i] = arrAandBSegmentPoints[i, 0] + arrAandBSegmentPoints[i, 1];
                 arrABMidPoints[i].x = arrABMidPoints[i].x / 2;
@@ -900,7 +902,7 @@ namespace MELTAZA.ELNOREN.Editors
             proximalSLOTarget = lineStart + unitVectorParallelToSLOTDE.Scale(dist3);
 
             // find far end of the contour along the fitted line
-            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.LastIntersect, proximalSLOTarget, unitVectorParallelToSLOTDE, intersectionPoint, ageA);
+            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindExtremePoints, proximalSLOTarget, unitVectorParallelToSLOTDE, intersectionPoint, ageA);
 
             // find distance we need to move on line before reaching a specific bone depth SLOTDE_Bone_Depth
             OBImagerTypes.Vec2D electrodeDepthPoint = new OBImagerTypes.Vec2D();
@@ -915,7 +917,7 @@ namespace MELTAZA.ELNOREN.Editors
             unitVectorParallelToB.y = unitVectorParallelToSLOTDE.x;
             OBImagerTypes.Vec2D intersectionPtA = new OBImagerTypes.Vec2D();
             OBImagerTypes.Vec2D intersectionPtB = new OBImagerTypes.Vec2D();
-            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FirstIntersect, electrodeDepthPoint, unitVectorParallelToB, intersectionPtA, intersectionPtB);
+            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindFirstAndLastPoints, electrodeDepthPoint, unitVectorParallelToB, intersectionPtA, intersectionPtB);
 
             OBImagerTypes.Vec2D midpoint = new OBImagerTypes.Vec2D();
             if (intersectionPtA.DistanceToPoint(Pt2) <= intersectionPtB.DistanceToPoint(Pt2))
@@ -1071,7 +1073,7 @@ namespace MELTAZA.ELNOREN.Editors
             vecFromAMoveAlong = unitVecAlongAB.Scale((HighLevelMarkerToTOC - distanceInPixels - 1) * obImager.PixelsPerMM);
             vec = vec2A + vecFromAMoveAlong;
 
-            obImager.AddMarker(OBImager.CoordinateSystem.BitmapReferenceFrame, OBImagerTypes.Landmark.ContourChopMarker, (double)vec.x, (double)vec.y);
+            obImager.AddMarker(OBImager.CoordinateSystem.LeadBitmapCoords, OBImagerTypes.Landmark.ContourChopMarker, (double)vec.x, (double)vec.y);
             obImager.SetMarkerVisible(OBImagerTypes.Landmark.ContourChopMarker, false);
         }
 
@@ -1254,12 +1256,12 @@ namespace MELTAZA.ELNOREN.Editors
             pos.y = highLevelMarker.y - (axis.y * patchDistanceFromLandmark * obImager.PixelsPerMM);
 
             // find intersections of perp vec with contour
-            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.LastIntersect, pos, posPos, resultPos, resultNeg);
+            obImager.EnquireContourIntersect(OBImager.ContourIntersectOption.FindExtremePoints, pos, posPos, resultPos, resultNeg);
 
             // set patch position
-            if (side == Side.Medial)
+            if (side == Side.Left)
             {
-                if (viewDirection == Direction.AnteriorPosterior || viewDirection == Direction.Coronal)
+                if (viewDirection == Direction.Anterior || viewDirection == Direction.Anterior)
                 {
                     if(refPieceOrientation <= 0)
                     {
@@ -1288,7 +1290,7 @@ namespace MELTAZA.ELNOREN.Editors
             }
             else
             {
-                if (viewDirection == Direction.AnteriorPosterior || viewDirection == Direction.Coronal)
+                if (viewDirection == Direction.Anterior || viewDirection == Direction.Anterior)
                 {
                     if (refPieceOrientation <= 0)
                     {

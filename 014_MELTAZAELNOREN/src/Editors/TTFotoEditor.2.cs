@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using MELTAZA.CI;
-using MELTAZA.ELNOREN.Data.Editors;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Forms;
 using MELTAZA.ELNOREN.Forms.Controls;
@@ -215,7 +214,7 @@ namespace MELTAZA.ELNOREN.Editors
                 obImager.Active = "Anterior";
                 //Attempt to delete all landmarks and edge patches form the initial bitmap
                 obImager.DeleteSelective("Anterior",
-                    OBImager.ObjectFilter.Patch | OBImager.ObjectFilter.Contour | OBImager.ObjectFilter.Landmark);
+                    OBImager.ObjectFilter.Patches | OBImager.ObjectFilter.Contour | OBImager.ObjectFilter.Markers);
                 obImager.DeleteBackupContour();
             }
             if (obImager.Exists("Lateral"))
@@ -223,7 +222,7 @@ namespace MELTAZA.ELNOREN.Editors
                 obImager.Active = "Lateral";
                 //Attempt to delete all landmarks and edge patches form the initial bitmap
                 obImager.DeleteSelective("Lateral",
-                    OBImager.ObjectFilter.Patch | OBImager.ObjectFilter.Contour | OBImager.ObjectFilter.Landmark);
+                    OBImager.ObjectFilter.Patches | OBImager.ObjectFilter.Contour | OBImager.ObjectFilter.Markers);
                 obImager.DeleteBackupContour();
             }
             obImager.Active = oldImagerActiveCanvas;
@@ -257,7 +256,7 @@ namespace MELTAZA.ELNOREN.Editors
 
             viewSelector.Mode = Direction.Anterior;
 
-            this.viewToolBar.Mode = ViewToolBarButton.NewFoto;
+            this.viewToolBar.Mode = ViewToolBarButton.ViewToolBarSelect;
 
             // Order matters here. The wizard is opened and initialised first, then the steps are
             // added, then it is started. Steps added after Start would not be part of this run.
@@ -605,7 +604,7 @@ namespace MELTAZA.ELNOREN.Editors
                 }
 
                 //show contour only one contour editing
-                obImager.SetDrawFilter(OBImager.ObjectFilter.Photo | OBImager.ObjectFilter.Contour);
+                obImager.SetDrawFilter(OBImager.ObjectFilter.LeadBitmap | OBImager.ObjectFilter.Contour);
                 obImager.DrawStyle = OBImager.Style.Curves;
                 obImager.Active = imagerViewOld;
             }
@@ -615,8 +614,8 @@ namespace MELTAZA.ELNOREN.Editors
             // the editing mode changes.
             if (obImager.Active != String.Empty)
             {
-                obImager.MouseMode = OBImager.Mouse.ContourEdit;
-                obImager.SetDrawFilter(OBImager.ObjectFilter.Photo | OBImager.ObjectFilter.Contour);
+                obImager.MouseMode = OBImager.Mouse.MouseDragPoint;
+                obImager.SetDrawFilter(OBImager.ObjectFilter.LeadBitmap | OBImager.ObjectFilter.Contour);
                 obImager.DrawStyle = OBImager.Style.Curves;
             }
             obImager.RefreshForeground();
@@ -639,8 +638,8 @@ namespace MELTAZA.ELNOREN.Editors
                 }
 
                 //show all contours disable contour interaction
-                obImager.SetDrawFilter(OBImager.ObjectFilter.Photo | OBImager.ObjectFilter.Contour |
-                    OBImager.ObjectFilter.Patch | OBImager.ObjectFilter.Landmark);
+                obImager.SetDrawFilter(OBImager.ObjectFilter.LeadBitmap | OBImager.ObjectFilter.Contour |
+                    OBImager.ObjectFilter.Patches | OBImager.ObjectFilter.Markers);
                 obImager.DrawStyle = OBImager.Style.Halo;
                 obImager.Active = imagerViewOld;
             }
@@ -648,8 +647,8 @@ namespace MELTAZA.ELNOREN.Editors
             this.editingMode = EditingMode.Default;
             if (obImager.Active != String.Empty)
             {
-                obImager.SetDrawFilter(OBImager.ObjectFilter.Photo | OBImager.ObjectFilter.Contour |
-                    OBImager.ObjectFilter.Patch | OBImager.ObjectFilter.Landmark);
+                obImager.SetDrawFilter(OBImager.ObjectFilter.LeadBitmap | OBImager.ObjectFilter.Contour |
+                    OBImager.ObjectFilter.Patches | OBImager.ObjectFilter.Markers);
                 //we'll want the bitmap being dragged
                 obImager.MouseMode = OBImager.Mouse.SelectPan;
                 obImager.DrawStyle = OBImager.Style.Halo;
@@ -774,6 +773,10 @@ namespace MELTAZA.ELNOREN.Editors
         public override MELTAZA.ELNOREN.Forms.ValidStatus ControlValuesValid(IInvalidElementCollection controls)
         {
             MELTAZA.ELNOREN.Forms.ValidStatus returnValue = base.ControlValuesValid(controls);
+            // Without the imaging engine (no licence) the photos cannot be checked; the job keeps
+            // what it holds.
+            if (!ImagingStarted)
+                return returnValue;
 
             //Check if all required photos from the jobData are loaded (if arriving at the editor tab)
             if (!base.RequiredJobDataAvailableWhenArrivedAtTab)
@@ -781,7 +784,7 @@ namespace MELTAZA.ELNOREN.Editors
                 controls.AddInvalidElement(null, GetTranslation("IncompletePhotoData"), MELTAZA.ELNOREN.Forms.ValidStatus.Error);
                 // GetCombinedStatus merges this status with the base result. This status is never
                 // allowed to replace it outright.
-                returnValue = Editor.GetCombinedStatus(returnValue, MELTAZA.ELNOREN.Forms.ValidStatus.Error);
+                returnValue = Editor2.GetCombinedStatus(returnValue, MELTAZA.ELNOREN.Forms.ValidStatus.Error);
                 controls.PreventWarningDialog = true;
                 return returnValue;
             }
@@ -794,13 +797,13 @@ namespace MELTAZA.ELNOREN.Editors
                 if (this.wizard.CurrentStepID != "WizardFinish")
                 {
                     controls.AddInvalidElement(null, GetTranslation("IncompletePhotoData"), MELTAZA.ELNOREN.Forms.ValidStatus.Warning);
-                    returnValue = Editor.GetCombinedStatus(returnValue, MELTAZA.ELNOREN.Forms.ValidStatus.Warning);
+                    returnValue = Editor2.GetCombinedStatus(returnValue, MELTAZA.ELNOREN.Forms.ValidStatus.Warning);
                 }
             }
             else
             {
                 controls.AddInvalidElement(null, GetTranslation("IncompletePhotoData"), MELTAZA.ELNOREN.Forms.ValidStatus.Error);
-                returnValue = Editor.GetCombinedStatus(returnValue, MELTAZA.ELNOREN.Forms.ValidStatus.Error);
+                returnValue = Editor2.GetCombinedStatus(returnValue, MELTAZA.ELNOREN.Forms.ValidStatus.Error);
                 // The warning dialog is suppressed only when the tab switch is automatic. A switch
                 // made by the user still shows it.
                 if (this.switchingTabAutomatically)

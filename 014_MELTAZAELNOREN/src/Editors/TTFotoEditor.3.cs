@@ -5,18 +5,16 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Layout;
 
-using MELTAZA.ELNOREN.Job;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Forms;
 using MELTAZA.ELNOREN.Forms.Controls;
-using MELTAZA.ELNOREN.OBTranslation;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
+using OBImagerTypes = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes;
 using MELTAZA.CI;
-using MELTAZA.ELNOREN.Util;
 
 namespace MELTAZA.ELNOREN.Editors
 {
-  public partial class TTFotoEditor : MELTAZA.ELNOREN.Editors.Editor2, IWizardEventProvider
+  public partial class TTFotoEditor : Editor2, IWizardEventProvider
   {
     private void LocateAccurateReferenceMarkers(OBImagerTypes.Landmark landmark)
     {
@@ -96,11 +94,11 @@ namespace MELTAZA.ELNOREN.Editors
       {
         // objectFilter is a by-value enum parameter, so OR-ing Patch in here does not change the
         // filter the caller passes to the next view.
-        objectFilter |= OBImager.ObjectFilter.Patch;
+        objectFilter |= OBImager.ObjectFilter.Patches;
       }
       else if (obImager.Active == "Lateral" && usingPoplitealPatch)
       {
-        objectFilter |= OBImager.ObjectFilter.Patch;
+        objectFilter |= OBImager.ObjectFilter.Patches;
       }
       if (obImager.Active != string.Empty)
       {
@@ -171,11 +169,11 @@ namespace MELTAZA.ELNOREN.Editors
     {
       // Backward maps to the anterior view and Forward to the lateral view. This is the same
       // mapping that patch handles and viewSelector.Mode use.
-      if (direction == Direction.Backward)
+      if (direction == Direction.Anterior)
       {
         obImager.Active = "Anterior";
       }
-      else if (direction == Direction.Forward)
+      else if (direction == Direction.Lateral)
       {
         obImager.Active = "Lateral";
       }
@@ -265,11 +263,11 @@ namespace MELTAZA.ELNOREN.Editors
         originalDrawFilter = (OBImager.ObjectFilter)obImager.GetDrawFilter();
         // Sets the draw filter to display the contour, medial and lateral
         // edges as well as contour markers.
-        obImager.SetDrawFilter(OBImager.ObjectFilter.MedialEdge |
-          OBImager.ObjectFilter.LateralEdge |
+        obImager.SetDrawFilter(OBImager.ObjectFilter.EdgePatch |
+          OBImager.ObjectFilter.EdgePatch |
           OBImager.ObjectFilter.Contour |
-          OBImager.ObjectFilter.ContourMarkers |
-          OBImager.ObjectFilter.Patch |
+          OBImager.ObjectFilter.Markers |
+          OBImager.ObjectFilter.Patches |
           OBImager.ObjectFilter.ThisTimeTexts |
           OBImager.ObjectFilter.ContourMarkerText);
         // possibly if the control has changed size, the bitmaps are reset
@@ -290,11 +288,11 @@ namespace MELTAZA.ELNOREN.Editors
       {
         obImager.Active = "Lateral";
         originalDrawFilter = (OBImager.ObjectFilter)obImager.GetDrawFilter();
-        obImager.SetDrawFilter(OBImager.ObjectFilter.MedialEdge |
-          OBImager.ObjectFilter.LateralEdge |
+        obImager.SetDrawFilter(OBImager.ObjectFilter.EdgePatch |
+          OBImager.ObjectFilter.EdgePatch |
           OBImager.ObjectFilter.Contour |
-          OBImager.ObjectFilter.ContourMarkers |
-          OBImager.ObjectFilter.Patch |
+          OBImager.ObjectFilter.Markers |
+          OBImager.ObjectFilter.Patches |
           OBImager.ObjectFilter.ThisTimeTexts |
           OBImager.ObjectFilter.ContourMarkerText);
         obImagerSetSize();
@@ -486,7 +484,7 @@ namespace MELTAZA.ELNOREN.Editors
         {
           if (!handle.Equals(this.handleMedialFlarePatchHeight) &&
             !handle.Equals(this.handlePoplitealPatchHeight) &&
-            handle.Direction == Direction.Backward)
+            handle.Direction == Direction.Anterior)
           {
             handle.Visible = anteriorPatchesVisible;
           }
@@ -498,7 +496,7 @@ namespace MELTAZA.ELNOREN.Editors
         {
           if (!handle.Equals(this.handleMedialFlarePatchHeight) &&
             !handle.Equals(this.handlePoplitealPatchHeight) &&
-            handle.Direction == Direction.Forward)
+            handle.Direction == Direction.Lateral)
           {
             handle.Visible = lateralPatchesVisible;
           }
@@ -561,11 +559,11 @@ namespace MELTAZA.ELNOREN.Editors
       {
         if (obImager.Active == "Anterior")
         {
-          viewSelector.Mode = Direction.Backward;
+          viewSelector.Mode = Direction.Anterior;
         }
         else if (obImager.Active == "Lateral")
         {
-          viewSelector.Mode = Direction.Forward;
+          viewSelector.Mode = Direction.Lateral;
         }
       }
 
@@ -573,11 +571,11 @@ namespace MELTAZA.ELNOREN.Editors
       // parameters.
       foreach (PatchHeightSelectionHandle handle in patchHeightHandles)
       {
-        if (handle.Direction == Direction.Backward && !handle.Equals(handleMedialFlarePatchHeight))
+        if (handle.Direction == Direction.Anterior && !handle.Equals(handleMedialFlarePatchHeight))
         {
           handle.Enabled = anteriorPatchesEnabled;
         }
-        else if (handle.Direction == Direction.Forward && !handle.Equals(handlePoplitealPatchHeight))
+        else if (handle.Direction == Direction.Lateral && !handle.Equals(handlePoplitealPatchHeight))
         {
           handle.Enabled = lateralPatchesEnabled;
         }
@@ -599,11 +597,11 @@ namespace MELTAZA.ELNOREN.Editors
       handleContourEditing.IsExpanded = handleContourEditingExpanded;
       foreach (PatchHeightSelectionHandle handle in patchHeightHandles)
       {
-        if (handle.Direction == Direction.Backward && !handle.Equals(handleMedialFlarePatchHeight))
+        if (handle.Direction == Direction.Anterior && !handle.Equals(handleMedialFlarePatchHeight))
         {
           handle.IsExpanded = anteriorPatchesExpanded;
         }
-        else if (handle.Direction == Direction.Forward && !handle.Equals(handlePoplitealPatchHeight))
+        else if (handle.Direction == Direction.Lateral && !handle.Equals(handlePoplitealPatchHeight))
         {
           handle.IsExpanded = lateralPatchesExpanded;
         }
@@ -674,13 +672,13 @@ namespace MELTAZA.ELNOREN.Editors
               handle.Equals(handlePoplitealPatchHeight))
             {
             }
-            else if (handle.Direction == Direction.Backward)
+            else if (handle.Direction == Direction.Anterior)
             {
               // A handle with no patch assigned stays hidden.
               handle.Visible = (obImager.Active == "Anterior" &&
                 handle.Patch != string.Empty);
             }
-            else if (handle.Direction == Direction.Forward)
+            else if (handle.Direction == Direction.Lateral)
             {
               handle.Visible = obImager.Active == "Lateral" && handle.Patch != string.Empty;
             }
@@ -803,11 +801,11 @@ namespace MELTAZA.ELNOREN.Editors
           // patchHeightHandles.
           if (previousHandle == null || handle.Direction != previousHandle.Direction)
           {
-            if (handle.Direction == Direction.Backward)
+            if (handle.Direction == Direction.Anterior)
             {
               handle.Top = anteriorCurrentTopInterBorder;
             }
-            else if (handle.Direction == Direction.Forward)
+            else if (handle.Direction == Direction.Lateral)
             {
               handle.Top = lateralCurrentTopInterBorder;
             }
@@ -880,8 +878,8 @@ namespace MELTAZA.ELNOREN.Editors
         else if ((highlightActive && patchHandle.Patch != string.Empty &&
           patchHandle.Patch == obImager.ActivePatch))
         {
-          if ((patchHandle.Direction == Direction.Backward && obImager.Active == "Anterior") ||
-            (patchHandle.Direction == Direction.Forward && obImager.Active == "Lateral"))
+          if ((patchHandle.Direction == Direction.Anterior && obImager.Active == "Anterior") ||
+            (patchHandle.Direction == Direction.Lateral && obImager.Active == "Lateral"))
           {
             patchHandle.CollapsedHeaderBackColor = activeColour;
             if (expandActive)
@@ -890,9 +888,9 @@ namespace MELTAZA.ELNOREN.Editors
             }
           }
         }
-        else if ((patchHandle.Direction == Direction.Backward &&
+        else if ((patchHandle.Direction == Direction.Anterior &&
           obImager.Active == "Anterior") ||
-          (patchHandle.Direction == Direction.Forward && obImager.Active == "Lateral"))
+          (patchHandle.Direction == Direction.Lateral && obImager.Active == "Lateral"))
         {
           patchHandle.CollapsedHeaderBackColor = nonActiveColour;
           patchHandle.CollapseView();
@@ -916,7 +914,7 @@ namespace MELTAZA.ELNOREN.Editors
       foreach (PatchHeightSelectionHandle handle in patchHeightHandles)
       {
 
-        if (handle.Direction == Direction.Backward && !handle.Equals(handleMedialFlarePatchHeight))
+        if (handle.Direction == Direction.Anterior && !handle.Equals(handleMedialFlarePatchHeight))
         {
           validate = false;
           // GetNextPatch(true) restarts the walk and false moves on. An empty string ends the
@@ -946,7 +944,7 @@ namespace MELTAZA.ELNOREN.Editors
 
       foreach (PatchHeightSelectionHandle handle in patchHeightHandles)
       {
-        if (handle.Direction == Direction.Forward && !handle.Equals(handlePoplitealPatchHeight))
+        if (handle.Direction == Direction.Lateral && !handle.Equals(handlePoplitealPatchHeight))
         {
           validate = false;
           patchName = obImager.GetNextPatch(true);

@@ -3,8 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 
 using MELTAZA.ELNOREN.Forms.Controls;
-using MELTAZA.ELNOREN.BLCommon;
-using Wizard = MELTAZA.ELNOREN.Forms.Controls.Wizard;
 using MELTAZA.ELNOREN.Data;
 
 namespace MELTAZA.ELNOREN.Editors
@@ -12,7 +10,7 @@ namespace MELTAZA.ELNOREN.Editors
 	/// <summary>
 	/// This editor displays a wizard that takes the user through the photo marking and click measuring process.
 	/// </summary>
-	public partial class TTFotoEditor : MELTAZA.ELNOREN.Forms.Editor2, IWizardEventProvider
+	public partial class TTFotoEditor : Editor2, IWizardEventProvider
 	{
 		/// <summary>
 		/// This method gets called when this editor is activated.
@@ -22,6 +20,13 @@ namespace MELTAZA.ELNOREN.Editors
 			// The base activation always runs, even when the required job data is missing; only
 			// the menu and GC work is skipped then.
 			base.BecomeActive();
+
+			// Without a licence the imaging engine refuses to start; the user sees its answer.
+			if (!ImagingStarted)
+			{
+				OnStatusStringUpdate(obImager.IntToString(licenceAnswer));
+				return;
+			}
 
 			/// This check ensures that all needed parent data is available before the BecomeActive logic is executed.
 			if(true == this.RequiredJobDataAvailableWhenArrivedAtTab)
@@ -88,6 +93,8 @@ namespace MELTAZA.ELNOREN.Editors
 			// The base deactivation always runs; the menu is disabled only when the data check
 			// passed.
 			base.BecomeInactive();
+			if (!ImagingStarted)
+				return;
 
 			/// This check ensures that all needed parent data is available before the BecomeInactive logic is executed.
 			if(true == this.RequiredJobDataAvailableWhenArrivedAtTab)
@@ -204,7 +211,7 @@ namespace MELTAZA.ELNOREN.Editors
 				if (this.obImager.Active == "Anterior")
 				{
 					// Set the orientation to anterior.
-					direction = Direction.anterior;
+					direction = Direction.Anterior;
 
 					// Prefix for a patch placed on the anterior side.
 					sidePrefix = "P";
@@ -213,7 +220,7 @@ namespace MELTAZA.ELNOREN.Editors
 				else if (this.obImager.Active == "Lateral")
 				{
 					// Set the orientation to lateral.
-					direction = Direction.lateral;
+					direction = Direction.Lateral;
 
 					// Prefix for a patch placed on the lateral side.
 					sidePrefix = "L";
@@ -242,14 +249,14 @@ namespace MELTAZA.ELNOREN.Editors
 				if (this.data.AmputationSide == MELTAZA.ELNOREN.Side.Left)
 				{
 					// Specify left leg style options for creating the patch.
-					obImager.CreatePatch (OBImager.CreatePatchOption.LeftLeg,
+					obImager.CreatePatch (OBImager.CreatePatchOption.NoMirror,
 						patchName, patch);
 				}
 					// Check whether the side selection is right.
 				else
 				{
 					// Specify right leg style options for creating the patch.
-					obImager.CreatePatch (OBImager.CreatePatchOption.RightLeg,
+					obImager.CreatePatch (OBImager.CreatePatchOption.XAxisMirror,
 						patchName, patch);
 				}
 
@@ -310,7 +317,7 @@ namespace MELTAZA.ELNOREN.Editors
 				this.PositionPatchHandles ();
 
 				// Editing anatomical landmarks mode.
-				this.obImager.MouseMode = OBImager.Mouse.EditPatch;
+				this.obImager.MouseMode = OBImager.Mouse.MouseDragPatch;
 
 				// Reset the tool selected.
 				this.patchSelected = string.Empty;
@@ -409,7 +416,7 @@ namespace MELTAZA.ELNOREN.Editors
 					this.obImager.GetActiveEntity (out activeEntity);
 					
 					// Check whether the active entity is a patch.
-					if (activeEntity == OBImager.Entity.patch)
+					if (activeEntity == OBImager.Entity.Patch)
 					{
 						// Delete the selected patch.
 						this.obImager.DeleteActiveEntity();
@@ -452,7 +459,7 @@ namespace MELTAZA.ELNOREN.Editors
 							{
 								// Look for the anterior controls and not the medial flare one, and one
 								// that has no patch reference associated with them.
-								if ((patchHeightHandle.Direction == Direction.anterior) &&
+								if ((patchHeightHandle.Direction == Direction.Anterior) &&
 									(patchHeightHandle != this.handleMedialFlarePatchHeight) &&
 									patchHeightHandle.Patch == string.Empty)
 								{
@@ -515,7 +522,7 @@ namespace MELTAZA.ELNOREN.Editors
 							{
 								// Look for the lateral controls and not the popliteal depression one,
 								// and one that has no patch reference associated with them.
-								if ((patchHeightHandle.Direction == Direction.lateral) &&
+								if ((patchHeightHandle.Direction == Direction.Lateral) &&
 									(patchHeightHandle != this.handlePoplitealPatchHeight) &&
 									patchHeightHandle.Patch == string.Empty)
 								{
@@ -584,13 +591,13 @@ namespace MELTAZA.ELNOREN.Editors
 			{
 				// Since this the "zoom in" mode doesn't toggle, make sure that we're not in the middle of
 				// another mouse mode.
-				if (this.previousMouseMode == OBImager.Mouse.None)
+				if (this.previousMouseMode == OBImager.Mouse.MouseNone)
 				{
 					// Remember what the previous mouse mode was.
 					this.previousMouseMode = this.obImager.MouseMode;
 
 					// Go into "zoom in" mode.
-					this.obImager.MouseMode = OBImager.Mouse.ZoomIn;
+					this.obImager.MouseMode = OBImager.Mouse.MouseZoom;
 
 					// Refresh the background and foreground.
 					this.obImager.RefreshAll();
@@ -601,7 +608,7 @@ namespace MELTAZA.ELNOREN.Editors
 			{
 				// Since this the "zoom to fit" mode doesn't toggle, make sure that we're not in the
 				// middle of another mouse mode.
-				if (this.previousMouseMode == OBImager.Mouse.None)
+				if (this.previousMouseMode == OBImager.Mouse.MouseNone)
 				{
 					// Remember what the previous mouse mode was.
 					this.previousMouseMode = this.obImager.MouseMode;
@@ -618,7 +625,7 @@ namespace MELTAZA.ELNOREN.Editors
 			{
 				// Since this mode doesn't toggle, make sure that we're not in the middle of another
 				// mouse mode.
-				if (this.previousMouseMode == OBImager.Mouse.None)
+				if (this.previousMouseMode == OBImager.Mouse.MouseNone)
 				{
 					// Remember what the previous mouse mode was.
 					this.previousMouseMode = this.obImager.MouseMode;
@@ -627,7 +634,7 @@ namespace MELTAZA.ELNOREN.Editors
 					if (this.editingMode == EditingMode.EditContour)
 					{
 						// Go into "Edit contour" mode.
-						this.obImager.MouseMode = OBImager.Mouse.EditContour;
+						this.obImager.MouseMode = OBImager.Mouse.MouseDragPoint;
 					}
 					else
 					{
@@ -644,13 +651,13 @@ namespace MELTAZA.ELNOREN.Editors
 			{
 				// Since this the "pan" mode doesn't toggle, make sure that we're not in the
 				// middle of another mouse mode.
-				if (this.previousMouseMode == OBImager.Mouse.None)
+				if (this.previousMouseMode == OBImager.Mouse.MouseNone)
 				{
 					// Remember what the previous mouse mode was.
 					this.previousMouseMode = this.obImager.MouseMode;
 
 					// Go into "pan" mode.
-					this.obImager.MouseMode = OBImager.Mouse.Pan;
+					this.obImager.MouseMode = OBImager.Mouse.MouseDragImage;
 
 					// Refresh the background and foreground.
 					this.obImager.RefreshAll();
@@ -671,7 +678,7 @@ namespace MELTAZA.ELNOREN.Editors
 				e.KeyCode == Keys.R || e.KeyCode == Keys.Space)
 			{
 				// Check whether the internal mouse mode was set.
-				if (this.previousMouseMode != OBImager.Mouse.None)
+				if (this.previousMouseMode != OBImager.Mouse.MouseNone)
 				{
 					// Restore mouse mode to what it was before..
 					this.obImager.MouseMode = this.previousMouseMode;
@@ -689,7 +696,7 @@ namespace MELTAZA.ELNOREN.Editors
 				this.obImager.Focus();
 
 				// Reset the mouse mode tracking variable.
-				this.previousMouseMode = OBImager.Mouse.None;
+				this.previousMouseMode = OBImager.Mouse.MouseNone;
 			}
 		}
 
@@ -780,46 +787,46 @@ namespace MELTAZA.ELNOREN.Editors
 			// toolbar.
 			// Check for Mode.SetMarker || Mode.EditContour || Mode.EditPatch mode.
 			if ((int) args.newMouseMode == (int) OBImager.Mouse.SetMarker ||
-				(int) args.newMouseMode == (int) OBImager.Mouse.EditContour ||
-				(int) args.newMouseMode == (int) OBImager.Mouse.EditPatch)
+				(int) args.newMouseMode == (int) OBImager.Mouse.MouseDragPoint ||
+				(int) args.newMouseMode == (int) OBImager.Mouse.MouseDragPatch)
 			{
 				// Check whether it's not already set to Mode.None mode.
-				if (this.viewToolBar.Mode != ViewToolBarButton.None)
+				if (this.viewToolBar.Mode != ViewToolBarButton.ViewToolBarSelect)
 				{
 					// Change the toolbar button to reflect that there isn't a button corresponding
 					// to the mouse mode anymore.
-					this.viewToolBar.Mode = ViewToolBarButton.None;
+					this.viewToolBar.Mode = ViewToolBarButton.ViewToolBarSelect;
 				}
 			}
 			// Check for Mode.Pan mode.
-			else if ((int) args.newMouseMode == (int) OBImager.Mouse.Pan)
+			else if ((int) args.newMouseMode == (int) OBImager.Mouse.MouseDragImage)
 			{
 				// Check whether it's not already set to Mode.Pan mode.
-				if (this.viewToolBar.Mode != ViewToolBarButton.Pan)
+				if (this.viewToolBar.Mode != ViewToolBarButton.ViewToolBarDrag)
 				{
 					// Change the toolbar button to reflect pan mode.
-					this.viewToolBar.Mode = ViewToolBarButton.Pan;
+					this.viewToolBar.Mode = ViewToolBarButton.ViewToolBarDrag;
 				}
 			}
 			// Check for Mode.ZoomIn || Mode.ZoomOut mode.
-			else if ((int) args.newMouseMode == (int) OBImager.Mouse.ZoomIn ||
-				(int) args.newMouseMode == (int) OBImager.Mouse.ZoomOut)
+			else if ((int) args.newMouseMode == (int) OBImager.Mouse.MouseZoom ||
+				(int) args.newMouseMode == (int) OBImager.Mouse.MouseZoomOut)
 			{
 				// Check whether it's not already set to zoom mode.
-				if (this.viewToolBar.Mode != ViewToolBarButton.Zoom)
+				if (this.viewToolBar.Mode != ViewToolBarButton.ViewToolBarZoomIn)
 				{
 					// Change the toolbar button to reflect zoom mode.
-					this.viewToolBar.Mode = ViewToolBarButton.Zoom;
+					this.viewToolBar.Mode = ViewToolBarButton.ViewToolBarZoomIn;
 				}
 			}
 			// Check for Mode.ZoomToFit mode.
 			else if ((int) args.newMouseMode == (int) OBImager.Mouse.ZoomToFit)
 			{
 				// Check whether it's not already set to ZoomToFit mode.
-				if (this.viewToolBar.Mode != ViewToolBarButton.ZoomToFit)
+				if (this.viewToolBar.Mode != ViewToolBarButton.ViewToolBarZoomFit)
 				{
 					// Change the toolbar button to reflect ZoomToFit mode.
-					this.viewToolBar.Mode = ViewToolBarButton.ZoomToFit;
+					this.viewToolBar.Mode = ViewToolBarButton.ViewToolBarZoomFit;
 				}
 			}
 		}

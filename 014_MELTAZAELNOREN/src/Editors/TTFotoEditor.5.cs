@@ -6,8 +6,6 @@ using CAFS = MELTAZA.ELNOREN;
 using CAFSData = MELTAZA.ELNOREN.Data;
 using CAFSForms = MELTAZA.ELNOREN.Forms;
 using CAFSControls = MELTAZA.ELNOREN.Forms.Controls;
-using CAFSTransforms = MELTAZA.ELNOREN.Transforms;
-using OBCommonTypes;
 
 namespace MELTAZA.ELNOREN.Editors
 {
@@ -25,11 +23,11 @@ namespace MELTAZA.ELNOREN.Editors
            
             if (wizard.CurrentStep != null)     //selects the view depending on the step..
             {
-                if (wizard.CurrentStep.Direction == MELTAZA.ELNOREN.Direction.Coronal)
+                if (wizard.CurrentStep.Direction == MELTAZA.ELNOREN.Direction.Anterior)
                 {
                     this.obImager.Active = "Anterior";
                 }
-                else if (wizard.CurrentStep.Direction == MELTAZA.ELNOREN.Direction.Sagittal)
+                else if (wizard.CurrentStep.Direction == MELTAZA.ELNOREN.Direction.Lateral)
                 {
                     this.obImager.Active = "Lateral";
                 }
@@ -53,12 +51,12 @@ namespace MELTAZA.ELNOREN.Editors
                 case "ClosePhotoSelectorGUI":                    
                     if (data.CoronalFoto != null)                        
                     {
-                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Coronal, data.CoronalFoto);
+                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Anterior, data.CoronalFoto);
                         photosChanged = true;
                     }
                     if (data.SagittalFoto != null)
                     {
-                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Sagittal, data.SagittalFoto);
+                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Lateral, data.SagittalFoto);
                         photosChanged = true;
                     }
                     // The last browsed folder is saved to the user settings and written straight
@@ -116,12 +114,12 @@ namespace MELTAZA.ELNOREN.Editors
                 case "CloseSelectSideGUI":                    
                     if (data.CoronalFoto != null)                        
                     {
-                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Coronal, data.CoronalFoto);
+                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Anterior, data.CoronalFoto);
                         photosChanged = true;
                     }
                     if (data.SagittalFoto != null)
                     {
-                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Sagittal, data.SagittalFoto);
+                        this.SetImageInOBImager(MELTAZA.ELNOREN.Direction.Lateral, data.SagittalFoto);
                         photosChanged = true;
                     }                 
                     // val must be a boxed Side, or this cast throws. Any value other than Right is
@@ -151,8 +149,8 @@ namespace MELTAZA.ELNOREN.Editors
                 #region MPT Marker Placement step
                 case "SetupPlaceMarkerGUI":
                     this.SetupGUI("PlaceMarkerGUI");
-                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
-                    SetDrawFilterAccountingForEdgePatch(CAFSControls.OBImager.ObjectFilter.Backgrounds | CAFSControls.OBImager.ObjectFilter.Images | CAFSControls.OBImager.ObjectFilter.Markers);                    
+                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.SetMarker;
+                    SetDrawFilterAccountingForEdgePatch(CAFSControls.OBImager.ObjectFilter.LeadBitmap | CAFSControls.OBImager.ObjectFilter.Markers);                    
                     this.obImagerSetSize();
                     this.obImager.RefreshAll();                   
                     this.Refresh();
@@ -163,7 +161,7 @@ namespace MELTAZA.ELNOREN.Editors
                 #region Alignment step
                 case "SetupAlignmentToolGUI":
                     this.SetupGUI("AlignmentToolGUI");
-                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
                     // Without an active view there is no image to place the tool on. In that case
                     // only the GUI and the mouse mode change.
                     if (this.obImager.Active != string.Empty)
@@ -171,11 +169,11 @@ namespace MELTAZA.ELNOREN.Editors
                         // The center marker is placed at the middle of the screen, at 0.5, 0.5 in
                         // screen pixel coordinates, and then hidden. It serves as the tool's
                         // anchor, not as something the user sees.
-                        this.obImager.AddMarker(CAFSControls.OBImager.CoordinateSystem.ScreenPixel, CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.AlignmentToolCenterMarker, 0.5, 0.5);
+                        this.obImager.AddMarker(CAFSControls.OBImager.CoordinateSystem.NormalisedControlCoords, CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.AlignmentToolCenterMarker, 0.5, 0.5);
                         this.obImager.SetMarkerVisible(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.AlignmentToolCenterMarker, false);
-                        this.obImager.SetActiveEntity(CAFSControls.OBImager.Entity.AlignmentTool, "Proximal");
-                        this.obImager.SetDrawFilter(CAFSControls.OBImager.ObjectFilter.Backgrounds | CAFSControls.OBImager.ObjectFilter.Images | CAFSControls.OBImager.ObjectFilter.Markers);
-                        this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                        this.obImager.SetActiveEntity(CAFSControls.OBImager.Entity.AlignmentToolTranslate, "Proximal");
+                        this.obImager.SetDrawFilter(CAFSControls.OBImager.ObjectFilter.LeadBitmap | CAFSControls.OBImager.ObjectFilter.Markers);
+                        this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
 
                         int err = 0;
                         if (obImager.Active == "Anterior")
@@ -187,7 +185,7 @@ namespace MELTAZA.ELNOREN.Editors
                             // 20 for sagittal.
                             if (updateState.CoronalAlignmentToolCreate || !this.obImager.AlignmentToolExists("Proximal"))
                             {
-                                OBImagerTools.ShowAlignmentTool(this.obImager, data.AmputationSide, Direction.Coronal,
+                                OBImagerTools.ShowAlignmentTool(this.obImager, data.AmputationSide, Direction.Anterior,
                                    -1, CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.MPT,
                                    65, 110, 60, 5, out err);
                                 updateState.CoronalAlignmentToolCreate = false;
@@ -197,7 +195,7 @@ namespace MELTAZA.ELNOREN.Editors
                         {
                             if (updateState.SagittalAlignmentToolCreate || !this.obImager.AlignmentToolExists("Proximal"))
                             {
-                                OBImagerTools.ShowAlignmentTool(this.obImager, data.AmputationSide, Direction.Sagittal,
+                                OBImagerTools.ShowAlignmentTool(this.obImager, data.AmputationSide, Direction.Lateral,
                                             -1, CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.MPT,
                                             65, 110, 20, 5, out err);
                                 updateState.SagittalAlignmentToolCreate = false;
@@ -211,7 +209,7 @@ namespace MELTAZA.ELNOREN.Editors
                         // error asks the user to move the MPT marker or change the trigger level.
                         if (err == (int)CAFSControls.OBImager.OBImagerError.ContourTooSmall)
                             throw new OBException(GetTranslation("AlignmentToolFailed"), string.Empty, string.Empty);
-                        else if (err != (int)CAFSControls.OBImager.OBImagerError.None)
+                        else if (err != (int)CAFSControls.OBImager.OBImagerError.OK)
                         {
                             this.obImagerSetSize();
                             this.obImager.RefreshForeground();
@@ -222,7 +220,7 @@ namespace MELTAZA.ELNOREN.Editors
                         // warning and does not stop the step.
                         bool amputationSideCorrect = true;
                         if (this.obImager.Active == "Lateral")
-                            amputationSideCorrect = OBImagerTools.IsAmputationSideCorrect(this.obImager, Direction.Sagittal);
+                            amputationSideCorrect = OBImagerTools.IsAmputationSideCorrect(this.obImager, Direction.Lateral, -1);
                         if (!amputationSideCorrect)
                             MessageBox.Show(GetTranslation("IncorrectAmputationSide"), GetTranslation("Warning"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
@@ -235,28 +233,28 @@ namespace MELTAZA.ELNOREN.Editors
                     // Backgrounds stay.
                     if (this.obImager.Active != string.Empty)
                     {
-                        this.obImager.SetDrawFilter(CAFSControls.OBImager.ObjectFilter.Backgrounds | CAFSControls.OBImager.ObjectFilter.Lines);
-                        this.obImager.DeleteSelective(this.obImager.Active, CAFSControls.OBImager.ObjectFilter.Lines);
+                        this.obImager.SetDrawFilter(CAFSControls.OBImager.ObjectFilter.LeadBitmap | CAFSControls.OBImager.ObjectFilter.AlignmentTool);
+                        this.obImager.DeleteSelective(this.obImager.Active, CAFSControls.OBImager.ObjectFilter.AlignmentTool);
                     }
                     break;
                 #endregion
                 #region Edit Contour step
                 case "SetupEditContourGUI":
                     this.SetupGUI("EditContourGUI");
-                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
                     // The contour is recalculated only when val is false, a view is active, and
                     // the contour has 10 points or fewer. val must be a boxed bool. A contour that
                     // has already been edited is never found again.
                     if(!(bool)actionRequired.val && this.obImager.Active!=string.Empty
 						&& this.obImager.ContourSize <= 10)         //If the contour exists but is bad from the connection, recalculate it
                     {
-                        int err = (int)CAFSControls.OBImager.OBImagerError.None;
-                        SetDrawFilterAccountingForEdgePatch(CAFSControls.OBImager.ObjectFilter.Backgrounds | CAFSControls.OBImager.ObjectFilter.Images
-															| CAFSControls.OBImager.ObjectFilter.Lines | CAFSControls.OBImager.ObjectFilter.Patches | CAFSControls.OBImager.ObjectFilter.Markers);
-						this.obImager.FindContour(CAFSControls.OBImager.FindContourOption.ImageObjectColour | CAFSControls.OBImager.FindContourOption.WhiteObjectOnBlackBackground |
+                        int err = (int)CAFSControls.OBImager.OBImagerError.OK;
+                        SetDrawFilterAccountingForEdgePatch(CAFSControls.OBImager.ObjectFilter.LeadBitmap
+															| CAFSControls.OBImager.ObjectFilter.AlignmentTool | CAFSControls.OBImager.ObjectFilter.Patches | CAFSControls.OBImager.ObjectFilter.Markers);
+						err = this.obImager.FindContour(CAFSControls.OBImager.FindContourOption.ImageObjectColour | CAFSControls.OBImager.FindContourOption.WhiteObjectOnBlackBackground |
 					                              CAFSControls.OBImager.FindContourOption.ConnectedWithProximalAreaThresholdCenterMarker, CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.TDE, (short)this.contourTriggerLevelCurrent,
                                         0.3, 20, 2, 300, 5000, err);
-                        if (err != (int)CAFSControls.OBImager.OBImagerError.None)
+                        if (err != (int)CAFSControls.OBImager.OBImagerError.OK)
                         {
                             this.obImagerSetSize();
                             this.obImager.RefreshForeground();
@@ -385,7 +383,7 @@ namespace MELTAZA.ELNOREN.Editors
 
                         // Only backgrounds and patches are drawn while patches are set, so the
                         // user can see the patch against the photo.
-                        SetDrawFilterAccountingForEdgePatch(CAFSControls.OBImager.ObjectFilter.Backgrounds |
+                        SetDrawFilterAccountingForEdgePatch(CAFSControls.OBImager.ObjectFilter.LeadBitmap |
 				                         			     		CAFSControls.OBImager.ObjectFilter.Patches);
                         SetupEdgePatchHandles();
                         SetupPatchBrowser();
@@ -393,7 +391,7 @@ namespace MELTAZA.ELNOREN.Editors
 						this.editingMode=EditingMode.AddPatch;
                     }
                     //end get patches
-                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
                     this.obImagerSetSize();
                     this.obImager.RefreshAll();                                        
                     this.Refresh();
@@ -405,7 +403,7 @@ namespace MELTAZA.ELNOREN.Editors
                 #region Finish and Advanced View step
                 case "SetupFinishGUI":
                     this.SetupGUI("FinishGUI");
-                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.None;
+                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseNone;
                     if (this.obImager.Active != string.Empty)
                     {
                         this.obImager.UnsetActiveEntity();
@@ -417,8 +415,8 @@ namespace MELTAZA.ELNOREN.Editors
                         // The filter is applied to both views, which is the true argument. It
                         // differs from the advanced view, which passes false and leaves out
                         // Patches.
-                        SetDrawFiltersForBothViews(CAFSControls.OBImager.ObjectFilter.Backgrounds | CAFSControls.OBImager.ObjectFilter.Images |
-                                                   CAFSControls.OBImager.ObjectFilter.Lines | CAFSControls.OBImager.ObjectFilter.Patches |
+                        SetDrawFiltersForBothViews(CAFSControls.OBImager.ObjectFilter.LeadBitmap |
+                                                   CAFSControls.OBImager.ObjectFilter.AlignmentTool | CAFSControls.OBImager.ObjectFilter.Patches |
                                                    CAFSControls.OBImager.ObjectFilter.Markers, true);
                         this.editingMode = EditingMode.Default;
                         SetupPatchBrowser();
@@ -453,7 +451,7 @@ namespace MELTAZA.ELNOREN.Editors
                             case "DCP":
                                 if (this.obImager.Active != string.Empty)
                                 {
-                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.DataScaledImage,
+                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.ControlCoords,
                                                             CAFS.Forms.Controls.CPlusPlusTypes.OBImagerTypes.Landmark.DCP, actionRequired.x, actionRequired.y);
                                     this.obImager.SetMarkerInitials(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.DCP, GetTranslation("MarkerDCP"));
                                     // Only DCP and PCP are refined after placement. The other
@@ -464,7 +462,7 @@ namespace MELTAZA.ELNOREN.Editors
                             case "PCP":
                                 if (this.obImager.Active != string.Empty)
                                 {
-                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.DataScaledImage,
+                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.ControlCoords,
                                                             CAFS.Forms.Controls.CPlusPlusTypes.OBImagerTypes.Landmark.PCP, actionRequired.x, actionRequired.y);
                                     this.obImager.SetMarkerInitials(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.PCP, GetTranslation("MarkerPCP"));
                                     LocateAccurateReferenceMarkers(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.PCP);
@@ -473,7 +471,7 @@ namespace MELTAZA.ELNOREN.Editors
                             case "TDE":
                                 if (this.obImager.Active != string.Empty)
                                 {
-                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.DataScaledImage,
+                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.ControlCoords,
                                                             CAFS.Forms.Controls.CPlusPlusTypes.OBImagerTypes.Landmark.TDE, actionRequired.x, actionRequired.y);
                                     this.obImager.SetMarkerInitials(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.TDE, GetTranslation("MarkerTDE"));
                                 }
@@ -481,7 +479,7 @@ namespace MELTAZA.ELNOREN.Editors
                             case "MPT":
                                 if (this.obImager.Active != string.Empty)
                                 {
-                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.DataScaledImage,
+                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.ControlCoords,
                                                             CAFS.Forms.Controls.CPlusPlusTypes.OBImagerTypes.Landmark.MPT, actionRequired.x, actionRequired.y);
                                     this.obImager.SetMarkerInitials(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.MPT, GetTranslation("MarkerMPT"));
                                 }
@@ -489,7 +487,7 @@ namespace MELTAZA.ELNOREN.Editors
                             case "LFC":
                                 if (this.obImager.Active != string.Empty)
                                 {
-                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.DataScaledImage,
+                                    this.obImager.AddMarker(CAFS.Forms.Controls.OBImager.CoordinateSystem.ControlCoords,
                                                             CAFS.Forms.Controls.CPlusPlusTypes.OBImagerTypes.Landmark.LFC, actionRequired.x, actionRequired.y);
                                     this.obImager.SetMarkerInitials(CAFSControls.CPlusPlusTypes.OBImagerTypes.Landmark.LFC, GetTranslation("MarkerLFC"));
                                 }
@@ -574,7 +572,7 @@ namespace MELTAZA.ELNOREN.Editors
                 SetupGUI("AdvancedGUI");
                 this.mnuViewAnterior.Enabled = true;
                 this.mnuViewLateral.Enabled = true;
-                obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
                 // Each view's edge patch can only be refreshed while that view is active. The
                 // user's view is stored here and put back at line 519 after Anterior and then
                 // Lateral have been handled.
@@ -635,9 +633,9 @@ namespace MELTAZA.ELNOREN.Editors
                     // expanded, so an open panel keeps its own display.
                     if (this.handleContourEditing.IsExpanded == false && this.handlePatchBrowser.IsExpanded == false)
                     {
-                        SetDrawFiltersForBothViews(CAFSControls.OBImager.ObjectFilter.Backgrounds | CAFSControls.OBImager.ObjectFilter.Images |
-                                                    CAFSControls.OBImager.ObjectFilter.Lines | CAFSControls.OBImager.ObjectFilter.Markers, false);
-                        obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                        SetDrawFiltersForBothViews(CAFSControls.OBImager.ObjectFilter.LeadBitmap |
+                                                    CAFSControls.OBImager.ObjectFilter.AlignmentTool | CAFSControls.OBImager.ObjectFilter.Markers, false);
+                        obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
                     }
                     this.editingMode = EditingMode.Default;
                     SetupPatchBrowser();
@@ -653,24 +651,24 @@ namespace MELTAZA.ELNOREN.Editors
         //allows Orthotist Toolkit to perform callbacks through event subscription
 		public void FireActionOccurred(string action)
 		{
-			// Every overload raises through b with the matching event-args constructor.
-			b(this,new ActionOccurredEventArgs(action));
+			// Every overload raises WizardActionOccurred with the matching event-args constructor.
+			WizardActionOccurred?.Invoke(this, new ActionOccurredEventArgs(action));
 		}
 		public void FireActionOccurred( string action, Object val)
 		{
-			b(this,new ActionOccurredEventArgs(action,val));
+			WizardActionOccurred?.Invoke(this, new ActionOccurredEventArgs(action,val));
 		}
 		public void FireActionOccurred(string action, Object val, String tag)
 		{
-			b(this,new ActionOccurredEventArgs(action,val,tag));
+			WizardActionOccurred?.Invoke(this, new ActionOccurredEventArgs(action,val,tag));
 		}
 		public void FireActionOccurred( string action, Object val, Object data, String tag)
 		{
-            b(this, new ActionOccurredEventArgs(action, val, data, tag));
+            WizardActionOccurred?.Invoke(this, new ActionOccurredEventArgs(action, val, data, tag));
 		}
 		public void FireActionOccurred( string action, int x, int y)
 		{
-			b(this,new ActionOccurredEventArgs(action,x,y));
+			WizardActionOccurred?.Invoke(this, new ActionOccurredEventArgs(action,x,y));
 		}
 		//allows the Orthotist Toolkit to load an image from the foto view
 		private void obPhotoSelector_PhotoSelected(PhotoSelectedEventArgs e)
@@ -687,13 +685,13 @@ namespace MELTAZA.ELNOREN.Editors
 		//Option to change between Coronal and Sagittal view through SellectViewBox
 		private void viewSelector_RegionClick(object sender, CAFSControls.RegionClickEventArgs e)
         {
-            if (e.RegionDirection == CAFS.Direction.Coronal)
+            if (e.RegionDirection == CAFS.Direction.Anterior)
             {
-                ChangeView(CAFS.Direction.Coronal);
+                ChangeView(CAFS.Direction.Anterior);
             }
-            else if (e.RegionDirection == CAFS.Direction.Sagittal)
+            else if (e.RegionDirection == CAFS.Direction.Lateral)
             {
-                ChangeView(CAFS.Direction.Sagittal);
+                ChangeView(CAFS.Direction.Lateral);
             }
 					
 		}
@@ -702,35 +700,35 @@ namespace MELTAZA.ELNOREN.Editors
 		/// </summary>
 		private void viewToolBar_ButtonClick(object sender, CAFSControls.ButtonClickEventArgs e)
         {            
-            if (e.ButtonType == CAFSControls.ViewToolBarButton.Select)
+            if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarSelect)
             {
 				if(editingMode==EditingMode.EditContour)
                     this.obImager.MouseMode = CAFSControls.OBImager.Mouse.ViewContour;                    
                 else
-                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+                    this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
                     
                 this.obImager.RefreshForeground();
             }            
-            else if (e.ButtonType == CAFSControls.ViewToolBarButton.Rotate)
+            else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarRotate)
             {
-                this.obImager.Rotate(MELTAZA.ELNOREN.Forms.Controls.OBImager.ClockwiseAngleCode.ClockwiseRotation90Degrees);
+                this.obImager.Rotate(MELTAZA.ELNOREN.Forms.Controls.OBImager.ClockwiseAngleCode.Rotate90Degrees);
 				this.obImagerSetSize();
 				this.obImager.RefreshAll();
             }
-			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ZoomIn)
+			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarZoomIn)
 			{
-                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.ZoomIn;                
+                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseZoom;                
 			}
-			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ZoomOut)
+			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarZoomOut)
 			{
-                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.ZoomOut;                
+                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseZoomOut;                
 			}
-			else if (e.ButtonType == CAFSControls.ViewToolBarButton.Pan)
+			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarDrag)
 			{
                 // The Pan button puts the mouse in Zoom mode, not Pan.
-                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Zoom;
+                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseClickZoom;
 			}
-			else if (e.ButtonType == CAFSControls.ViewToolBarButton.Undo)
+			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarZoomFit)
 			{
                 // Undo resets the zoom to 1.0. It does not reverse edits.
                 this.obImager.Zoom(1.0);
@@ -742,7 +740,7 @@ namespace MELTAZA.ELNOREN.Editors
 		#region handlePatchBrowser/handleContourEditing methods
 		private void handleContourEditing_Expanded(object sender, System.EventArgs e)
 		{
-            this.obImager.MouseMode = CAFSControls.OBImager.Mouse.Pan;
+            this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
             this.handlePatchBrowser.IsExpanded = false;
             // The panel is fixed at a top of 288 (8 + 280). Expanding it collapses the patch
             // browser, because only one panel is open at a time.

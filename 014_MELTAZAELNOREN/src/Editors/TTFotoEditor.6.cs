@@ -8,7 +8,7 @@ using MELTAZA.ELNOREN.Editors;
 using MELTAZA.ELNOREN.Forms;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
-using MELTAZA.ELNOREN.PatchBrowser;
+using OBImagerTypes = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes;
 
 namespace MELTAZA.ELNOREN.Editors
 {
@@ -44,14 +44,13 @@ namespace MELTAZA.ELNOREN.Editors
 				{
 					// read in new trigger level setting and recalculate contour
 					contourTriggerLevelCurrent = contourEditingOptions.ContourTriggerLevel;
-					// error is passed by value, so FindContour cannot change it here; the failure
-					// check below compares against the same SUCCESS value it started with.
-					int error = Convert.ToInt32(OBImager.OBImagerError.SUCCESS);
-					obImager.FindContour(OBImager.FindContourOption.AutoPhoto, Landmark.LANDMARK_TOP_OF_CONTOUR, (short) contourTriggerLevelCurrent, 0.3, 20, 2, 300, 5000, error);
+					// FindContour answers its error code, which the check below tests.
+					int error = Convert.ToInt32(OBImager.OBImagerError.OK);
+					error = obImager.FindContour(OBImager.FindContourOption.AutoPhoto, OBImagerTypes.Landmark.TOC, (short) contourTriggerLevelCurrent, 0.3, 20, 2, 300, 5000, error);
 
 					// Refresh the view before throwing so the image is redrawn at its axis size
 					// and does not stay half updated behind the error message.
-					if (error != Convert.ToInt32(OBImager.OBImagerError.SUCCESS))
+					if (error != Convert.ToInt32(OBImager.OBImagerError.OK))
 					{
 						// readjust the size of the image according to the axis selected
 						obImagerSetSize();
@@ -64,13 +63,13 @@ namespace MELTAZA.ELNOREN.Editors
 					if (obImager.Active == "Anterior")
 					{
 						// determine the heel height at the medial flare...
-						OBImagerTools.AlignmentToolCreate(obImager, data.AmputationSide, Direction.Anteroposterior, -1, 
-							Landmark.LANDMARK_MEDIAL_POSTERIOR_HEEL_POINT, OBImagerTools.AlignmentToolAngleOption.currentAngle, 60.0, 5.0);
+						OBImagerTools.AlignmentToolCreate(obImager, data.AmputationSide, Direction.Anterior, -1, 
+							OBImagerTypes.Landmark.MPT, OBImagerTools.AlignmentToolAngleOption.currentAngle, 60.0, 5.0);
 					}
 					else if (obImager.Active == "Lateral")
 					{
 						OBImagerTools.AlignmentToolCreate(obImager, data.AmputationSide, Direction.Lateral, -1, 
-							Landmark.LANDMARK_MEDIAL_POSTERIOR_HEEL_POINT, OBImagerTools.AlignmentToolAngleOption.currentAngle, 20.0, 5.0);
+							OBImagerTypes.Landmark.MPT, OBImagerTools.AlignmentToolAngleOption.currentAngle, 20.0, 5.0);
 					}
 
 					string message = String.Empty;
@@ -167,7 +166,7 @@ namespace MELTAZA.ELNOREN.Editors
 		{
 			// Mouse input goes to patching while the browser is open; collapsing sets the editing
 			// mode back to Default.
-			obImager.MouseMode = OBImager.Mouse.Patching;
+			obImager.MouseMode = OBImager.Mouse.MouseDragPatch;
 
 			// collapse edit contour
 			handleContourEditing.IsExpanded = false;
@@ -217,7 +216,7 @@ namespace MELTAZA.ELNOREN.Editors
 			PositionPatchHandles();
 
             // view patches
-            SetDrawFiltersForBothViews(OBImager.ObjectFilter.EdgePatch | OBImager.ObjectFilter.Patch3D | OBImager.ObjectFilter.InterpolatedPatches, false);
+            SetDrawFiltersForBothViews(OBImager.ObjectFilter.EdgePatch | OBImager.ObjectFilter.Patches | OBImager.ObjectFilter.InterpolatedPatches, false);
 
 			// switch back to default editing mode
 			editingMode = EditingMode.Default;
@@ -250,8 +249,8 @@ namespace MELTAZA.ELNOREN.Editors
 		{
 			if (obImager.Active != "Anterior")
 			{
-				ChangeView(Direction.Anteroposterior);
-				viewSelector.Mode = Direction.Anteroposterior;
+				ChangeView(Direction.Anterior);
+				viewSelector.Mode = Direction.Anterior;
 			}
 				
 		}
@@ -293,7 +292,7 @@ namespace MELTAZA.ELNOREN.Editors
 				// nothing.
 				if (handle == handleMedialFlarePatchHeight ||
 					handle == handlePoplitealPatchHeight)
-					obImager.SetActiveEntity(OBImager.Entity.EdgePatch, handle.AdjustmentName);
+					obImager.SetActiveEntity(OBImager.Entity.EdgePatchCentre, handle.AdjustmentName);
 				else if (handle.Patch != String.Empty)
 					obImager.SetActiveEntity(OBImager.Entity.Patch, handle.Patch);
 
@@ -359,7 +358,7 @@ namespace MELTAZA.ELNOREN.Editors
 				handle != handlePoplitealPatchHeight)
 			{
 				// adjust the patch by its corresponding top of contour height
-				if (handle.Direction == Direction.Anteroposterior)
+				if (handle.Direction == Direction.Anterior)
 					handle.HeaderText = GetTranslation("AnteriorPatch") + " " + handle.ID.ToString() + " : " + handle.Value.ToString() + " mm";
 				else if (handle.Direction == Direction.Lateral)
 					handle.HeaderText = GetTranslation("LateralPatch") + " " + handle.ID.ToString() + " : " + handle.Value.ToString() + " mm";
@@ -429,7 +428,7 @@ namespace MELTAZA.ELNOREN.Editors
 
 			if (handle == handleMedialFlarePatchHeight ||
 				handle == handlePoplitealPatchHeight)
-				obImager.SetActiveEntity(OBImager.Entity.EdgePatch, handle.AdjustmentName);
+				obImager.SetActiveEntity(OBImager.Entity.EdgePatchCentre, handle.AdjustmentName);
 			else if (handle.Patch != String.Empty)
 				obImager.SetActiveEntity(OBImager.Entity.Patch, handle.Patch);
 

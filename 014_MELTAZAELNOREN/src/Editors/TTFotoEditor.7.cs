@@ -2,21 +2,11 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Resources;
 
-using OBCommonControls;
-using OBCommonConstant;
-using OBTranslation;
-using OBImager;
 
 using MELTAZA.CI;
-using MELTAZA.XDN;
 using MELTAZA.ELNOREN.Data;
-using MELTAZA.ELNOREN.Media;
-using MELTAZA.ELNOREN.Editor.Coordinators;
-using MELTAZA.ELNOREN.Editors.Conversion;
 using MELTAZA.ELNOREN.Editors;
 
-using MELTAZA.ELNOREN.Services.Conversion;
-using MELTAZA.ELNOREN.GPC;
 
 
 namespace MELTAZA.ELNOREN.Editors {

@@ -138,11 +138,11 @@ namespace MELTAZA.ELNOREN.Editors
 			this.viewSelector.Cursor = System.Windows.Forms.Cursors.Default;
 			this.viewSelector.HotspotCursor = System.Windows.Forms.Cursors.Default;
 			this.viewSelector.Location = new System.Drawing.Point(840, 64);
-			this.viewSelector.Mode = MELTAZA.ELNOREN.Direction.Anterior_Posterior;
+			this.viewSelector.Mode = MELTAZA.ELNOREN.Direction.Anterior;
 			this.viewSelector.Name = "viewSelector";
 			this.viewSelector.Size = new System.Drawing.Size(168, 160);
 			this.viewSelector.TabIndex = 3;
-			this.viewSelector.WhichApplication = MELTAZA.ELNOREN.Forms.Controls.ViewSelectorApplicationType.Prosthetic;
+			this.viewSelector.WhichApplication = MELTAZA.ELNOREN.Forms.Controls.ViewSelectorApplicationType.TTPhotoSelector;
 			this.viewSelector.WhichSide = MELTAZA.ELNOREN.Forms.Controls.ViewSelectorSide.Right;
 			this.viewSelector.RegionClick += new MELTAZA.ELNOREN.Forms.Controls.RegionClickEventHandler(this.viewSelector_RegionClick);
 			// 
@@ -150,11 +150,11 @@ namespace MELTAZA.ELNOREN.Editors
 			// 
 			this.viewToolBar.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.viewToolBar.Location = new System.Drawing.Point(840, 16);
-			this.viewToolBar.Mode = MELTAZA.ELNOREN.Forms.Controls.ViewToolBarButton.None;
+			this.viewToolBar.Mode = MELTAZA.ELNOREN.Forms.Controls.ViewToolBarButton.ViewToolBarSelect;
 			this.viewToolBar.Name = "viewToolBar";
 			this.viewToolBar.Size = new System.Drawing.Size(168, 40);
 			this.viewToolBar.TabIndex = 2;
-			this.viewToolBar.WhichApplication = MELTAZA.ELNOREN.Forms.Controls.ViewToolBarApplicationType.CAD;
+			this.viewToolBar.WhichApplication = MELTAZA.ELNOREN.Forms.Controls.ViewToolBarApplicationType.TTPhotoToolBar;
 			this.viewToolBar.ButtonClick += new MELTAZA.ELNOREN.Forms.Controls.ButtonClickEventHandler(this.viewToolBar_ButtonClick);
 			// 
 			// buttonRestartWizard

@@ -10,6 +10,14 @@ namespace MELTAZA.ELNOREN.Editors
 	public partial class TTFotoEditor : Editor2, IWizardEventProvider
 	{
 		private System.ComponentModel.IContainer components;
+		/// <summary>The imaging engine's answer to the licence check (0 when it started).</summary>
+		private int licenceAnswer;
+
+		/// <summary>Whether the imaging engine accepted the licence and keeps the views.</summary>
+		private bool ImagingStarted
+		{
+			get { return licenceAnswer == 0; }
+		}
 		private Forms.Controls.OBImager obImager;
 		private OBPhotoSelector obPhotoSelector;
 		private System.Windows.Forms.Panel panelOBImagerMaxSize;
@@ -117,7 +125,9 @@ namespace MELTAZA.ELNOREN.Editors
 				data.HighLevelMarkerToTOC = 66;
 
 			#region Beef up OBImager configuration
-			obImager.Start(OBImagerTools.Password());
+			// The engine's answer to the licence check: the control draws a refusal, and the
+			// editor shows it in the status when its tab becomes active.
+			licenceAnswer = obImager.Start(OBImagerTools.Password());
 				
 			obImager.Create("Anterior");
 			obImager.Active = "Anterior";
@@ -242,6 +252,9 @@ namespace MELTAZA.ELNOREN.Editors
 		public override bool JobDataToControlValues()
 		{
 			bool retVal = base.JobDataToControlValues();
+			// Without the imaging engine (no licence) there are no views to show the job in.
+			if (!ImagingStarted)
+				return retVal;
 
 			string anteriorOverlayStr = string.Empty;
 			string lateralOverlayStr = string.Empty;
@@ -277,13 +290,13 @@ namespace MELTAZA.ELNOREN.Editors
 					if (imgArray != null && imgArray.Length > 0)
 					{
 						SetImageInOBImager(Direction.Anterior, imgArray);
-						this.data.CoronalFoto = Forms.Tools.GraphicUtilities.ConvertByteArrayToImage(imgArray);
+						this.data.CoronalFoto = Tools.GraphicUtilities.ConvertByteArrayToImage(imgArray);
 					}
 				}
 				anteriorOverlayStr = MyDataBlob.GetJobValue("AnteriorOverlay", string.Empty).ToString();
 				if (anteriorOverlayStr != string.Empty)
 				{
-					obImager.DeleteSelective(obImager.Active, Forms.Controls.OBImager.ObjectFilter.AllPatches | Forms.Controls.OBImager.ObjectFilter.AllMarkers);
+					obImager.DeleteSelective(obImager.Active, Forms.Controls.OBImager.ObjectFilter.Patches | Forms.Controls.OBImager.ObjectFilter.EdgePatch | Forms.Controls.OBImager.ObjectFilter.Markers);
 					obImager.LoadOverlayFromString(Forms.Controls.OBImager.LoadContourFileOption.CompletionSave, anteriorOverlayStr, FixedDataPath, 10001);
 
 					// Regenerate medial flare object
@@ -339,13 +352,13 @@ namespace MELTAZA.ELNOREN.Editors
 					if (imgArray != null && imgArray.Length > 0)
 					{
 						SetImageInOBImager(Direction.Lateral, imgArray);
-						this.data.SagittalFoto = Forms.Tools.GraphicUtilities.ConvertByteArrayToImage(imgArray);
+						this.data.SagittalFoto = Tools.GraphicUtilities.ConvertByteArrayToImage(imgArray);
 					}
 				}
 				lateralOverlayStr = MyDataBlob.GetJobValue("LateralOverlay", string.Empty).ToString();
 				if (lateralOverlayStr != string.Empty)
 				{
-					obImager.DeleteSelective(obImager.Active, Forms.Controls.OBImager.ObjectFilter.AllPatches | Forms.Controls.OBImager.ObjectFilter.AllMarkers);
+					obImager.DeleteSelective(obImager.Active, Forms.Controls.OBImager.ObjectFilter.Patches | Forms.Controls.OBImager.ObjectFilter.EdgePatch | Forms.Controls.OBImager.ObjectFilter.Markers);
 					obImager.LoadOverlayFromString(Forms.Controls.OBImager.LoadContourFileOption.CompletionSave, lateralOverlayStr, FixedDataPath, 10001);
 
 					// Regenerate popliteal flare object
@@ -486,6 +499,9 @@ namespace MELTAZA.ELNOREN.Editors
         public override bool ControlValuesToJobData()
 		{
 			bool retVal = base.ControlValuesToJobData();
+			// Without the imaging engine the views hold nothing: the job keeps its photo values.
+			if (!ImagingStarted)
+				return retVal;
 
 			string overlayStr = string.Empty;
 

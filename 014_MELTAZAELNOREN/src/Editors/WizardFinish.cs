@@ -1,5 +1,4 @@
 using System;
-using Wizard;
  
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -4,7 +4,6 @@ namespace MELTAZA.ELNOREN.Editors {
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;
-    using CAFS;
 
     /// <summary>
     /// Wizard step that asks the host to show the alignment tool while this step is active and to
@@ -17,7 +16,7 @@ namespace MELTAZA.ELNOREN.Editors {
             // This call is required by the Windows Form Designer.
             InitializeComponent();
         }
-        public WizardStepAlignmentTool(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation, string id) : this(wizard, translation, id, MELTAZA.ELNOREN.Direction.None) {}
+        public WizardStepAlignmentTool(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation, string id) : this(wizard, translation, id, MELTAZA.ELNOREN.Direction.NoDirection) {}
 
         /// <summary>
         /// Initializes the step and its state.

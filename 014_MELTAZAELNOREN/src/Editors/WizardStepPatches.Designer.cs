@@ -25,7 +25,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// <param name="wizard">Wizard to use this step</param>
 		/// <param name="translation">ITranslation to be used by this step</param>
         /// <param name="id">Name of the step</param>
-		public WizardStepPatches(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation, string id) : this(wizard, translation, MELTAZA.ELNOREN.Direction.None) { this.ID = id; }
+		public WizardStepPatches(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation, string id) : this(wizard, translation, MELTAZA.ELNOREN.Direction.NoDirection) { this.ID = id; }
 		
 		/// <summary>
         /// Constructor that takes a wizard, ITranslation, id and direction. This should be the only
@@ -43,7 +43,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// </summary>
         /// <param name="wizard">Wizard to use this step</param>
 		/// <param name="translation">ITranslation to be used by this step</param>
-        public WizardStepPatches(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation) : base(wizard, translation, MELTAZA.ELNOREN.Direction.None) {}
+        public WizardStepPatches(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation) : base(wizard, translation, MELTAZA.ELNOREN.Direction.NoDirection) {}
         
         /// <summary>
         /// Constructor that takes a wizard, ITranslation and direction. This should be the only

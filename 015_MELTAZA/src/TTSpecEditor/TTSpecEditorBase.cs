@@ -81,7 +81,7 @@ namespace TTSpecEditor
         /// </summary>
         public bool FootCtlVisibility
         {
-            set     { footMeasure1.Visible = value; }
+            set     { footMeasure1.Visible = footCtlVisible = value; }
         }
 
         #endregion
@@ -155,7 +155,7 @@ namespace TTSpecEditor
                     rbtnLeft.Checked = true;
                     amputationSide = ampSide;
 
-                    // Must run before ChangeJobType. It reads footMeasure1.Visible, so the foot
+                    // Must run before ChangeJobType. It reads footCtlVisible, so the foot
                     // control is placed by the visibility left from the previous job type.
                     SetControlPositions(amputationSide);
                     ChangeJobType();
@@ -219,7 +219,7 @@ namespace TTSpecEditor
                 rbtnLeft.Location = new Point(578 + xOffset, 24 + yOffset);
 
 
-                if (footMeasure1.Visible)
+                if (footCtlVisible)
                     footMeasure1.Location = new Point(66 + xOffset, 490 + yOffset);
 
                 txtCircDistalEnd.Location = new Point(328 + xOffset, 368 + yOffset);
@@ -240,7 +240,7 @@ namespace TTSpecEditor
                 rbtnRight.Location = new Point(250 + xOffset, 24 + yOffset);
                 rbtnLeft.Location = new Point(578 + xOffset, 24 + yOffset);
 
-                if (footMeasure1.Visible)
+                if (footCtlVisible)
                     footMeasure1.Location = new Point(450 + xOffset, 490 + yOffset);
 
                 txtCircDistalEnd.Location = new Point(568 + xOffset, 368 + yOffset);
@@ -340,7 +340,7 @@ namespace TTSpecEditor
             string bmpName = "";
             if (jobType == MyJobType.sockDesignCompSel)
             {
-                footMeasure1.Visible = true;
+                footMeasure1.Visible = footCtlVisible = true;
                 txtCircDistalEnd.Visible = false;
                 txtStumpLength.Visible = false;
                 textCircKnee.Visible = false;
@@ -352,7 +352,7 @@ namespace TTSpecEditor
             }
             else if (jobType == MyJobType.compSel)
             {
-                footMeasure1.Visible = true;
+                footMeasure1.Visible = footCtlVisible = true;
                 txtCircDistalEnd.Visible = true;
                 txtStumpLength.Visible = true;
                 textCircKnee.Visible = true;
@@ -364,7 +364,7 @@ namespace TTSpecEditor
             }
             else if (jobType == MyJobType.sockDesign)
             {
-                footMeasure1.Visible = false;
+                footMeasure1.Visible = footCtlVisible = false;
                 txtCircDistalEnd.Visible = false;
                 txtStumpLength.Visible = false;
                 textKneeSplitToFloor.Visible = false;
@@ -582,7 +582,7 @@ namespace TTSpecEditor
 
             // Foot values are written only while the control is shown, and are written even when
             // they convert to 0.
-            if (footMeasure1 != null && footMeasure1.Visible)
+            if (footMeasure1 != null && footCtlVisible)
             {
                 r &= SetJobValue("HeelHeight", DBUtilities.ConvertToInt(footMeasure1.HeelHeight.Text));
                 r &= SetJobValue("FootSize", DBUtilities.ConvertToInt(footMeasure1.FootSize.Text));
@@ -637,6 +637,17 @@ namespace TTSpecEditor
             bool valid = true;
             return valid;
         }
+
+        /// <summary>
+        /// Reports a box whose value ValueOutOfRange refused, with the range it must lie in, and
+        /// returns the status combined with Invalid.
+        /// </summary>
+        private ValidStatus ReportOutOfRange(IInvalidElementCollection controls, NumericTextBoxShaped textBox, ValidStatus status)
+        {
+            controls.AddInvalidElement(textBox, String.Format("Please enter a value between {0} and {1}.", textBox.MinValue, textBox.MaxValue),
+                ValidStatus.Invalid);
+            return GetCombinedStatus(status, ValidStatus.Invalid);
+        }
 		
         /// <summary>
         /// CompatibilityModeForValidation in the job skips every check below. A missing side counts
@@ -666,7 +677,8 @@ namespace TTSpecEditor
                 {
                     if (!(this is TTSocketDesignCompoSel))
                     {
-                        ValueOutOfRange(textCircKnee);
+                        if (!ValueOutOfRange(textCircKnee))
+                            r = ReportOutOfRange(controls, textCircKnee, r);
                         // A converted value of 0 or less counts as missing.
                         if (DBUtilities.ConvertToInt(textCircKnee.Text) <= 0)
                         {
@@ -674,14 +686,16 @@ namespace TTSpecEditor
                                 ValidStatus.Invalid);
                             r = GetCombinedStatus(r, ValidStatus.Invalid);
                         }
-                        ValueOutOfRange(txtCircDistalEnd);
+                        if (!ValueOutOfRange(txtCircDistalEnd))
+                            r = ReportOutOfRange(controls, txtCircDistalEnd, r);
                         if (DBUtilities.ConvertToInt(txtCircDistalEnd.Text) <= 0)
                         {
                             controls.AddInvalidElement(txtCircDistalEnd, GetTranslation(4002, "Please enter a valid circumference for the distal end."),
                                 ValidStatus.Invalid);
                             r = GetCombinedStatus(r, ValidStatus.Invalid);
                         }
-                        ValueOutOfRange(txtStumpLength);
+                        if (!ValueOutOfRange(txtStumpLength))
+                            r = ReportOutOfRange(controls, txtStumpLength, r);
                         if (DBUtilities.ConvertToInt(txtStumpLength.Text) <= 0)
                         {
                             controls.AddInvalidElement(txtStumpLength, GetTranslation(4004, "Please enter a valid stump length."),
@@ -689,7 +703,8 @@ namespace TTSpecEditor
                             r = GetCombinedStatus(r, ValidStatus.Invalid);
                         }
                     }
-                    ValueOutOfRange(textKneeSplitToFloor);
+                    if (!ValueOutOfRange(textKneeSplitToFloor))
+                        r = ReportOutOfRange(controls, textKneeSplitToFloor, r);
                     if (DBUtilities.ConvertToInt(textKneeSplitToFloor.Text) <= 0)
                     {
                         controls.AddInvalidElement(textKneeSplitToFloor, GetTranslation(4009, "Please enter a distance for kneesplit to floor."),
@@ -699,16 +714,18 @@ namespace TTSpecEditor
                 }
 
                 // Foot values are required only while the foot control is shown.
-                if (footMeasure1.Visible)
+                if (footCtlVisible)
                 {
-                    ValueOutOfRange(footMeasure1.HeelHeight);
+                    if (!ValueOutOfRange(footMeasure1.HeelHeight))
+                        r = ReportOutOfRange(controls, footMeasure1.HeelHeight, r);
                     if (DBUtilities.ConvertToInt(footMeasure1.HeelHeight.Text) <= 0)
                     {
                         controls.AddInvalidElement(footMeasure1.HeelHeight, GetTranslation(4006, "Please enter a valid heel height."),
                             ValidStatus.Invalid);
                         r = GetCombinedStatus(r, ValidStatus.Invalid);
                     }
-                    ValueOutOfRange(footMeasure1.FootSize);
+                    if (!ValueOutOfRange(footMeasure1.FootSize))
+                        r = ReportOutOfRange(controls, footMeasure1.FootSize, r);
                     if (DBUtilities.ConvertToInt(footMeasure1.FootSize.Text) <= 0)
                     {
                         controls.AddInvalidElement(footMeasure1.FootSize, GetTranslation(4007, "Please enter a valid foot size."),
@@ -1010,6 +1027,12 @@ namespace TTSpecEditor
         private System.Windows.Forms.Label labelFloor;
         private OBLabel lblCircKnee;
         private AmpSide amputationSide = AmpSide.Unknown;
+        /// <summary>
+        /// Whether the job type shows the foot control. Kept apart from footMeasure1.Visible,
+        /// which stays false while the editor is not on screen (an inactive tab, a window not yet
+        /// shown), so the foot values are still written and checked then.
+        /// </summary>
+        private bool footCtlVisible;
 
         #endregion
 

@@ -6,6 +6,8 @@ namespace MELTAZA.ELNOREN
 	/// </summary>
 	public enum Direction
 	{
+		/// <summary>No view direction: a wizard step or event that belongs to neither photo.</summary>
+		NoDirection = -1,
 		Posterior = 0,
 		Anterior = 1,
 		Medial = 2,

@@ -33,6 +33,8 @@ namespace MELTAZA.ELNOREN
 		private IEditor activeEditor;
 		private List<IAboutPlugin> aboutPlugins = new List<IAboutPlugin>();
 		private string helpBaseFileName = String.Empty;
+		private string customerNotice;
+		private bool customerNoticePending;
 		#endregion
 
 		public JobWindow()
@@ -66,11 +68,15 @@ namespace MELTAZA.ELNOREN
 			file.DropDownItems.Add(newJob);
 			file.DropDownItems.Add(new ToolStripMenuItem("&Open job...", null, new EventHandler(open_Click)));
 			file.DropDownItems.Add(new ToolStripMenuItem("&Save job...", null, new EventHandler(save_Click)));
+			file.DropDownItems.Add(new ToolStripMenuItem("&Print...", null, new EventHandler(print_Click)));
 			file.DropDownItems.Add(new ToolStripSeparator());
 			file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(delegate { Close(); })));
+			ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
+			tools.DropDownItems.Add(new ToolStripMenuItem("&Limb statistics...", null, new EventHandler(limbStatistics_Click)));
 			ToolStripMenuItem help = new ToolStripMenuItem("&Help");
 			help.DropDownItems.Add(new ToolStripMenuItem("&About...", null, new EventHandler(about_Click)));
 			menuStrip.Items.Add(file);
+			menuStrip.Items.Add(tools);
 			menuStrip.Items.Add(help);
 		}
 
@@ -175,15 +181,19 @@ namespace MELTAZA.ELNOREN
 			blob.SetJobValue("JobType", jobType, Category.Job, Name);
 			blob.SetParentValue(ParentDataLevel.Session, "DateCreated", DateTime.Now);
 			blob.SetParentValue(ParentDataLevel.Array, "DateCreated", DateTime.Now);
+			UpgradeJob(blob, false);
 			ShowJob(blob);
 		}
 
 		/// <summary>
-		/// Opens a job saved as a file.
+		/// Opens a job saved as a file, upgraded first when an older release saved it.
 		/// </summary>
 		public void OpenJob(string fileName)
 		{
-			ShowJob(DataBlob.Open(fileName));
+			DataBlob blob = DataBlob.Open(fileName);
+			UpgradeJob(blob, true);
+			blob.SetHistoricalJobBlobs(FindHistoricalJobBlobs(fileName, blob));
+			ShowJob(blob);
 		}
 
 		/// <summary>
@@ -195,10 +205,10 @@ namespace MELTAZA.ELNOREN
 			InvalidElementCollection invalidElements = new InvalidElementCollection();
 			ValidStatus status = ValidStatus.Valid;
 			foreach (IEditor editor in editors)
-				status = Editor2.GetCombinedStatus(status, editor.ControlValuesValid(invalidElements));
+				status = MELTAZA.ELNOREN.Editors.Editor2.GetCombinedStatus(status, editor.ControlValuesValid(invalidElements));
 			if (status >= ValidStatus.Invalid)
 			{
-				if (!invalidElements.PreventWarningDialog)
+				if (!invalidElements.PreventWarningDialog && Visible)
 					MessageBox.Show(this, String.Join(Environment.NewLine, invalidElements.Messages.ToArray()), "The job cannot be saved");
 				return false;
 			}
@@ -275,6 +285,74 @@ namespace MELTAZA.ELNOREN
 		}
 		#endregion
 
+		#region Job upgrades
+		/// <summary>
+		/// Runs on a job the loadable upgrades of its job type (named after it, as
+		/// TTCompatibility5_2 for TT) whose target version is newer than the job's "DataVersion",
+		/// and shows the notice an upgrade leaves for the customer. A new job is only stamped with
+		/// the current version (so that it is not taken for an old one when opened again); the
+		/// notice, about the catalogue release a job was saved with, is for opened jobs.
+		/// </summary>
+		private void UpgradeJob(DataBlob blob, bool showNotice)
+		{
+			string jobType = (string)blob.GetJobValue("JobType", String.Empty);
+			if (jobType.Length == 0)
+				return;
+			double jobVersion = Convert.ToDouble(blob.GetJobValue("DataVersion", 0.0), System.Globalization.CultureInfo.InvariantCulture);
+			foreach (Type type in LoadedTypes())
+			{
+				if (type.IsAbstract || !typeof(Compatibility).IsAssignableFrom(type) || !type.Name.StartsWith(jobType + "Compatibility", StringComparison.Ordinal))
+					continue;
+				LoadableCompatibilityAttribute loadable = (LoadableCompatibilityAttribute)Attribute.GetCustomAttribute(type, typeof(LoadableCompatibilityAttribute));
+				if (loadable == null || !loadable.Loadable)
+					continue;
+				Compatibility compatibility = (Compatibility)Activator.CreateInstance(type);
+				// The target version is the upgrade's own (protected) business; the window reads it
+				// as it finds the upgrade, by reflection.
+				PropertyInfo targetVersion = type.GetProperty("TargetVersion", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if ((double)targetVersion.GetValue(compatibility, null) <= jobVersion)
+					continue;
+				compatibility.JobBlob = blob;
+				compatibility.OBRootPath = AppDomain.CurrentDomain.BaseDirectory;
+				compatibility.CommonAppSettings = commonAppSettings;
+				compatibility.SetDatabaseDefaults(commonAppSettings.GetMachineSetting("DBDefaultServerName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserPassword", String.Empty));
+				compatibility.UpdateBlob();
+				if (showNotice && compatibility.MessageForCustomerGenerated)
+					ShowCustomerNotice(compatibility.MessageForCustomer);
+			}
+		}
+
+		/// <summary>
+		/// The last notice a job upgrade left for the customer; null when none has.
+		/// </summary>
+		public string CustomerNotice
+		{
+			get { return customerNotice; }
+		}
+
+		/// <summary>
+		/// Shows a notice in a message box, at once when the window is on the screen, otherwise
+		/// when it comes up.
+		/// </summary>
+		private void ShowCustomerNotice(string notice)
+		{
+			customerNotice = notice;
+			customerNoticePending = !Visible;
+			if (Visible)
+				MessageBox.Show(this, notice, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+		}
+
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			if (customerNoticePending)
+			{
+				customerNoticePending = false;
+				MessageBox.Show(this, customerNotice, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			}
+		}
+		#endregion
+
 		#region Editors
 		/// <summary>
 		/// The names of a job type's editors, in tab order: specification (for TT chosen by its
@@ -339,7 +417,7 @@ namespace MELTAZA.ELNOREN
 			editor.TabSwitchRequest += new EventHandler<TabSwitchRequestedEventArgs>(editor_TabSwitchRequest);
 			editor.ValidityStatusChanged += new EventHandler<ValidityStatusChangedEventArgs>(editor_ValidityStatusChanged);
 			editor.OverallValidityStatusRequested += new EventHandler<OverallValidityStatusRequestedEventArgs>(editor_OverallValidityStatusRequested);
-			Editor2 editor2 = editor as Editor2;
+			MELTAZA.ELNOREN.Editors.Editor2 editor2 = editor as MELTAZA.ELNOREN.Editors.Editor2;
 			if (editor2 != null)
 			{
 				editor2.LoadingProgress += new EventHandler<ProgressEventArgs>(editor_LoadingProgress);
@@ -354,7 +432,10 @@ namespace MELTAZA.ELNOREN
 		}
 
 		/// <summary>
-		/// Makes an editor's tab the active one, telling the editor left and the editor reached.
+		/// Makes an editor's tab the active one, telling the editor left and the editor reached. On
+		/// a switch the editor left takes its values into the job and the editor reached reads the
+		/// job again, so a tab sees what the tabs before it chose (the components tab the
+		/// specification's patient data and fittings).
 		/// </summary>
 		public void ActivateEditor(IEditor editor)
 		{
@@ -363,14 +444,272 @@ namespace MELTAZA.ELNOREN
 			IEditor previous = activeEditor;
 			activeEditor = editor;
 			if (previous != null)
+			{
+				previous.ControlValuesToJobData();
 				previous.BecomeInactive(editor.MyName);
+			}
 			tabEditors.SelectedIndex = editors.IndexOf(editor);
+			if (previous != null)
+				editor.JobDataToControlValues();
 			editor.BecomeActive(previous == null ? String.Empty : previous.MyName);
 		}
 
 		public IEditor ActiveEditor
 		{
 			get { return activeEditor; }
+		}
+		#endregion
+
+		#region Earlier jobs
+		/// <summary>
+		/// The earlier jobs of a job opened from a file: the other job files in its folder whose
+		/// patient has the same name, oldest first by creation date. A file that is not a job is
+		/// passed over.
+		/// </summary>
+		private static ArrayList FindHistoricalJobBlobs(string fileName, DataBlob blob)
+		{
+			ArrayList found = new ArrayList();
+			string patient = Convert.ToString(blob.GetParentValue(ParentDataLevel.Patient, "PatientName", String.Empty));
+			string folder = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(fileName));
+			if (patient.Length == 0)
+				return found;
+			foreach (string other in System.IO.Directory.GetFiles(folder, "*" + System.IO.Path.GetExtension(fileName)))
+			{
+				if (String.Compare(System.IO.Path.GetFullPath(other), System.IO.Path.GetFullPath(fileName), StringComparison.OrdinalIgnoreCase) == 0)
+					continue;
+				DataBlob otherBlob;
+				try
+				{
+					otherBlob = DataBlob.Open(other);
+				}
+				catch (Exception)
+				{
+					continue;
+				}
+				if (Convert.ToString(otherBlob.GetParentValue(ParentDataLevel.Patient, "PatientName", String.Empty)) == patient)
+					found.Add(otherBlob);
+			}
+			found.Sort(new CreationDateComparer());
+			return found;
+		}
+
+		/// <summary>
+		/// Orders jobs by their creation date; a job with none comes first.
+		/// </summary>
+		private class CreationDateComparer : IComparer
+		{
+			public int Compare(object x, object y)
+			{
+				return CreationDate((IDataAccessible)x).CompareTo(CreationDate((IDataAccessible)y));
+			}
+
+			private static DateTime CreationDate(IDataAccessible blob)
+			{
+				object created = blob.GetParentValue(ParentDataLevel.Array, "DateCreated", DBUtilities.MinDate);
+				return created is DateTime ? (DateTime)created : DBUtilities.MinDate;
+			}
+		}
+		#endregion
+
+		#region Limb statistics
+		/// <summary>The name of the job's stump model: the socket builder's working body part.</summary>
+		public const string LimbModelName = DeviceBuilder.WorkingBodyPartName;
+		/// <summary>Earlier jobs' stump models are this name followed by their place in the list (1 on).</summary>
+		public const string HistoricalLimbModelName = "HistoricalBodyPart";
+		private const string ReferenceStumpFile = "TTReferenceStump.ob3";
+		private const string LimbStatisticsTextDB = "LimbStatisticsText.dat";
+		/// <summary>The levels at which the socket builder measures a TT stump's circumferences: above the distal point and above the MPT.</summary>
+		private const double DistalCircLevel = 40.0;
+		private const double KneeCircLevel = 10.0;
+
+		private void limbStatistics_Click(object sender, EventArgs e)
+		{
+			if (jobBlob == null)
+				return;
+			using (MELTAZA.ELNOREN.Forms.Controls.GeoModeller gm = new MELTAZA.ELNOREN.Forms.Controls.GeoModeller())
+			{
+				string refusal = StartModeller(gm);
+				if (refusal != null)
+				{
+					MessageBox.Show(this, refusal, "Limb statistics", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					return;
+				}
+				using (LimbStatisticsDialog dialog = CreateLimbStatisticsDialog(gm))
+				{
+					if (dialog == null || dialog.CurrentModelName == null)
+						MessageBox.Show(this, "There is no stump model of this job to take statistics from.", "Limb statistics");
+					else
+						dialog.ShowDialog(this);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Starts the 3-D modeller as the socket builder does; null when it started, else the
+		/// modeller's refusal as the words shown to the user.
+		/// </summary>
+		public static string StartModeller(MELTAZA.ELNOREN.Forms.Controls.GeoModeller gm)
+		{
+			DeviceBuilder builder = new DeviceBuilder();
+			builder.GM = gm;
+			try
+			{
+				builder.StartGeoModeller(false);
+				return null;
+			}
+			catch (MELTAZA.ELNOREN.Forms.Controls.GeoModellerException e)
+			{
+				int code;
+				string error = Int32.TryParse(e.Message, out code) ? ((MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.GMError)code).ToString() : e.Message;
+				return "The 3-D modeller did not start (" + error + "): the limb statistics cannot be shown.";
+			}
+		}
+
+		/// <summary>
+		/// The limb statistics dialog of the open job's type (TT, TF or TR; null for the others),
+		/// set up on a started modeller with the stump models of the job and of its earlier jobs.
+		/// Its CurrentModelName is null when the job's stump model cannot be made.
+		/// </summary>
+		public LimbStatisticsDialog CreateLimbStatisticsDialog(MELTAZA.ELNOREN.Forms.Controls.GeoModeller gm)
+		{
+			LimbStatisticsDialog dialog;
+			switch (Convert.ToString(jobBlob.GetJobValue("JobType", String.Empty)))
+			{
+				case "TT":
+					TTLimbStatisticsDialog tt = new TTLimbStatisticsDialog(jobBlob);
+					tt.THMode = commonAppSettings.getMachineSettingBoolean("THMode", false);
+					dialog = tt;
+					break;
+				case "TF":
+					dialog = new TFLimbStatisticsDialog(jobBlob);
+					break;
+				case "TR":
+					dialog = new TRLimbStatisticsDialog(jobBlob);
+					break;
+				default:
+					return null;
+			}
+			dialog.GM = gm;
+			Hashtable modelNames = new Hashtable();
+			if (jobBlob.HistoricalJobBlobs != null)
+			{
+				int n = 0;
+				foreach (IDataAccessible historical in jobBlob.HistoricalJobBlobs)
+				{
+					string name = BuildLimbModel(gm, historical, HistoricalLimbModelName + (++n).ToString());
+					if (name != null)
+						modelNames[historical] = name;
+				}
+			}
+			dialog.ModelNamesList = modelNames;
+			// The job's own model comes last: each model is made through the working body part.
+			dialog.CurrentModelName = BuildLimbModel(gm, jobBlob, LimbModelName);
+			dialog.SetTranslator(new OBTranslation(System.IO.Path.Combine(ApplicationSettings.DataPath, LimbStatisticsTextDB), commonAppSettings.GetMachineSetting("Language", "en"), false));
+			dialog.PrintLimbStatistics += new LimbStatistics_PrintEventHandler(limbStatistics_Print);
+			return dialog;
+		}
+
+		/// <summary>
+		/// Makes a TT job's stump model under a name, as the socket builder measures it in
+		/// reverse: the reference stump, on the job's side, stretched from its distal point to
+		/// its MPT to the job's stump length (MTPtoDistalEnd) and scaled to the job's distal and
+		/// knee circumferences (DistCirc, KneeCirc) where they are given. Null for a job of
+		/// another type, whose reference stump the program does not hold, or with no stump length.
+		/// </summary>
+		private static string BuildLimbModel(MELTAZA.ELNOREN.Forms.Controls.GeoModeller gm, IDataAccessible blob, string name)
+		{
+			double length = JobNumber(blob, "MTPtoDistalEnd");
+			if (Convert.ToString(blob.GetJobValue("JobType", String.Empty)) != "TT" || length <= 0)
+				return null;
+			DeviceBuilder builder = new DeviceBuilder();
+			builder.GM = gm;
+			builder.FixedDataPath = ApplicationSettings.DataPath;
+			// The side is kept as its number, whichever enum wrote it (Side and AmpSide share Left = 1).
+			builder.Side = Convert.ToInt32(blob.GetJobValue("AmputationSide", 0)) == (int)Side.Left ? Side.Left : Side.Right;
+			builder.BodyPartReferenceAndWorkingCreate(ReferenceStumpFile);
+			string active = gm.Active;
+			gm.Copy(DeviceBuilder.WorkingBodyPartName, name);
+			gm.Active = name;
+			gm.Stretch(MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.StretchOption.ZSCALE_LMK_TO_LMK, MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.BlendingOption.None,
+				MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.DISTAL_POINT, MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.MPT,
+				MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.Landmark0, MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.Landmark0, length);
+			double distalCirc = JobNumber(blob, "DistCirc");
+			double kneeCirc = JobNumber(blob, "KneeCirc");
+			if (distalCirc > 0 || kneeCirc > 0)
+			{
+				gm.ScaleAtLevelsClear();
+				if (distalCirc > 0)
+					gm.ScaleAtLevelsSet(MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.ScaleAtLevelsSetOption.CircumAdjustViaNewCircum, distalCirc, DistalCircLevel, MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.DISTAL_POINT);
+				if (kneeCirc > 0)
+					gm.ScaleAtLevelsSet(MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.ScaleAtLevelsSetOption.CircumAdjustViaNewCircum, kneeCirc, KneeCircLevel, MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.MPT);
+				gm.ScaleAtLevelsDo(MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.BlendingOption.LinearInterpolate);
+			}
+			gm.Active = active;
+			return name;
+		}
+
+		/// <summary>A job value as a number (mm); 0 when it is missing or not a number.</summary>
+		private static double JobNumber(IDataAccessible blob, string key)
+		{
+			double value;
+			return Double.TryParse(Convert.ToString(blob.GetJobValue(key, 0), System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+		}
+
+		private void limbStatistics_Print(object sender, LimbStatistics_PrintEventArgs e)
+		{
+			PrintLimbStatisticsReport(e.DataBlob);
+		}
+
+		/// <summary>
+		/// Prints the limb statistics report from the print values the dialog has written into
+		/// the job (PrintLimbStatisticsOnly, JobType, Current/HistoricalStumpMeasurements, ...).
+		/// The job type's print job (012 PrintTT) reads PrintLimbStatisticsOnly and prepares the
+		/// report alone from "TTLimbStatisticsV5.rpx"; its pages are shown as File, Print shows them.
+		/// </summary>
+		protected virtual void PrintLimbStatisticsReport(IDataAccessible blob)
+		{
+			ShowPrintedReports(MELTAZA.ELNOREN.Printing.JobPrinter.Run(blob));
+		}
+		#endregion
+
+		#region Printing
+		/// <summary>
+		/// File, Print: the user picks from the editors' printable reports, and those picked are
+		/// printed.
+		/// </summary>
+		private void print_Click(object sender, EventArgs e)
+		{
+			if (jobBlob == null)
+				return;
+			using (MELTAZA.ELNOREN.Printing.PrintReportSelectionDialog dialog = new MELTAZA.ELNOREN.Printing.PrintReportSelectionDialog(MELTAZA.ELNOREN.Printing.JobPrinter.PrintableReports(editors)))
+			{
+				if (dialog.ShowDialog(this) == DialogResult.OK && dialog.PickedReports.Count > 0)
+					PrintReports(dialog.PickedReports);
+			}
+		}
+
+		/// <summary>
+		/// Has the editors prepare the reports picked and runs the job type's print job on them.
+		/// </summary>
+		public void PrintReports(IList<PrintableReportDetails> picked)
+		{
+			MELTAZA.ELNOREN.Printing.JobPrinter.PreparePrintValues(jobBlob, editors, activeEditor, picked);
+			ShowPrintedReports(MELTAZA.ELNOREN.Printing.JobPrinter.Run(jobBlob));
+		}
+
+		/// <summary>
+		/// Shows the pages of a print run in a print preview window of their own; null (no print
+		/// job for the job type) is said in the status line.
+		/// </summary>
+		protected virtual void ShowPrintedReports(MELTAZA.ELNOREN.Printing.PrintedReports printed)
+		{
+			if (printed == null)
+			{
+				ShowStatus("There is no print job for this job type.");
+				return;
+			}
+			// Not modal: the limb statistics dialog, which may be up, stays usable beside it.
+			new MELTAZA.ELNOREN.Printing.PrintPreviewWindow(printed).Show(this);
 		}
 		#endregion
 
@@ -420,7 +759,7 @@ namespace MELTAZA.ELNOREN
 			e.ValidityStatusees = new ArrayList();
 			foreach (IEditor editor in editors)
 			{
-				Editor2 editor2 = editor as Editor2;
+				MELTAZA.ELNOREN.Editors.Editor2 editor2 = editor as MELTAZA.ELNOREN.Editors.Editor2;
 				e.ValidityStatusees.Add(new ValidityStatusRequestedEventArgs(editor.MyName, editor2 == null ? ValidStatus.Valid : editor2.CurrentValidityStatus, String.Empty));
 			}
 		}
@@ -432,7 +771,7 @@ namespace MELTAZA.ELNOREN
 
 		private void editor_StatusStringUpdate(object sender, EventArgs e)
 		{
-			ShowStatus(((Editor2)sender).StatusString);
+			ShowStatus(((MELTAZA.ELNOREN.Editors.Editor2)sender).StatusString);
 		}
 
 		private void ShowStatus(string text)

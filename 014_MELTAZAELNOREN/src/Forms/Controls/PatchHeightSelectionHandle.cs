@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using OBControls;
 using MELTAZA.ELNOREN.Data;
 
 namespace MELTAZA.ELNOREN.Forms.Controls
@@ -14,7 +13,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		/// <summary>
 		/// A new handle starts clockwise with an empty patch until set.
 		/// </summary>
-		private Direction direction = Direction.CLOCKWISE;
+		private Direction direction = Direction.Anterior;
 		private string patch = string.Empty;
 		
 		[Category("Behavior")]

@@ -542,12 +542,15 @@ namespace MELTAZA.ELNOREN.Data
 			recentJobBlob = historicalJobBlobs == null ? null : (IDataAccessible)blobs[blobs.Count - 1];
 		}
 
+		/// <summary>
+		/// "Patient - job type and date": the job choosers show the part after the " - ".
+		/// </summary>
 		public string SummaryString
 		{
 			get
 			{
 				object created = GetParentValue(ParentDataLevel.Array, "DateCreated", null);
-				return String.Format("{0} {1} {2}", GetParentValue(ParentDataLevel.Patient, "PatientName", ""), GetJobValue("JobType", ""),
+				return String.Format("{0} - {1} {2}", GetParentValue(ParentDataLevel.Patient, "PatientName", ""), GetJobValue("JobType", ""),
 					created is DateTime ? ((DateTime)created).ToString("d") : "").Trim();
 			}
 		}

@@ -167,7 +167,8 @@ namespace MELTAZA.ELNOREN.Editors
 		}
 
 		/// <summary>
-		/// The editor's own menu, which the host shows with the window's menus.
+		/// The editor's own menu, which the host shows with the window's menus; an editor sets its
+		/// designed menu here.
 		/// </summary>
 		public ContextMenuStrip EditorMenu
 		{
@@ -177,6 +178,7 @@ namespace MELTAZA.ELNOREN.Editors
 					editorMenu = new ContextMenuStrip();
 				return editorMenu;
 			}
+			set { editorMenu = value; }
 		}
 
 		public IOBTranslation Translator
@@ -294,7 +296,19 @@ namespace MELTAZA.ELNOREN.Editors
 			return ValidStatus.Valid;
 		}
 
+		/// <summary>
+		/// Whether the job's data for this editor is valid, also while the editor is not shown:
+		/// the editor's own check, LocalJobDataValid.
+		/// </summary>
 		public virtual ValidStatus JobDataValid(IInvalidElementCollection controls)
+		{
+			return LocalJobDataValid(controls);
+		}
+
+		/// <summary>
+		/// The editor's own check of the job's data, which JobDataValid reports.
+		/// </summary>
+		protected virtual ValidStatus LocalJobDataValid(IInvalidElementCollection controls)
 		{
 			return ValidStatus.Valid;
 		}
@@ -419,6 +433,14 @@ namespace MELTAZA.ELNOREN.Editors
 		public object GetJobValue(string key, object defaultValue)
 		{
 			return myDataBlob.GetJobValue(key, defaultValue);
+		}
+
+		/// <summary>
+		/// A job value of a package of the blob.
+		/// </summary>
+		public object GetJobValue(string key, object defaultValue, string packageGroupName, string packageName)
+		{
+			return myDataBlob.GetJobValue(key, defaultValue, packageGroupName, packageName);
 		}
 
 		public bool SetJobValue(string key, object value)

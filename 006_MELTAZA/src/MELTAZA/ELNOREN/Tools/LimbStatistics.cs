@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Forms.Controls;
+using CPlusPlusTypes = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
 
 namespace MELTAZA.ELNOREN.Tools
 {

@@ -248,6 +248,17 @@ namespace MELTAZA.ELNOREN.Tools
 			else
 				return string.Empty;
 		}
+		/// <summary>
+		/// The window title: its translation, or without a translator the designer's English title.
+		/// </summary>
+		private string LimbStatisticsTitle
+		{
+			get
+			{
+				string title = GetTranslation(TextFields.LimbStatistics);
+				return title.Length > 0 ? title : "Limb Statistics";
+			}
+		}
 		public virtual void TranslateUI()
 		{
 			if(translator != null)
@@ -294,17 +305,17 @@ namespace MELTAZA.ELNOREN.Tools
 				{
 					lblCurrentData.Text = currentJobDate.ToShortDateString() + " " +
 										  currentJobDate.ToShortTimeString();
-					this.Text = GetTranslation("LimbStatistics")+ " - " + CurrentDataBlob.SummaryString;
+					this.Text = LimbStatisticsTitle + " - " + CurrentDataBlob.SummaryString;
 				}
 				else
 				{
 					lblCurrentData.Text = "";
-					this.Text = GetTranslation("LimbStatistics");
+					this.Text = LimbStatisticsTitle;
 				}
 			}
 
 			HistoricalDataBlobs.Clear();
-			if(CurrentDataBlob.HistoricalJobBlobs != null && CurrentDataBlob.HistoricalJobBlobs.Count > 0)
+			if(CurrentDataBlob != null && CurrentDataBlob.HistoricalJobBlobs != null && CurrentDataBlob.HistoricalJobBlobs.Count > 0)
 			{
 				// Get all the data blobs that have socket design enabled
 				foreach(MELTAZA.ELNOREN.Data.IDataAccessible histDB in CurrentDataBlob.HistoricalJobBlobs)
@@ -396,7 +407,7 @@ namespace MELTAZA.ELNOREN.Tools
 				LimbStatsSettings.MaximumNumberOfLevels = 10;
 				LimbStatsSettings.DistalLandmarkOffset = 0;
 				LimbStatsSettings.ProximalLandmarkOffset = 0;
-				LimbStatsSettings.DistalLandmark = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.Model_End;
+				LimbStatsSettings.DistalLandmark = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark.MostDistalPoint;
 			}
 		}
 		internal virtual bool CollectLimbStatistics(LimbStatistics limbStats)
@@ -843,7 +854,7 @@ namespace MELTAZA.ELNOREN.Tools
 			this.currLimbStatsDisplay.Location = new System.Drawing.Point(0, 0);
 			this.currLimbStatsDisplay.Size = new System.Drawing.Size(222, 400);
 			this.currLimbStatsDisplay.Visible = true;
-			this.currLimbStatsDisplay.Position = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Side.PA;
+			this.currLimbStatsDisplay.Position = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Side.left;
 			// 
 			// histLimbStatsDisplay
 			// 
@@ -851,7 +862,7 @@ namespace MELTAZA.ELNOREN.Tools
 			this.histLimbStatsDisplay.Location = new System.Drawing.Point(222, 0);
 			this.histLimbStatsDisplay.Size = new System.Drawing.Size(222, 400);
 			this.histLimbStatsDisplay.Visible = true;
-			this.histLimbStatsDisplay.Position = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Side.ML;
+			this.histLimbStatsDisplay.Position = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Side.right;
 			// 
 			// displayPanel
 			// 

@@ -1,9 +1,6 @@
 using System;
 using System.Drawing.Printing;
 using MELTAZA.ELNOREN.Data;
-using MELTAZA.ELNOREN.Tools.CalibratedMeasurements;
-using MELTAZA.ELNOREN.Forms.Assets;
-using MELTAZA.ELNOREN.Tools.Classification;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
 
 // LimbStatistics namespace

@@ -119,7 +119,7 @@ namespace MELTAZA.ELNOREN.Tools
 				LimbStatsSettings.DistalLandmarkOffset = 49;
 				LimbStatsSettings.ProximalLandmarkOffset = 30;
 				
-                LimbStatsSettings.DistalLandmark = Landmark.kMeasurePoint;
+                LimbStatsSettings.DistalLandmark = Landmark.DISTAL_POINT;
                 LimbStatsSettings.ProximalLandmark = Landmark.kAnteriorUpper;
 			}
 		}

@@ -117,7 +117,7 @@ namespace MELTAZA.ELNOREN.Tools
 				LimbStatsSettings.LevelFrequencyInMMMax = 30;
 				LimbStatsSettings.DistalLandmarkOffset = 19;
 				LimbStatsSettings.ProximalLandmarkOffset = 30;
-                LimbStatsSettings.DistalLandmark = Landmark.kMeasurePoint;
+                LimbStatsSettings.DistalLandmark = Landmark.DISTAL_POINT;
                 // Unlike TF and TT, the proximal landmark here is the surgical one.
                 LimbStatsSettings.ProximalLandmark = Landmark.kSurgicalProximal;
 			}

@@ -145,8 +145,8 @@ namespace MELTAZA.ELNOREN.Tools
 				// landmark itself.
 				LimbStatsSettings.ProximalLandmarkOffset = 0;
 
-                LimbStatsSettings.DistalLandmark = Landmark.kMeasurePoint;
-                LimbStatsSettings.ProximalLandmark = Landmark.kProximal;
+                LimbStatsSettings.DistalLandmark = Landmark.DISTAL_POINT;
+                LimbStatsSettings.ProximalLandmark = Landmark.MPT;
 			}
 		}
 		#endregion

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using MELTAZA.ELNOREN;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Editor2;
-using MELTAZA.ELNOREN.Editor2.Event;
 using MELTAZA.ELNOREN.Forms;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.CI;
@@ -256,11 +255,11 @@ namespace MELTAZA.ELNOREN.Editors
 			this.txtCustomerReference.Text = TruncateJobRef(txtCustomerReference.Text);
 
 			//Spec handles this field, only save it if it has changed
-			string sTmpJobRef = this.MyDataBlob.GetParentValue(ParentDataLevel.JOB_LEVEL, "CustomersJobRef") as string;
+			string sTmpJobRef = this.MyDataBlob.GetParentValue(ParentDataLevel.Job, "CustomersJobRef") as string;
 			// The previous reference is read above before this call overwrites it. If that read
 			// moved below here, the comparison would always match and the job-level copy used by
 			// job search would never be updated.
-			this.MyDataBlob.SetParentValue(ParentDataLevel.JOB_LEVEL, 
+			this.MyDataBlob.SetParentValue(ParentDataLevel.Job, 
 				"CustomersJobRef", txtCustomerReference.Text);
 			// A missing stored reference counts as changed, so the first save of a job always
 			// writes the job-level value.
@@ -491,7 +490,7 @@ namespace MELTAZA.ELNOREN.Editors
 
 			// The "as" cast yields null when the value is missing or not a string, and the text
 			// box then shows empty text.
-			this.txtCustomerReference.Text = this.MyDataBlob.GetParentValue(ParentDataLevel.JOB_LEVEL, "CustomersJobRef") as string;
+			this.txtCustomerReference.Text = this.MyDataBlob.GetParentValue(ParentDataLevel.Job, "CustomersJobRef") as string;
 
 			// Used to decide if we are allowed to edit the basic tbas
 			jobCreatedFromFax = (bool)GetJobValue("JobCreatedFromFax", false);
@@ -685,8 +684,8 @@ namespace MELTAZA.ELNOREN.Editors
 			}
 
 			// Particularly useful for re-testing the warranties and so on
-			if (whichDataBlob.ParentValueExists(ParentDataLevel.JOB_LEVEL, "Deliverables"))
-				whichDataBlob.SetParentValue(ParentDataLevel.JOB_LEVEL, "Deliverables", DeliverablesType.Measurements);
+			if (whichDataBlob.ParentValueExists(ParentDataLevel.Job, "Deliverables"))
+				whichDataBlob.SetParentValue(ParentDataLevel.Job, "Deliverables", DeliverablesType.Measurements);
 			
 			return bResult;
 		}

@@ -2,13 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MELTAZA.ELNOREN.CommonControls;
-using OBTranslation;
-using MELTAZA.ELNOREN.Tools.Undo;
 using MELTAZA.ELNOREN;
-using OBCommon;
-using OBCommon.Config;
-using MELTAZA.ELNOREN.CommonControl;
 using MELTAZA.ELNOREN.Tools;
 
 namespace MELTAZA.ELNOREN.Editors
@@ -134,11 +128,11 @@ namespace MELTAZA.ELNOREN.Editors
 			// happens to the deliverables value below.
 			bool returnFlag = base.SetDataBlob(whichDataBlob);
 
-			// This overwrites the case-level Deliverables value only when it already exists. A
-			// case without one is left without it.
-			if (whichDataBlob.ParentValueExists(MELTAZA.ELNOREN.Data.ParentDataLevel.Case, "Deliverables"))
+			// This overwrites the job-level Deliverables value only when it already exists. A
+			// job without one is left without it.
+			if (whichDataBlob.ParentValueExists(MELTAZA.ELNOREN.Data.ParentDataLevel.Job, "Deliverables"))
 			{
-				whichDataBlob.SetParentValue(MELTAZA.ELNOREN.Data.ParentDataLevel.Case, "Deliverables", MELTAZA.ELNOREN.DeliverablesType.Dynamic_Spec);
+				whichDataBlob.SetParentValue(MELTAZA.ELNOREN.Data.ParentDataLevel.Job, "Deliverables", MELTAZA.ELNOREN.DeliverablesType.Dynamic_Spec);
 			}
 
 			return returnFlag;

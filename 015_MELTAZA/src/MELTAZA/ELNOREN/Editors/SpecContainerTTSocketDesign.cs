@@ -2,13 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MELTAZA.ELNOREN.CommonControls;
-using OBTranslation;
-using MELTAZA.ELNOREN.Tools.Undo;
 using MELTAZA.ELNOREN;
-using OBCommon;
-using OBCommon.Config;
-using MELTAZA.ELNOREN.CommonControl;
 using MELTAZA.ELNOREN.Tools;
 
 namespace MELTAZA.ELNOREN.Editors
@@ -134,11 +128,11 @@ namespace MELTAZA.ELNOREN.Editors
 			// deliverables write below.
 			bool returnFlag = base.SetDataBlob(whichDataBlob);
 
-			// Only an existing case-level Deliverables value is replaced with Dynamic_Spec. None
+			// Only an existing job-level Deliverables value is replaced with Dynamic_Spec. None
 			// is created when it is absent.
-			if (whichDataBlob.ParentValueExists(MELTAZA.ELNOREN.Data.ParentDataLevel.Case, "Deliverables"))
+			if (whichDataBlob.ParentValueExists(MELTAZA.ELNOREN.Data.ParentDataLevel.Job, "Deliverables"))
 			{
-				whichDataBlob.SetParentValue(MELTAZA.ELNOREN.Data.ParentDataLevel.Case, "Deliverables", MELTAZA.ELNOREN.DeliverablesType.Dynamic_Spec);
+				whichDataBlob.SetParentValue(MELTAZA.ELNOREN.Data.ParentDataLevel.Job, "Deliverables", MELTAZA.ELNOREN.DeliverablesType.Dynamic_Spec);
 			}
 
 			return returnFlag;

@@ -9,11 +9,8 @@ namespace MELTAZA.ELNOREN.Editors
 	using MELTAZA.ELNOREN.Tools;
 	using MELTAZA.CI;
 	using MELTAZA.ELNOREN.Forms;
-	using MELTAZA.ELNOREN.BusinessFacade.ElementsSpec;
 	
-	using OBCommonControls;
 
-	using MELTAZA.ELNOREN.BusinessFacade.Translation;
 
 	using TTSpecEditor;
 
@@ -67,25 +64,25 @@ namespace MELTAZA.ELNOREN.Editors
 		{
 			int valueInt;
 
-			// Each SetJobValue below replaces this result, so the return is the last stored
-			// value's outcome, or the base outcome when all three are deleted.
+			// Each SetJobValue below combines into this result, as in the other editors, so the
+			// return is false when the base or any stored value fails; deletes leave it as it is.
 			bool result = base.ControlValuesToJobData();
 
 			valueInt = MELTAZA.ELNOREN.Tools.DBUtilities.ConvertToInt(textCircKnee.Text);
 			// Only positive values are stored; zero or less deletes the key instead of saving it.
 			if(valueInt > 0)
-				result = this.SetJobValue("KneeCirc",valueInt);
+				result &= this.SetJobValue("KneeCirc",valueInt);
 			else
 				this.MyDataBlob.DeleteJobValue("KneeCirc");
 
 			valueInt = MELTAZA.ELNOREN.Tools.DBUtilities.ConvertToInt(txtCircDistalEnd.Text);
 			if(valueInt > 0)
-				result = this.SetJobValue("DistCirc",valueInt);
+				result &= this.SetJobValue("DistCirc",valueInt);
 			else
 				this.MyDataBlob.DeleteJobValue("DistCirc");
 			valueInt = MELTAZA.ELNOREN.Tools.DBUtilities.ConvertToInt(txtStumpLength.Text);
 			if(valueInt > 0)
-				result = this.SetJobValue("MTPToDistalEnd",valueInt);
+				result &= this.SetJobValue("MTPToDistalEnd",valueInt);
 			else
 				this.MyDataBlob.DeleteJobValue("MTPToDistalEnd");
 			return result;

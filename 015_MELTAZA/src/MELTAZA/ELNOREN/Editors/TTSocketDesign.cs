@@ -4,14 +4,11 @@ namespace MELTAZA.ELNOREN.Editors
 	using System.Windows.Forms;
 	using System.ComponentModel;
 
-	using OBCommonControls;
 
 	using MELTAZA.CI;
 	using MELTAZA.ELNOREN;
 	using MELTAZA.ELNOREN.Forms;
 	using MELTAZA.ELNOREN.Tools;
-	using MELTAZA.ELNOREN.BusinessFacade.ElementsSpec;
-	using MELTAZA.ELNOREN.BusinessFacade.Translation;
 
 	using TTSpecEditor;
 

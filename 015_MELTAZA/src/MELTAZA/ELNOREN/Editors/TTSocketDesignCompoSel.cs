@@ -12,7 +12,7 @@ namespace MELTAZA.ELNOREN.Editors {
 	/// <summary>
 	/// Editor that shows TT view of specification and is able to add Components.
 	/// </summary>
-	[Zenlenor.Attributes.LoadableEditorAttribute(true)]
+	[LoadableEditorAttribute(true)]
 	public class TTSocketDesignCompoSel : TTSpecEditorBase {
 
 		private const string MyTextDB = "TTEditorText.dat";
@@ -48,7 +48,7 @@ namespace MELTAZA.ELNOREN.Editors {
 	/// <summary>
 	/// MyFactoryStrategy
 	/// </summary>
-	[Zenlenor.Attributes.LoadableEditorAttribute(true)]
+	[LoadableEditorAttribute(true)]
 	public class TTSpecLauncher:IEditorLauncher {
 		public TTSpecLauncher() {
 		}
@@ -73,7 +73,7 @@ namespace MELTAZA.ELNOREN.Editors {
 				// A record with neither section gets the combined socket and component editor, the
 				// same as one holding both.
 				if(datablob.OwnerNameExists("TT Component Selection"))            
-					myEditor = new SpecContainerTTComponents();
+					myEditor = new SpecContainerTTSocketComponents();
 				else         
 					myEditor = new SpecContainerTTSocketComponents();
 			}			

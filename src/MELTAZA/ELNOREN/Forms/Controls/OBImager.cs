@@ -688,8 +688,15 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			}
 			set
 			{
-				OBImageView view = View;
-				view.ActivePatch = value != null && view.FindPatch(value) != null ? value : string.Empty;
+				unsafe
+				{
+					// As ActiveAlignmentTool: with no active view (the designer sets it first) there is nothing to set.
+					OBImageView view = OBImagerLib.View(obImageActive);
+					if (view != null)
+					{
+						view.ActivePatch = value != null && view.FindPatch(value) != null ? value : string.Empty;
+					}
+				}
 			}
 		}
 

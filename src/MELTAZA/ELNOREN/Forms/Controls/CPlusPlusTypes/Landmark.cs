@@ -45,6 +45,10 @@ namespace MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes
 		MFC_PATCH_TOP = 116,
 		MEDIAL_TIBIAL_PLATEAU = 117,
 		TIBIAL_TUBERCLE_UPPER = 118,
+		/// <summary>The upper anterior point of a trans-femoral limb, the top of its length.</summary>
+		kAnteriorUpper = 119,
+		/// <summary>The surgical proximal point of a trans-radial limb, the top of its length.</summary>
+		kSurgicalProximal = 120,
 
 		AlacSsgLmkSupracondylarSaddle = 200,
 		AlacSsgLmkAA = 201,
