@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using MELTAZA.ELNOREN.Tools;
@@ -22,13 +23,26 @@ namespace MELTAZA.ELNOREN.Tests
 				IAboutPlugin plugin = window.AboutPlugins.Single(p => p.Name == "TTDesign");
 				Assert.Equal("TTDesign 5.2.0", plugin.ToString());
 
-				using (AboutWindow about = new AboutWindow(window.AboutPlugins))
+				using (AboutWindow about = new AboutWindow(window.AboutPlugins, new string[0]))
 				{
 					string text = ((TTDesignDetails.TTDesignDetailsControl)about.Details).RtfBox.Text;
 					Assert.Contains("TT-Design 5.2.0", text);
 					Assert.Contains("No licence was found", text);
 					Assert.Contains("Example Medical GmbH", text);
 				}
+			}
+		}
+
+		[Fact]
+		public void HelpAbout_ListsTheCatalogueAndQADatabasesWithTheirReleases()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				List<string> databases = window.GetDatabaseInfo();
+
+				Assert.Contains(databases, d => d.StartsWith("LLProstheticsConfig on localhost: release 0001.0002 of "));
+				Assert.Contains(databases, d => d.StartsWith("LLProstheticsQA on localhost: release "));
+				Assert.Equal(databases.Count, databases.Distinct().Count());
 			}
 		}
 

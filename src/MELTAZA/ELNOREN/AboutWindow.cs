@@ -7,15 +7,22 @@ using MELTAZA.ELNOREN.Tools;
 namespace MELTAZA.ELNOREN
 {
 	/// <summary>
-	/// Help, About: the about plug-ins the program holds, and the chosen one's details.
+	/// Help, About: the about plug-ins the program holds, the chosen one's details, and the
+	/// databases the editors use with their release versions and dates.
 	/// </summary>
 	public class AboutWindow : Form
 	{
 		private ListBox lstPlugins = new ListBox();
 		private Panel pnlDetails = new Panel();
+		private ListBox lstDatabases = new ListBox();
 
-		public AboutWindow(IList<IAboutPlugin> plugins)
+		public AboutWindow(IList<IAboutPlugin> plugins, IList<string> databases)
 		{
+			lstDatabases.Dock = DockStyle.Bottom;
+			lstDatabases.Height = 60;
+			foreach (string database in databases)
+				lstDatabases.Items.Add(database);
+			Controls.Add(lstDatabases);
 			Text = "About";
 			Size = new Size(720, 320);
 			lstPlugins.Dock = DockStyle.Left;

@@ -109,7 +109,7 @@ namespace MELTAZA.ELNOREN
 
 		private void about_Click(object sender, EventArgs e)
 		{
-			using (AboutWindow about = new AboutWindow(aboutPlugins))
+			using (AboutWindow about = new AboutWindow(aboutPlugins, GetDatabaseInfo()))
 				about.ShowDialog(this);
 		}
 		#endregion
@@ -137,6 +137,40 @@ namespace MELTAZA.ELNOREN
 		public IList<IAboutPlugin> AboutPlugins
 		{
 			get { return aboutPlugins.AsReadOnly(); }
+		}
+
+		/// <summary>
+		/// The databases the editors use, a line each ("name on server: release version of date"),
+		/// from the editors' static GetDBInfo(server, user, password) methods: each returns rows of
+		/// server, database name, release version and release date, a column a database.
+		/// </summary>
+		public List<string> GetDatabaseInfo()
+		{
+			List<string> lines = new List<string>();
+			foreach (Type type in LoadedTypes())
+			{
+				MethodInfo getDBInfo = type.GetMethod("GetDBInfo", BindingFlags.Public | BindingFlags.Static, null, new Type[] { typeof(string), typeof(string), typeof(string) }, null);
+				if (getDBInfo == null || getDBInfo.ReturnType != typeof(string[,]))
+					continue;
+				string[,] dbInfo;
+				try
+				{
+					dbInfo = (string[,])getDBInfo.Invoke(null, new object[] { commonAppSettings.GetMachineSetting("DBDefaultServerName", String.Empty),
+						commonAppSettings.GetMachineSetting("DBDefaultUserName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserPassword", String.Empty) });
+				}
+				catch (TargetInvocationException e)
+				{
+					lines.Add(type.Name + ": " + e.InnerException.Message);
+					continue;
+				}
+				for (int column = 0; column < dbInfo.GetLength(1); column++)
+				{
+					string line = String.Format("{0} on {1}: release {2} of {3}", dbInfo[1, column], dbInfo[0, column], dbInfo[2, column], dbInfo[3, column]);
+					if (!lines.Contains(line))
+						lines.Add(line);
+				}
+			}
+			return lines;
 		}
 
 		/// <summary>
