@@ -105,16 +105,6 @@ namespace MELTAZA.ELNOREN.Tests
 			yield return new object[] { "Chopart", "obRowFoot=F_STD", "DEtoFloor=100" };
 		}
 
-		/// <summary>
-		/// The builds whose job comes back from a file as it was written. A TT job written by the
-		/// window is taken for one of an older release when opened (it carries no "DataVersion") and
-		/// goes through the TT upgrades, which put it into compatibility mode.
-		/// </summary>
-		public static IEnumerable<object[]> ReopenedBuilds()
-		{
-			return Builds().Where(b => (string)b[0] != "TT");
-		}
-
 		private static string[] Heights(string heights)
 		{
 			return heights.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
@@ -163,7 +153,7 @@ namespace MELTAZA.ELNOREN.Tests
 		/// own save also asks the specification tab, which wants more than these tests enter.)
 		/// </summary>
 		[Theory]
-		[MemberData(nameof(ReopenedBuilds))]
+		[MemberData(nameof(Builds))]
 		public void SaveAndOpen_BringsTheSameSelectionsBackIntoTheRows(string jobType, string picks, string heights)
 		{
 			using (JobWindow window = new JobWindow())
