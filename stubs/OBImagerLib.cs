@@ -17,6 +17,7 @@ using System.Text;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes;
 using Axis2D = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Axis2D;
+using ModellerLandmark = MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.Landmark;
 
 #region Native types
 /// <summary>The engine's array of objects; here it carries the number under which the stand-in keeps the managed list.</summary>
@@ -1164,44 +1165,77 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		}
 
 		/// <summary>
-		/// The overlay as text, one object a line, numbers in the invariant culture: PixPerMM,
-		/// Marker type x y visible initials, Contour x y ..., Line, Tool, Edge, Patch.
+		/// The modeller landmark a photo marker stands for when the socket builder reads the overlay
+		/// (GeoModeller.OVReadString, part 003): the true distal end is the model's DISTAL_POINT, the
+		/// mid patella tendon its MPT, and the lateral photo's femoral condyle marker its FLARE_TOP
+		/// (the proximal landmark the builder asks the sagittal photo for). Other markers (the scale
+		/// beads, the tools' markers) have none and are written as NotApplicable, which the modeller
+		/// passes over.
 		/// </summary>
-		public string Save()
+		internal static readonly Dictionary<Landmark, ModellerLandmark> ModellerLandmarks = new Dictionary<Landmark, ModellerLandmark>
+		{
+			{ Landmark.TDE, ModellerLandmark.DISTAL_POINT },
+			{ Landmark.MPT, ModellerLandmark.MPT },
+			{ Landmark.LFC, ModellerLandmark.FLARE_TOP },
+		};
+
+		/// <summary>
+		/// The overlay as text in the form the modeller's OVReadString reads (see there), one item a
+		/// line, numbers in the invariant culture, picture pixels with y downwards:
+		/// "pixelsPerMM v", "calibratedPixelsPerMMAt1000MM v" (when given),
+		/// "marker &lt;modeller landmark&gt; x y &lt;marker type&gt; &lt;visible 0/1&gt; &lt;initials&gt;",
+		/// "contour x1 y1 ...", "edgepatch &lt;radial height mm&gt; cx cy below above",
+		/// "patch &lt;name&gt; &lt;file&gt; &lt;height mm&gt; &lt;landmark&gt; cx cy length mirror 0/1".
+		/// The modeller reads the leading fields and passes over the rest and over the imaging-only
+		/// lines "line x1 y1 x2 y2 width argb" and "tool hix hiy lox loy thickness name".
+		/// </summary>
+		public string Save(double calibratedPixelsPerMMAt1000MM = 10001)
 		{
 			StringBuilder text = new StringBuilder();
-			text.AppendLine("OBOverlay 1");
-			text.AppendLine("PixPerMM " + Number(PixelsPerMM));
+			text.Append("pixelsPerMM ").Append(Number(PixelsPerMM)).Append('\n');
+			if (calibratedPixelsPerMMAt1000MM != 10001)
+			{
+				text.Append("calibratedPixelsPerMMAt1000MM ").Append(Number(calibratedPixelsPerMMAt1000MM)).Append('\n');
+			}
 			foreach (KeyValuePair<Landmark, ImageMarker> marker in Markers)
 			{
-				text.AppendLine("Marker " + (int)marker.Key + " " + Number(marker.Value.Position.X) + " " + Number(marker.Value.Position.Y) + " " + (marker.Value.Visible ? 1 : 0) + " " + marker.Value.Initials);
+				ModellerLandmark landmark;
+				if (!ModellerLandmarks.TryGetValue(marker.Key, out landmark))
+				{
+					landmark = ModellerLandmark.NotApplicable;
+				}
+				text.Append("marker " + landmark + " " + Number(marker.Value.Position.X) + " " + Number(marker.Value.Position.Y) + " " + (int)marker.Key + " " + (marker.Value.Visible ? 1 : 0) + " " + marker.Value.Initials).Append('\n');
 			}
-			StringBuilder contour = new StringBuilder("Contour");
+			StringBuilder contour = new StringBuilder("contour");
 			foreach (PointF p in Contour)
 			{
 				contour.Append(" " + Number(p.X) + " " + Number(p.Y));
 			}
-			text.AppendLine(contour.ToString());
+			text.Append(contour).Append('\n');
 			foreach (ImageLine line in Lines)
 			{
-				text.AppendLine("Line " + Number(line.Start.X) + " " + Number(line.Start.Y) + " " + Number(line.End.X) + " " + Number(line.End.Y) + " " + line.Width + " " + line.Colour.ToArgb());
+				text.Append("line " + Number(line.Start.X) + " " + Number(line.Start.Y) + " " + Number(line.End.X) + " " + Number(line.End.Y) + " " + line.Width + " " + line.Colour.ToArgb()).Append('\n');
 			}
 			foreach (KeyValuePair<string, ImageAlignmentTool> tool in AlignmentTools)
 			{
-				text.AppendLine("Tool " + Number(tool.Value.AHi.X) + " " + Number(tool.Value.AHi.Y) + " " + Number(tool.Value.ALo.X) + " " + Number(tool.Value.ALo.Y) + " " + Number(tool.Value.Thickness) + " " + tool.Key);
+				text.Append("tool " + Number(tool.Value.AHi.X) + " " + Number(tool.Value.AHi.Y) + " " + Number(tool.Value.ALo.X) + " " + Number(tool.Value.ALo.Y) + " " + Number(tool.Value.Thickness) + " " + tool.Key).Append('\n');
 			}
 			if (EdgePatch != null)
 			{
-				text.AppendLine("Edge " + Number(EdgePatch.Centre.X) + " " + Number(EdgePatch.Centre.Y) + " " + Number(EdgePatch.Below) + " " + Number(EdgePatch.Above) + " " + Number(EdgePatch.RadialHeight));
+				text.Append("edgepatch " + Number(EdgePatch.RadialHeight) + " " + Number(EdgePatch.Centre.X) + " " + Number(EdgePatch.Centre.Y) + " " + Number(EdgePatch.Below) + " " + Number(EdgePatch.Above)).Append('\n');
 			}
 			foreach (ImagePatch patch in Patches)
 			{
-				text.AppendLine("Patch " + Number(patch.Centre.X) + " " + Number(patch.Centre.Y) + " " + Number(patch.Length) + " " + Number(patch.Height) + " " + (patch.MirrorInX ? 1 : 0) + " " + patch.Name + " " + Path.GetFileName(patch.FileName));
+				text.Append("patch " + patch.Name + " " + Path.GetFileName(patch.FileName) + " " + Number(patch.Height) + " " + ModellerLandmark.NotApplicable + " " + Number(patch.Centre.X) + " " + Number(patch.Centre.Y) + " " + Number(patch.Length) + " " + (patch.MirrorInX ? 1 : 0)).Append('\n');
 			}
 			return text.ToString();
 		}
 
-		/// <summary>Replaces the overlay with one saved by Save; patch files are found in fixedDataPath.</summary>
+		/// <summary>
+		/// Replaces the overlay with one in the form Save writes; patch files are found in
+		/// fixedDataPath. A marker line without the marker type (as the modeller's own strings
+		/// have) is placed by its modeller landmark when one of ModellerLandmarks stands for it.
+		/// </summary>
 		public void Load(string overlay, string fixedDataPath, double pixelsPerMM)
 		{
 			Markers.Clear(); Contour.Clear(); Lines.Clear(); AlignmentTools.Clear(); Patches.Clear();
@@ -1210,49 +1244,66 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			foreach (string line in overlay.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				string[] f = line.Split(' ');
-				switch (f[0])
+				switch (f[0].ToLowerInvariant())
 				{
-					case "PixPerMM":
+					case "pixelspermm":
 						PixelsPerMMOverride = Parse(f[1]);
 						break;
-					case "Marker":
+					case "marker":
 						ImageMarker marker = new ImageMarker();
 						marker.Position = new PointF((float)Parse(f[2]), (float)Parse(f[3]));
-						marker.Visible = f[4] == "1";
-						marker.Initials = string.Join(" ", f, 5, f.Length - 5);
-						Markers[(Landmark)int.Parse(f[1], CultureInfo.InvariantCulture)] = marker;
+						Landmark type;
+						if (f.Length > 4)
+						{
+							type = (Landmark)int.Parse(f[4], CultureInfo.InvariantCulture);
+							marker.Visible = f.Length <= 5 || f[5] == "1";
+							marker.Initials = f.Length > 6 ? string.Join(" ", f, 6, f.Length - 6) : string.Empty;
+						}
+						else if (!ModellerLandmarkToMarker(f[1], out type))
+						{
+							break;
+						}
+						Markers[type] = marker;
 						break;
-					case "Contour":
+					case "contour":
 						for (int i = 1; i + 1 < f.Length; i += 2)
 						{
 							Contour.Add(new PointF((float)Parse(f[i]), (float)Parse(f[i + 1])));
 						}
 						break;
-					case "Line":
+					case "line":
 						Lines.Add(new ImageLine(new PointF((float)Parse(f[1]), (float)Parse(f[2])), new PointF((float)Parse(f[3]), (float)Parse(f[4])), int.Parse(f[5], CultureInfo.InvariantCulture), Color.FromArgb(int.Parse(f[6], CultureInfo.InvariantCulture))));
 						break;
-					case "Tool":
+					case "tool":
 						ImageAlignmentTool tool = new ImageAlignmentTool();
 						tool.AHi = new PointF((float)Parse(f[1]), (float)Parse(f[2]));
 						tool.ALo = new PointF((float)Parse(f[3]), (float)Parse(f[4]));
 						tool.Thickness = Parse(f[5]);
 						AlignmentTools[string.Join(" ", f, 6, f.Length - 6)] = tool;
 						break;
-					case "Edge":
+					case "edgepatch":
+						if (f.Length < 6)
+						{
+							break;	// a modeller-only edge patch line, without its place on the photo
+						}
 						EdgePatch = new ImageEdgePatch();
-						EdgePatch.Centre = new PointF((float)Parse(f[1]), (float)Parse(f[2]));
-						EdgePatch.Below = Parse(f[3]);
-						EdgePatch.Above = Parse(f[4]);
-						EdgePatch.RadialHeight = Parse(f[5]);
+						EdgePatch.RadialHeight = Parse(f[1]);
+						EdgePatch.Centre = new PointF((float)Parse(f[2]), (float)Parse(f[3]));
+						EdgePatch.Below = Parse(f[4]);
+						EdgePatch.Above = Parse(f[5]);
 						break;
-					case "Patch":
+					case "patch":
+						if (f.Length < 9)
+						{
+							break;	// a modeller-only patch line, without its place on the photo
+						}
 						ImagePatch patch = new ImagePatch();
-						patch.Centre = new PointF((float)Parse(f[1]), (float)Parse(f[2]));
-						patch.Length = Parse(f[3]);
-						patch.Height = Parse(f[4]);
-						patch.MirrorInX = f[5] == "1";
-						patch.Name = f[6];
-						patch.FileName = Path.Combine(fixedDataPath ?? string.Empty, f[7]);
+						patch.Name = f[1];
+						patch.FileName = Path.Combine(fixedDataPath ?? string.Empty, f[2]);
+						patch.Height = Parse(f[3]);
+						patch.Centre = new PointF((float)Parse(f[5]), (float)Parse(f[6]));
+						patch.Length = Parse(f[7]);
+						patch.MirrorInX = f[8] == "1";
 						patch.Shape = PatchShape.Read(patch.Name, patch.FileName);
 						Patches.Add(patch);
 						break;
@@ -1264,6 +1315,21 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			}
 			UpdateEdgePatch();
 			Changed = false;
+		}
+
+		/// <summary>The photo marker that stands for a modeller landmark named (or numbered) in an overlay string.</summary>
+		private static bool ModellerLandmarkToMarker(string name, out Landmark type)
+		{
+			foreach (KeyValuePair<Landmark, ModellerLandmark> e in ModellerLandmarks)
+			{
+				if (e.Value.ToString().Equals(name, StringComparison.OrdinalIgnoreCase) || ((int)e.Value).ToString(CultureInfo.InvariantCulture) == name)
+				{
+					type = e.Key;
+					return true;
+				}
+			}
+			type = Landmark.ScaleFacePoint1;
+			return false;
 		}
 
 		private static string Number(double value)

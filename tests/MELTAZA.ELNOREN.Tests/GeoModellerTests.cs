@@ -179,6 +179,40 @@ namespace MELTAZA.ELNOREN.Tests
 		}
 		#endregion
 
+		[Fact]
+		public void Overlay_SavedByThePhotoEditor_IsReadByTheModeller()
+		{
+			string overlay = null;
+			using (OBImager imager = new OBImager())
+			using (System.Drawing.Bitmap photo = new System.Drawing.Bitmap(200, 100))
+			using (MemoryStream stream = new MemoryStream())
+			{
+				using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(photo))
+				{
+					g.Clear(System.Drawing.Color.White);
+					g.FillRectangle(System.Drawing.Brushes.Black, 60, 20, 80, 60);
+				}
+				photo.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+				imager.Size = new System.Drawing.Size(400, 300);
+				typeof(OBImager).GetMethod("StartForTest", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(imager, null);
+				imager.Create("Lateral");
+				imager.Active = "Lateral";
+				imager.LoadFromMemory(stream.ToArray());
+				imager.FindContour(OBImager.FindContourOption.BasicContourDetection, MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes.Landmark.GrossAreaRestrictionCentre, 50, 0.3, 20, 2, 10, 5000, 0);
+				imager.SaveContourToString(ref overlay, 12.5);
+			}
+			using (GeoModeller gm = Started())
+			{
+				gm.OVCreate("Lateral");
+				gm.OVActive = "Lateral";
+				gm.OVReadString(OVReadStringOption.OVReadOneString, overlay, Landmark.NotApplicable, Landmark.NotApplicable, Landmark.NotApplicable, Landmark.NotApplicable, Landmark.NotApplicable);
+
+				Assert.Equal(12.5, gm.OVGetCalibratedPixelsPerMMAt1000MM(), 6);
+				Assert.InRange(gm.OVEnquireContourMin(Axis2D.X), 59, 61);
+				Assert.InRange(gm.OVEnquireContourMin(Axis2D.Y), 19, 21);
+			}
+		}
+
 		private class Tolerance : System.Collections.Generic.IEqualityComparer<double>
 		{
 			public bool Equals(double a, double b) { return Math.Abs(a - b) < 1e-6; }

@@ -322,7 +322,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		/// <summary>The active view's overlay as text (see OBImageView.Save).</summary>
 		public void SaveContourToString(ref string overlay, double calibratedPixelsPerMMAt1000MM)
 		{
-			overlay = View.Save();
+			overlay = View.Save(calibratedPixelsPerMMAt1000MM);
 		}
 
 		/// <summary>Replaces the active view's overlay; pixelsPerMM other than 10001 overrides the saved value.</summary>
