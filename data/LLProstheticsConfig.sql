@@ -459,3 +459,158 @@ INSERT INTO ArticleProperty VALUES
 	(6801, 'valveType', 'electronic'), (6801, 'validFor', 'TT'), (6801, 'validFor', 'TF'), (6801, 'availableIn', 'all'),
 	(6801, 'forHarmony', '0'), (6801, 'socketType', 'ptb'), (6801, 'socketType', 'ic'), (6801, 'articleNumber', '21Y-E'),
 	(6801, 'orderFormAlternativesBase', '21Y'), (6801, 'displayName_English', 'Electronic valve');
+
+-- =============================================================================================
+-- Upper Limb Prosthesis (added with the upper-limb builds; the rows above are unchanged)
+-- Shoulders, elbows, wrists and terminal devices for the myoelectric (ConfiguredMyo*), body-powered
+-- and cosmetic (Configured*) builds, electrode inputs, batteries, electrical cables, gloves in skin
+-- tones. validFor carries each level as the builds spell their AmputationLevel. Every mechanical
+-- part connects by 'ul_std'; the electrical chain runs battery -> elbow -> wrist -> terminal
+-- device, and from the electrodes to the elbow or wrist, through the cables' connector codes.
+-- =============================================================================================
+INSERT INTO PropertyType (name, clrType) VALUES
+	('isDefault', 'bool'), ('includeWhenNoHandCircumferenceSpecified', 'bool'), ('cocontractionRequired', 'bool'),
+	('dependantOnSkinTone', 'bool'), ('includesBattery', 'bool'), ('cableActivated', 'bool'),
+	('compatibleWithCableActivation', 'bool'), ('validForShowAll', 'bool'), ('validForNotShowAll', 'bool'),
+	('allowsPronation', 'bool'), ('includesLaminationRing', 'bool'), ('influencesLaminationRingSize', 'bool'),
+	('priority', 'int'), ('minHandCirc', 'int'), ('maxHandCirc', 'int'), ('minFingerLength', 'int'), ('maxFingerLength', 'int'),
+	('skinTone', 'int'), ('laminationRingDiameter', 'int'), ('wristConnectionDiameter', 'int');
+
+INSERT INTO Product VALUES (10, 'Upper Limb Prosthesis');
+INSERT INTO Component VALUES
+	(100, 10, 'Shoulders', 1), (101, 10, 'Elbows', 2), (102, 10, 'Wrists', 3), (103, 10, 'Terminal Devices', 4),
+	(104, 10, 'Electrodes', 5), (105, 10, 'Batteries', 6), (106, 10, 'ElectricalCables', 7), (107, 10, 'Gloves', 8),
+	(108, 10, 'Connecting Pieces', 9), (109, 10, 'Sockets', 10), (110, 10, 'Inner Liners', 11), (111, 10, 'Valves', 12),
+	(112, 10, 'General Procedures', 13), (113, 10, 'Structural BE', 14), (114, 10, 'SocketAdapters', 15),
+	(32, 3, 'ExceptionalPriorities', 3);
+
+-- Connector codes: the mechanical 'ul_std', and the electrical ones (a cable's up end takes the
+-- provider's down connector, its down end the consumer's up connector).
+INSERT INTO Article (id, componentId, name) VALUES
+	(2101, 20, 'ul_std'), (2102, 20, 'el_batt'), (2103, 20, 'el_elbow'), (2104, 20, 'el_wrist'), (2105, 20, 'el_hand'),
+	(2106, 20, 'el_electrode');
+INSERT INTO ArticleProperty VALUES
+	(2101, 'connectsTo', 'ul_std'), (2102, 'connectsTo', 'el_batt'), (2103, 'connectsTo', 'el_elbow'),
+	(2104, 'connectsTo', 'el_wrist'), (2105, 'connectsTo', 'el_hand'), (2106, 'connectsTo', 'el_electrode');
+
+-- Articles the assemblies contain
+INSERT INTO Article (id, componentId, name) VALUES
+	(9001, 100, '12S4'), (9011, 101, '12K44'), (9012, 101, '12K50'), (9021, 102, '10S1'), (9022, 102, '10S17'),
+	(9031, 103, '8K24'), (9032, 103, '8K5=7'), (9033, 103, '8E38'), (9034, 103, '10A60'),
+	(9041, 104, '13E200'), (9051, 105, '757B20'), (9061, 107, '8S11'), (9062, 107, '8S4');
+INSERT INTO ArticleProperty VALUES
+	(9001, 'articleNumber', '12S4'), (9001, 'displayName_English', 'Shoulder joint'),
+	(9011, 'articleNumber', '12K44'), (9011, 'displayName_English', 'Elbow joint'),
+	(9012, 'articleNumber', '12K50'), (9012, 'displayName_English', 'Electric elbow'),
+	(9021, 'articleNumber', '10S1'), (9021, 'displayName_English', 'Friction wrist'),
+	(9022, 'articleNumber', '10S17'), (9022, 'displayName_English', 'Electric wrist rotator'),
+	(9031, 'articleNumber', '8K24'), (9031, 'displayName_English', 'Passive hand'), (9031, 'dependantOnSkinTone', '1'),
+	(9031, 'handType', 'h'), (9032, 'handType', 'h'), (9033, 'handType', 'e'), (9034, 'handType', 'hook'),
+	(9032, 'articleNumber', '8K5='), (9032, 'displayName_English', 'Cosmetic hand'), (9032, 'dependantOnSkinTone', '1'),
+	(9033, 'articleNumber', '8E38'), (9033, 'displayName_English', 'Electric hand'), (9033, 'dependantOnSkinTone', '1'),
+	(9034, 'articleNumber', '10A60'), (9034, 'displayName_English', 'Body-powered hook'), (9034, 'dependantOnSkinTone', '0'),
+	(9041, 'articleNumber', '13E200'), (9041, 'displayName_English', 'Electrode'),
+	(9051, 'articleNumber', '757B20'), (9051, 'displayName_English', 'Battery'),
+	(9061, 'articleNumber', '8S11'), (9061, 'displayName_English', 'Glove'), (9061, 'gloveCode', 'g7'),
+	(9062, 'articleNumber', '8S4'), (9062, 'displayName_English', 'Child glove'), (9062, 'gloveCode', 'g5');
+-- Gloves come in the skin tones 1 to 20 (the digit the article number is extended by).
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT g.id, 'skinTone', t.value FROM Article g,
+		(SELECT '1' AS value UNION ALL SELECT '2' UNION ALL SELECT '3' UNION ALL SELECT '4' UNION ALL SELECT '5'
+		UNION ALL SELECT '6' UNION ALL SELECT '7' UNION ALL SELECT '8' UNION ALL SELECT '9' UNION ALL SELECT '10'
+		UNION ALL SELECT '11' UNION ALL SELECT '12' UNION ALL SELECT '13' UNION ALL SELECT '14' UNION ALL SELECT '15'
+		UNION ALL SELECT '16' UNION ALL SELECT '17' UNION ALL SELECT '18' UNION ALL SELECT '19' UNION ALL SELECT '20') t
+	WHERE g.componentId = 107;
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, p.name, p.value FROM Article a,
+		(SELECT 'availableIn' AS name, 'all' AS value UNION ALL SELECT 'isServiceFab', '0' UNION ALL SELECT 'excludeFromOrderForm', '0'
+		UNION ALL SELECT 'extensibleArticleNumber', '0') p
+	WHERE a.componentId BETWEEN 100 AND 107;
+
+-- Electrical cables, smallest first: battery to elbow, elbow to wrist, wrist to hand, battery to
+-- hand (the short build without elbow and wrist), electrodes to elbow and to hand.
+INSERT INTO Article (id, componentId, name) VALUES
+	(9101, 106, '13E129=BE'), (9102, 106, '13E129=EW'), (9103, 106, '13E129=WH'), (9104, 106, '13E129=BH'),
+	(9105, 106, '13E129=IE'), (9106, 106, '13E129=IH');
+INSERT INTO ArticleProperty VALUES
+	(9101, 'electricalUpConnector', 'el_batt'), (9101, 'electricalDownConnector', 'el_elbow'), (9101, 'size', '1'),
+	(9102, 'electricalUpConnector', 'el_elbow'), (9102, 'electricalDownConnector', 'el_wrist'), (9102, 'size', '2'),
+	(9103, 'electricalUpConnector', 'el_wrist'), (9103, 'electricalDownConnector', 'el_hand'), (9103, 'size', '3'),
+	(9104, 'electricalUpConnector', 'el_batt'), (9104, 'electricalDownConnector', 'el_hand'), (9104, 'size', '4'),
+	(9105, 'electricalUpConnector', 'el_electrode'), (9105, 'electricalDownConnector', 'el_elbow'), (9105, 'size', '5'),
+	(9106, 'electricalUpConnector', 'el_electrode'), (9106, 'electricalDownConnector', 'el_hand'), (9106, 'size', '6');
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'articleNumber', a.name FROM Article a WHERE a.componentId = 106;
+
+INSERT INTO Assembly (id, category, name, obsolete) VALUES
+	(901, 'ConfiguredShoulders', 'UL_SHOULDER', 0),
+	(911, 'ConfiguredElbows', 'UL_ELBOW', 0),
+	(921, 'ConfiguredWrists', 'UL_WRIST', 0),
+	(931, 'ConfiguredTerminalDevices', 'UL_HAND_PASSIVE', 0), (932, 'ConfiguredTerminalDevices', 'UL_HAND_COSMETIC', 0),
+	(933, 'ConfiguredTerminalDevices', 'UL_HOOK', 0),
+	(941, 'ConfiguredMyoElbows', 'MYO_ELBOW', 0),
+	(951, 'ConfiguredMyoWrists', 'MYO_WRIST', 0),
+	(961, 'ConfiguredMyoTerminalDevices', 'MYO_HAND', 0),
+	(971, 'InputAssemblies', 'INPUT_2EL', 0),
+	(981, 'BatteryAssemblies', 'BATTERY_STD', 0);
+INSERT INTO AssemblyContent (assemblyId, position, articleId, subAssemblyId, isOptionalContent) VALUES
+	(901, 1, 9001, NULL, 0), (911, 1, 9011, NULL, 0), (921, 1, 9021, NULL, 0),
+	(931, 1, 9031, NULL, 0), (932, 1, 9032, NULL, 0), (933, 1, 9034, NULL, 0),
+	(941, 1, 9012, NULL, 0), (951, 1, 9022, NULL, 0), (961, 1, 9033, NULL, 0),
+	(971, 1, 9041, NULL, 0), (971, 2, 9041, NULL, 0), (981, 1, 9051, NULL, 0);
+
+-- What every upper-limb assembly shares: levels (as each build spells its AmputationLevel),
+-- country, sides, patient types, signal strengths and contents it accepts.
+INSERT INTO AssemblyProperty (assemblyId, property, value)
+	SELECT s.id, p.name, p.value FROM Assembly s,
+		(SELECT 'validFor' AS name, 'myoTR' AS value UNION ALL SELECT 'validFor', 'myoTH' UNION ALL SELECT 'validFor', 'MyoSD'
+		UNION ALL SELECT 'validFor', 'MyoED' UNION ALL SELECT 'validFor', 'MyoWD' UNION ALL SELECT 'validFor', 'MyoTC'
+		UNION ALL SELECT 'validFor', 'BPTR' UNION ALL SELECT 'validFor', 'BPTH' UNION ALL SELECT 'validFor', 'BPSD'
+		UNION ALL SELECT 'validFor', 'BPED' UNION ALL SELECT 'validFor', 'BPWD' UNION ALL SELECT 'validFor', 'BPTC'
+		UNION ALL SELECT 'validFor', 'cosmeticTR' UNION ALL SELECT 'validFor', 'cosmeticTH' UNION ALL SELECT 'validFor', 'CosmeticSD'
+		UNION ALL SELECT 'validFor', 'CosmeticED' UNION ALL SELECT 'validFor', 'CosmeticWD' UNION ALL SELECT 'validFor', 'CosmeticTC'
+		UNION ALL SELECT 'availableIn', 'all' UNION ALL SELECT 'side', 'l' UNION ALL SELECT 'side', 'r'
+		UNION ALL SELECT 'ValidForPatientType', 'm' UNION ALL SELECT 'ValidForPatientType', 'w' UNION ALL SELECT 'ValidForPatientType', 'c'
+		UNION ALL SELECT 'validSignalStrengths', 'NN' UNION ALL SELECT 'validSignalStrengthsBE', 'NN' UNION ALL SELECT 'cocontractionRequired', '0'
+		UNION ALL SELECT 'prosthesisContaining', 'all' UNION ALL SELECT 'includeWhenNoHandCircumferenceSpecified', '1'
+		UNION ALL SELECT 'validForShowAll', '1' UNION ALL SELECT 'validForNotShowAll', '1'
+		UNION ALL SELECT 'systemHeight', '0.0' UNION ALL SELECT 'systemHeightMax', '0.0' UNION ALL SELECT 'priority', '1'
+		UNION ALL SELECT 'imageCode', 'imgUL') p
+	WHERE s.id BETWEEN 901 AND 999;
+-- The 50 mm lamination ring joins elbows, wrists and terminal devices (wristConnectionDiameter).
+INSERT INTO AssemblyProperty (assemblyId, property, value)
+	SELECT s.id, 'laminationRingDiameter', '50' FROM Assembly s WHERE s.id BETWEEN 901 AND 999 AND (s.category LIKE '%Elbows' OR s.category LIKE '%Wrists');
+INSERT INTO AssemblyProperty (assemblyId, property, value)
+	SELECT s.id, 'wristConnectionDiameter', '50' FROM Assembly s WHERE s.category LIKE 'Configured%TerminalDevices';
+INSERT INTO AssemblyProperty VALUES
+	(901, 'articleNumber', '12S4'), (901, 'displayName_English', 'Shoulder joint'), (901, 'baseArticle', '12S4'),
+	(901, 'downConnector', 'ul_std'),
+	(911, 'articleNumber', '12K44'), (911, 'displayName_English', 'Elbow joint'), (911, 'baseArticle', '12K44'),
+	(911, 'upConnector', 'ul_std'), (911, 'downConnector', 'ul_std'), (911, 'compatibleWithCableActivation', '1'),
+	(921, 'articleNumber', '10S1'), (921, 'displayName_English', 'Friction wrist'), (921, 'baseArticle', '10S1'),
+	(921, 'upConnector', 'ul_std'), (921, 'downConnector', 'ul_std'),
+	(931, 'articleNumber', '8K24'), (931, 'displayName_English', 'Passive hand'), (931, 'baseArticle', '8K24'),
+	(931, 'upConnector', 'ul_std'), (931, 'type', 'hand'), (931, 'gloveCode', 'g7'),
+	(932, 'articleNumber', '8K5='), (932, 'displayName_English', 'Cosmetic hand'), (932, 'baseArticle', '8K5'),
+	(932, 'upConnector', 'ul_std'), (932, 'type', 'hand'), (932, 'gloveCode', 'g7'),
+	(933, 'articleNumber', '10A60'), (933, 'displayName_English', 'Body-powered hook'), (933, 'baseArticle', '10A60'),
+	(933, 'upConnector', 'ul_std'), (933, 'type', 'hook'), (933, 'cableActivated', '1'),
+	(941, 'articleNumber', '12K50'), (941, 'displayName_English', 'Electric elbow'), (941, 'baseArticle', '12K50'),
+	(941, 'upConnector', 'ul_std'), (941, 'downConnector', 'ul_std'), (941, 'inputs', 'NN'), (941, 'program', 'Digital'),
+	(941, 'myoTestCode', 'E1'), (941, 'electricalUpConnector', 'el_elbow+el_elbow'), (941, 'electricalDownConnector', 'el_elbow'),
+	(941, 'includesBattery', '0'),
+	(951, 'articleNumber', '10S17'), (951, 'displayName_English', 'Electric wrist rotator'), (951, 'baseArticle', '10S17'),
+	(951, 'upConnector', 'ul_std'), (951, 'downConnector', 'ul_std'), (951, 'inputs', 'NN'), (951, 'program', 'Rotation Proportional'),
+	(951, 'myoTestCode', 'W1'), (951, 'electricalUpConnector', 'el_wrist'), (951, 'electricalDownConnector', 'el_wrist'),
+	(951, 'allowsPronation', '1'),
+	(961, 'articleNumber', '8E38'), (961, 'displayName_English', 'Electric hand'), (961, 'baseArticle', '8E38'),
+	(961, 'upConnector', 'ul_std'), (961, 'type', 'hand'), (961, 'gloveCode', 'g7'), (961, 'inputs', 'NN'),
+	(961, 'program', 'Digital'), (961, 'myoTestCode', 'H1'), (961, 'electricalUpConnector', 'el_hand+el_hand'),
+	(961, 'includesBattery', '0'),
+	(971, 'articleNumber', '13E200'), (971, 'displayName_English', 'Two electrodes'), (971, 'baseArticle', 'NN'),
+	(971, 'signalStrengthCh1', 'N'), (971, 'signalStrengthCh2', 'N'), (971, 'electricalDownConnector', 'el_electrode'),
+	(981, 'articleNumber', '757B20'), (981, 'displayName_English', 'Battery'), (981, 'baseArticle', '757B20'),
+	(981, 'isDefault', '1'), (981, 'electricalDownConnector', 'el_batt');
+-- =============================================================================================
+-- End of the Upper Limb Prosthesis block
+-- =============================================================================================

@@ -260,14 +260,14 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		}
 
 		/// <summary>
-		/// Adds two lines across the calibration piece (ScaleFacePoint1 to 2), at the given
-		/// distances along it from ScaleFacePoint1, moved sideways by offsetPerp; all in mm.
+		/// Adds two lines across the calibration piece (DCP to PCP), at the given
+		/// distances along it from DCP, moved sideways by offsetPerp; all in mm.
 		/// </summary>
 		internal static int COBImage_CalibrationPieceAddLines(COBImage* image, double offset1MM, double offset2MM, double offsetPerpMM, double lineLengthMM, short pixelWidth, byte r, byte g, byte b)
 		{
 			OBImageView view = View(image);
 			ImageMarker m1, m2;
-			if (!view.Markers.TryGetValue(Landmark.ScaleFacePoint1, out m1) || !view.Markers.TryGetValue(Landmark.ScaleFacePoint2, out m2))
+			if (!view.Markers.TryGetValue(Landmark.DCP, out m1) || !view.Markers.TryGetValue(Landmark.PCP, out m2))
 			{
 				return (int)OBImager.OBImagerError.MissingMarker;
 			}
@@ -731,7 +731,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		}
 
 		/// <summary>
-		/// Pixels per mm from the calibration piece: the distance between ScaleFacePoint1 and 2
+		/// Pixels per mm from the calibration piece: the distance between DCP and PCP
 		/// over RefPieceLength; a loaded overlay's value when it has one; otherwise 10001.
 		/// </summary>
 		public double PixelsPerMM
@@ -739,7 +739,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			get
 			{
 				ImageMarker m1, m2;
-				if (RefPieceLength != 10001 && RefPieceLength > 0 && Markers.TryGetValue(Landmark.ScaleFacePoint1, out m1) && Markers.TryGetValue(Landmark.ScaleFacePoint2, out m2))
+				if (RefPieceLength != 10001 && RefPieceLength > 0 && Markers.TryGetValue(Landmark.DCP, out m1) && Markers.TryGetValue(Landmark.PCP, out m2))
 				{
 					return OBImagerLib.Distance(m1.Position, m2.Position) / RefPieceLength;
 				}
@@ -1328,7 +1328,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 					return true;
 				}
 			}
-			type = Landmark.ScaleFacePoint1;
+			type = Landmark.DCP;
 			return false;
 		}
 

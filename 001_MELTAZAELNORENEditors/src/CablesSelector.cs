@@ -220,7 +220,7 @@ namespace MELTAZA.ELNOREN.Editors
         private bool CheckConnectionIsValid(string connector1, string connector2)
         {
             bool result = false;
-            PropertyValuePair sourceConnector = new PropertyValuePair("connector", connector1);
+            PropertyValuePair sourceConnector = new PropertyValuePair("connector", connector1, "connector");
             ArrayList validConnectors = GetValidConnectors(sourceConnector);
 
             result = validConnectors.Contains(connector2);

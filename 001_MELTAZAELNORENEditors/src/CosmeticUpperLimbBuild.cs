@@ -19,8 +19,8 @@ namespace MELTAZA.ELNOREN.Editors {
                 // These two entries keep only devices whose finger length range covers
                 // MiddleFingerLength, with the lower bound inclusive and the upper bound
                 // exclusive.
-                terminalDeviceCriteria.Add("minFingerLength", MiddleFingerLength, osComparisonType.LE);
-                terminalDeviceCriteria.Add("maxFingerLength", MiddleFingerLength, osComparisonType.GT);
+                terminalDeviceCriteria.Add("minFingerLength", MiddleFingerLength, osComparisonType.LessThanOrEqualsTo);
+                terminalDeviceCriteria.Add("maxFingerLength", MiddleFingerLength, osComparisonType.greaterThan);
             }
             return terminalDeviceCriteria;
         }

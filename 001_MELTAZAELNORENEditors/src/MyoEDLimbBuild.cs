@@ -1,7 +1,5 @@
 using System;
-using OB.Common.OBError;
 using MELTAZA.ELNOREN.Data;
-using MELTAZA.ELNOREN.IAMS;
 
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using OB.Common.OBError;
 using MELTAZA.ELNOREN.Data;
 
 namespace MELTAZA.ELNOREN.Editors

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using OB.Common.OBError;
 using MELTAZA.ELNOREN.Data;
 
 namespace MELTAZA.ELNOREN.Editors

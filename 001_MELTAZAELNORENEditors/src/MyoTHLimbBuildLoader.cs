@@ -30,8 +30,8 @@ namespace MELTAZA.ELNOREN.Editors
 		{
 			Boolean saveOk = base.SaveLimbBuildToBlob();
 
-			// Each name is saved under the key read back in LoadLimbBuildFromBlob above.
-			saveOk &= SaveAssemblyNameToBlob(TargetLimbBuild.InputComponentStatus, "Inputs");
+			// Each name is saved under the key read back in LoadLimbBuildFromBlob above; "Inputs" is
+			// saved once, by MyoUpperLimbBuildLoader.
 			saveOk &= SaveAssemblyNameToBlob(TargetLimbBuild.TerminalDeviceComponentStatus, "ConfiguredMyoTerminalDevice");
 			saveOk &= SaveAssemblyNameToBlob(TargetLimbBuild.WristComponentStatus, "ConfiguredMyoWrist");
 			saveOk &= SaveAssemblyNameToBlob(TargetLimbBuild.ElbowComponentStatus, "ConfiguredMyoElbow");

@@ -935,7 +935,7 @@ namespace MELTAZA.ELNOREN.Editors
                                 incompatibleInputs.Add(assy);
                             }
 
-                            AddFilterProperty(assy.AssemblyProperties, "esGreyed-electronic", !ok);
+                            AddFilterProperty(assy.AssemblyProperties, "esGreyed-electronic", !ok, false);
                         }
                     }
 
@@ -1237,7 +1237,7 @@ namespace MELTAZA.ELNOREN.Editors
 
             if (AllowClearanceChecks)
             {
-                returnList= PerformDirectClearanceFilterForAssemblies(ElbowComponentStatus, returnList, false, BEAvailableClearance, BESystemHeightMin, BESystemHeightMax, BEComponents);
+                returnList= PerformDirectClearanceFilterForAssemblies(ElbowComponentStatus, returnList, false, BEAvailableClearance, BESystemHeightMin, BESystemHeightMax, BEComponents, false);
                 // An above-elbow clearance check runs only when a positive above-elbow clearance
                 // is known.
                 if (AEAvailableClearance > 0)
@@ -1282,7 +1282,7 @@ namespace MELTAZA.ELNOREN.Editors
                 // decides.
                 foreach (OBAssembly assy in queriedAssemblies)
                 {
-                    AddFilterProperty(assy.AssemblyProperties, "esGreyed-electronic", false);
+                    AddFilterProperty(assy.AssemblyProperties, "esGreyed-electronic", false, false);
                 }
                 inputsFilteredAssemblies= FilterByProsthesisContents(WristComponentStatus, queriedAssemblies);
             }
@@ -1383,7 +1383,7 @@ namespace MELTAZA.ELNOREN.Editors
             returnAssemblies= FilterOutMutuallyExclusive(WristComponentStatus, returnAssemblies);
             if (AllowClearanceChecks)
             {
-                returnAssemblies= PerformDirectClearanceFilterForAssemblies(WristComponentStatus, returnAssemblies, false, BEAvailableClearance, BESystemHeightMin, BESystemHeightMax, BEComponents);
+                returnAssemblies= PerformDirectClearanceFilterForAssemblies(WristComponentStatus, returnAssemblies, false, BEAvailableClearance, BESystemHeightMin, BESystemHeightMax, BEComponents, false);
             }
 
             returnAssemblies= SortFilteredAssemblies(returnAssemblies);
@@ -1448,7 +1448,7 @@ namespace MELTAZA.ELNOREN.Editors
             returnAssemblies= FilterOutMutuallyExclusive(TerminalDeviceComponentStatus, returnAssemblies);
             if (AllowClearanceChecks)
             {
-                returnAssemblies= PerformDirectClearanceFilterForAssemblies(TerminalDeviceComponentStatus, returnAssemblies, false, BEAvailableClearance, BESystemHeightMin, BESystemHeightMax, BEComponents);
+                returnAssemblies= PerformDirectClearanceFilterForAssemblies(TerminalDeviceComponentStatus, returnAssemblies, false, BEAvailableClearance, BESystemHeightMin, BESystemHeightMax, BEComponents, false);
             }
             returnAssemblies= FilterTerminalDevicesForClearanceAndSize(returnAssemblies);
 
@@ -2204,7 +2204,7 @@ namespace MELTAZA.ELNOREN.Editors
             criteria.Add("type", "any", "anyTypes").groupName = "miscellaneousType";
             // Electrode build-in procedures are added only when electrodes are marked on the photo
             // and the mode uses limb kits or an electrode change.
-            if(ElectrodesMarkedOnPhoto && (ESMode== ESMode.UseESLimbKits || ESMode== ESMode.ElectrodeChange) )
+            if(ElectrodesMarkedOnPhoto && (ESMode== Enums.ESMode.UseESLimbKits || ESMode== Enums.ESMode.ElectrodeChange) )
             {
                 criteria.Add("type", "buildInElectrodes", "buildInElectrodesType").groupName= "miscellaneousType";
             }

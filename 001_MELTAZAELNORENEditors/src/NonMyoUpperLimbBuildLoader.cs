@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using MELTAZA.ELNOREN.Data;
-using MELTAZA.ELNOREN.Data.ServiceData;
 
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using MELTAZA.ELNOREN.Tools;
 using MELTAZA.ELNOREN.Data;
+using MELTAZA.ELNOREN.Structure;
 
 namespace MELTAZA.ELNOREN.Editors
 {
@@ -433,8 +434,8 @@ namespace MELTAZA.ELNOREN.Editors
                 // flagged for an unspecified circumference are included, unless ShowAll is set.
                 if (this.HandCirc > 0)
                 {
-                    retVal.Add("minHandCirc", this.HandCirc, osComparisonType.osLessOrEqual);
-                    retVal.Add("maxHandCirc", this.HandCirc, osComparisonType.osGreaterOrEqual);
+                    retVal.Add("minHandCirc", this.HandCirc, osComparisonType.LessThanOrEqualsTo);
+                    retVal.Add("maxHandCirc", this.HandCirc, osComparisonType.GreaterThanOrEqual);
                 }
                 else
                 {

@@ -24,6 +24,9 @@ namespace MELTAZA.ELNOREN.Editors
             // Convert.ToInt32 accepts either the enum default or the Int32 that
             // SaveLimbBuildToBlob writes.
             TargetLimbBuild.PatientType = (PatientType)Convert.ToInt32(TargetDataBlob.GetJobValue("PatientType", PatientType.Adult, ComponentConfigPackage));
+            // The skin tone is a job value outside the packages, where ULArticleNameExtender
+            // reads it; it is set before the selections, which query gloves by it.
+            TargetLimbBuild.SkinTone = Convert.ToInt32(TargetDataBlob.GetJobValue("SkinTone", 0));
 
             // With &=, every selection still runs; any single failure makes the overall result
             // false. A missing key passes an empty name.
@@ -58,6 +61,7 @@ namespace MELTAZA.ELNOREN.Editors
 
             TargetDataBlob.SetJobValue("PatientType", (Int32)TargetLimbBuild.PatientType, Category.Clinical, "", ComponentConfigPackage);
 			TargetDataBlob.SetJobValue("AmputationSide", TargetLimbBuild.Side, Category.Clinical, "", ComponentConfigPackage);
+			TargetDataBlob.SetJobValue("SkinTone", TargetLimbBuild.SkinTone, Category.Clinical, "");
 
             return saveOk;
         }

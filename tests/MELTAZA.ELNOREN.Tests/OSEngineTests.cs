@@ -242,7 +242,7 @@ namespace MELTAZA.ELNOREN.Tests
 		public void ComponentsAndDisplayLevels_ComeInCatalogueOrder()
 		{
 			OSEngine engine = NewEngine();
-			Assert.Equal(new[] { "Mobility Dependencies", "SupportedCountries" }, engine.GetComponentsBelongingToProduct("Config"));
+			Assert.Equal(new[] { "Mobility Dependencies", "SupportedCountries", "ExceptionalPriorities" }, engine.GetComponentsBelongingToProduct("Config"));
 			Assert.Equal(new object[] { "main", "adapter", "tube" }, engine.QueryDisplayLevels().ToArray());
 		}
 

@@ -3,13 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using OpenBizIDE;
-using OpenBizIDE.Interface.Form;
-using OpenBizIDE.Interface.Document;
-using OpenBizCommonControls;
-using OpenBizIDE.Interface.Service;
-using OpenBizEd.Model;
-using OpenBizIDE.Utility;
 
 namespace MELTAZA.ELNOREN.Data
 {

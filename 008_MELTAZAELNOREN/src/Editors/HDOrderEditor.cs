@@ -3,20 +3,9 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 
-using OpenTouch;
-using OpenTouch.Controls.OrderMgmt;
-using OpenTouch.DataModel;
 using MELTAZA.ELNOREN.Data;
-using EDIUtilities;
-using MELTAZA.ELNOREN.InvalidElemsAPI;
-using MELTAZA.ELNOREN.CompBuild;
 
-using OBCommonControls;
-using OBUtilities.Print;
-using OBUtilities.Finish;
 using OBED;
-using OBOrderingUtilites.Print;
-using MELTAZA.ELNOREN.Utilities;
 
 
 namespace MELTAZA.ELNOREN.Editors
@@ -83,7 +72,7 @@ namespace MELTAZA.ELNOREN.Editors
 			// 
 			// HDOrderEditor
 			// 
-			this.Name = "TFOrderEditor";
+			this.Name = "HDOrderEditor";
 			this.obhpProductDetails.ResumeLayout(false);
 			this.obhpItemList.ResumeLayout(false);
 			this.ResumeLayout(false);

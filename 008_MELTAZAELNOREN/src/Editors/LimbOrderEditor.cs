@@ -267,16 +267,16 @@ namespace MELTAZA.ELNOREN.Editors
 					{
 						if ((bool)GetJobValue("ComponentSelectionEnabled", false))
 						{
-							CurrentLimbBuild.ESMode = ESMode.Fusion;
+							CurrentLimbBuild.ESMode = Enums.ESMode.ESSocket;
 						}
 						else
 						{
-							CurrentLimbBuild.ESMode = ESMode.Socket;
+							CurrentLimbBuild.ESMode = Enums.ESMode.ESSocket;
 						}
 					}
 					else
 					{                            
-						CurrentLimbBuild.ESMode = ESMode.Component;
+						CurrentLimbBuild.ESMode = Enums.ESMode.ESMeasure;
 					}
 				}
 				InitBasedOnLimbBuildInstance();
@@ -348,7 +348,7 @@ namespace MELTAZA.ELNOREN.Editors
 				fallbackCriteria = GetAdditionalFallbackCriteriaForAlternatives (article, fallbackCriteria);
 
 				PropertyValueCollection requiredProperties = new PropertyValueCollection ();
-				requiredProperties.Add ("articleNumber", sortOrder.Descending);
+				requiredProperties.Add ("articleNumber", sortOrder.descending);
 				requiredProperties.Add ("catalogueCode");
 				requiredProperties.Add ("isServiceFab");
 				requiredProperties.Add ("orderFormAlternativesBase");
@@ -597,8 +597,8 @@ namespace MELTAZA.ELNOREN.Editors
 					requiredProperties = GetAdditionalRequiredPropertiesForAlternatives(assembly.AssemblyProperties, requiredProperties);
 
 					requiredProperties.Add ("articleNumber");
-					requiredProperties.Add ("priority", sortOrder.Descending);
-					requiredProperties.Add (OSHandler.DisplayName, "displayName", sortOrder.Ascending);
+					requiredProperties.Add ("priority", sortOrder.descending);
+					requiredProperties.Add (OSHandler.DisplayName, "displayName", sortOrder.ascending);
 
 					PropertyValueCollection constituentProperties = new PropertyValueCollection ();
 					constituentProperties.Add ("articleNumber");
@@ -607,7 +607,7 @@ namespace MELTAZA.ELNOREN.Editors
 					constituentProperties.Add ("orderFormAlternativesBase");
 					constituentProperties.Add ("extraQueryCode");
 					constituentProperties.Add ("excludeFromOrderForm");
-					constituentProperties.Add ("orderableDefault", "InitialQuantity", sortOrder.Ascending);
+					constituentProperties.Add ("orderableDefault", "InitialQuantity", sortOrder.ascending);
 					constituentProperties.Add ("orderableMin");
 					constituentProperties.Add ("orderableMax");
 
@@ -813,17 +813,21 @@ namespace MELTAZA.ELNOREN.Editors
 		}
 		
 		/// <summary>
-		/// Numbers items from 1 in list order; the package names "Item1", "Item2" and so on must
-		/// match those used by the base save.
+		/// Numbers items from 1 in list order, skipping dummy rows; the package names "Item1",
+		/// "Item2" and so on must match those used by the base save.
 		/// </summary>
 		protected override bool SaveOrderQuantitiesToBlob(IDataAccessible blob)
 		{
 			bool retVal = base.SaveOrderQuantitiesToBlob(blob);
 			int itemCount = 0;
-			// The counter advances for every item, including those without article data, so
-			// package numbering stays aligned with list position.
+			// Numbered as the base save numbers them: dummy rows take no number, every other
+			// item does, with or without article data.
 			foreach(OrderItem theItem in obolItems)
 			{
+				if (theItem is OrderItemDummy)
+				{
+					continue;
+				}
 				itemCount++;
 				IPackage thePackage = blob.GetPackage("OrderedItems", "Item" + itemCount);
 				if(theItem.AssociatedData != null && theItem.AssociatedData is PropertyValueCollection)
@@ -972,7 +976,7 @@ namespace MELTAZA.ELNOREN.Editors
 				requiredProperties.Add ("catalogueCode");
 				requiredProperties.Add ("isServiceFab");
 				requiredProperties.Add ("manufacturer");
-				requiredProperties.Add ("orderableDefault", "InitialQuantity", sortOrder.Ascending);
+				requiredProperties.Add ("orderableDefault", "InitialQuantity", sortOrder.ascending);
 				requiredProperties.Add ("orderFormAlternativesBase");
 				requiredProperties.Add ("extraQueryCode");
 				requiredProperties.Add ("extensibleArticleNumber");	

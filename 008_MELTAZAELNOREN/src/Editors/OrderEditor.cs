@@ -14,7 +14,6 @@ using MELTAZA.ELNOREN.Forms;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Tools;
 using MELTAZA.CI;
-using MELTAZA.MsnOsEngine;
 
 namespace MELTAZA.ELNOREN.Editors
 {
@@ -1186,7 +1185,7 @@ namespace MELTAZA.ELNOREN.Editors
 				lblSummaryHeader.Text = "";
 				lblNotesHeader.Visible = false;
 				rtbSummary.Text = "";
-				rtbSummary.Rtf = null;
+				rtbSummary.Clear();
 				rtbNotes.Text = "";
 				picPreview.Image = null;
 				rtbPrettyDescription.Visible = false;
@@ -1255,7 +1254,7 @@ namespace MELTAZA.ELNOREN.Editors
 					{
 						// Rtf is cleared before Text is set so no formatting from the previous
 						// item remains.
-						rtbSummary.Rtf = null;
+						rtbSummary.Clear();
 						rtbSummary.Text = selectedItem.CatalogueDescription;
 					}
 					rtbSummary.Visible = true;
@@ -1263,7 +1262,7 @@ namespace MELTAZA.ELNOREN.Editors
 				}
 				else
 				{
-					rtbSummary.Rtf = null;
+					rtbSummary.Clear();
 					rtbSummary.Text = selectedItem.CatalogueDescription;
 				}
 				
@@ -1284,7 +1283,7 @@ namespace MELTAZA.ELNOREN.Editors
 					}
 					else
 					{
-						rtbNotes.Rtf = null;
+						rtbNotes.Clear();
 						rtbNotes.Text = selectedItem.CatalogueNotes;
 					}
 				}
@@ -1294,7 +1293,7 @@ namespace MELTAZA.ELNOREN.Editors
 					
 					lblNotesHeader.Visible = false;
 					rtbNotes.Visible = false;
-					rtbNotes.Rtf = null;
+					rtbNotes.Clear();
 					rtbNotes.Text = "";
 				}
 				

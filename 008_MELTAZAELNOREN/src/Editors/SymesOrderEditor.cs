@@ -70,7 +70,7 @@ namespace MELTAZA.ELNOREN.Editors
             // 
             // SymesOrderEditor
             // 
-            this.Name = "TFOrderEditor";
+            this.Name = "SymesOrderEditor";
             this.obhpProductDetails.ResumeLayout(false);
             this.obhpItemList.ResumeLayout(false);
             this.ResumeLayout(false);

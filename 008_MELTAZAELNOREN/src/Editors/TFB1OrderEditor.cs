@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using OBCommonControls;
 
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -2,17 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 
-using OBCommonControls;
-using OBCommonType;
-using IEditor;
-using CI.Nodes;
-using OBED.Controls;
-using OBED.Persistence;
 
 using MELTAZA.ELNOREN.Data;
-using MELTAZA.ELNOREN.OrderForm;
 using MELTAZA.ELNOREN.Editors;
-using MELTAZA.ELNOREN.Controls;
 
 namespace MELTAZA.ELNOREN.Editors
 {

@@ -141,10 +141,10 @@ namespace MELTAZA.ELNOREN.Editors
             bool rVal = base.GetJobValidityWarningsForEditor(editorName, ref editorStatus, ref warningMessage);
             
             // extra valid case for TT - must add photos.
-            if (rVal && editorName == "TTFotoEditor" && editorStatus == ValidStatus.notVisited)
+            if (rVal && editorName == "TTFotoEditor" && editorStatus == ValidStatus.Missing)
             {
                 warningMessage = GetTranslation(30203, "Incomplete photo data");
-                editorStatus = ValidStatus.invalid;
+                editorStatus = ValidStatus.Invalid;
             }
             return rVal;
         }
@@ -214,8 +214,8 @@ namespace MELTAZA.ELNOREN.Editors
             {
                 // A clash turns any status other than valid into verify, and an invalid result
                 // also becomes verify.
-                if (valid != ValidStatus.valid) valid = ValidStatus.verify;
-                controls.AddInvalidElement(null, GetTranslation(30000, "Note: Prostheses including the Harmony System do not require a separate valve"), ValidStatus.verify);
+                if (valid != ValidStatus.Valid) valid = ValidStatus.ValidWithWarning;
+                controls.AddInvalidElement(null, GetTranslation(30000, "Note: Prostheses including the Harmony System do not require a separate valve"), ValidStatus.ValidWithWarning);
             }
             return valid;
         }

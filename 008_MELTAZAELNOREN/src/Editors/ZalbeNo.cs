@@ -325,7 +325,7 @@ namespace MELTAZA.ELNOREN.Editors
                     {
                         requiredProperties["articleNumber"].sortPriority = 1;
                     }
-                    PropertyValue pv = requiredProperties.Add("defaultValue", sortOrder.descending);
+                    PropertyValuePair pv = requiredProperties.Add("defaultValue", sortOrder.descending);
                     pv.sortPriority = 0;
                 }
 
@@ -336,7 +336,7 @@ namespace MELTAZA.ELNOREN.Editors
                     {
                         requiredProperties["articleNumber"].sortPriority = 1;
                     }
-                    PropertyValue pv = requiredProperties.Add("size", sortOrder.descending);
+                    PropertyValuePair pv = requiredProperties.Add("size", sortOrder.descending);
                     pv.sortPriority = 0;
                 }
 
@@ -376,7 +376,11 @@ namespace MELTAZA.ELNOREN.Editors
                     int cosmesisType = -99;
                     if (CurrentLimbBuild.KneeComponentStatus != null && CurrentLimbBuild.KneeComponentStatus.CurrentProperties != null)
                     {
-                        cosmesisType = (int)CurrentLimbBuild.KneeComponentStatus.CurrentProperties["cosmesisType"].getFirstValueOrDefault(-99);
+                        // The catalogue may give the knee's cosmesisType as text, empty for none.
+                        object cosmesisValue = CurrentLimbBuild.KneeComponentStatus.CurrentProperties["cosmesisType"].getFirstValueOrDefault(-99);
+                        int parsedCosmesisType;
+                        cosmesisType = cosmesisValue is int ? (int)cosmesisValue
+                            : (Int32.TryParse(Convert.ToString(cosmesisValue), out parsedCosmesisType) ? parsedCosmesisType : -99);
                         if (cosmesisType > -99)
                         {
                             retVal.Add("cosmesisType", cosmesisType);
@@ -478,17 +482,18 @@ namespace MELTAZA.ELNOREN.Editors
                                                                      ,"", "Component Selection","Components");
             if ((bool)GetJobValue("SocketDesignEnabled", false))
             {
-                CurrentLimbBuild.ESMode = ESMode.ESModeAutomatic;
+                CurrentLimbBuild.ESMode = Enums.ESMode.ESSocket;
             }
             else
             {
-                CurrentLimbBuild.ESMode = ESMode.ESModeSimple;
+                CurrentLimbBuild.ESMode = Enums.ESMode.ESMeasure;
             }
             
             // Any side other than Right, including a missing value that defaults to Left, maps to
             // "l".
-            AmpSide ampSide = (AmpSide)GetJobValue("AmputationSide", AmpSide.Left);
-            if (ampSide == AmpSide.Right)
+            // Stored as the number of AmpSide (1 left, 2 right), so it is read as that number.
+            int ampSide = Convert.ToInt32(GetJobValue("AmputationSide", (int)AmpSide.Left));
+            if (ampSide == (int)AmpSide.Right)
             {
                 CurrentLimbBuild.Side = "r";
             }

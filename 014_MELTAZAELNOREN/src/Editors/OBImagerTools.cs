@@ -143,8 +143,8 @@ namespace MELTAZA.ELNOREN.Editors
             OBImagerTypes.Vec2D s1m = new OBImagerTypes.Vec2D();
             OBImagerTypes.Vec2D s2m = new OBImagerTypes.Vec2D();
 
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint1, s1m);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint2, s2m);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.DCP, s1m);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.PCP, s2m);
             // The marker axis angle points from SF2 to SF1, in bitmap coordinates.
             thetaMarkers = Math.Atan2(s1m.y - s2m.y, s1m.x - s2m.x);
 
@@ -220,8 +220,8 @@ namespace MELTAZA.ELNOREN.Editors
             OBImagerTypes.Vec2D a = new OBImagerTypes.Vec2D();
             OBImagerTypes.Vec2D b = new OBImagerTypes.Vec2D();
 
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint1, s1m);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint2, s2m);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.DCP, s1m);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.PCP, s2m);
             obImager.AlignmentToolGetAHi(AHi);
             obImager.AlignmentToolGetALo(ALo);
 
@@ -277,8 +277,8 @@ namespace MELTAZA.ELNOREN.Editors
             OBImagerTypes.Vec2D a = new OBImagerTypes.Vec2D();
             OBImagerTypes.Vec2D b = new OBImagerTypes.Vec2D();
 
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint1, s1m);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint2, s2m);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.DCP, s1m);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.PCP, s2m);
             obImager.AlignmentToolGetAHi(AHi);
             obImager.AlignmentToolGetALo(ALo);
 
@@ -459,8 +459,8 @@ namespace MELTAZA.ELNOREN.Editors
                 return eTarget;
             }
 
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint1, Pt1);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint2, Pt2);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.DCP, Pt1);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.PCP, Pt2);
             obImager.EnquireMarkerCoordinates(hiLevelMarker, tm);
             obImager.BitmapGetSize(ref imageWidth, ref imageHeight);
 
@@ -729,8 +729,8 @@ namespace MELTAZA.ELNOREN.Editors
                 return;
             }
 
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint1, Pt1);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint2, Pt2);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.DCP, Pt1);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.PCP, Pt2);
             obImager.EnquireMarkerCoordinates(hiLevelMarker, tm);
             obImager.BitmapGetSize(ref imageWidth, ref imageHeight);
 
@@ -1228,9 +1228,9 @@ namespace MELTAZA.ELNOREN.Editors
 
             obImager.EnquireMarkerCoordinates(landmark, highLevelMarker);
             obImager.EnquireMarkerCoordinates(landmarkTDE, landmarkMarkerTDE);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint1, SLM1);
-            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.ScaleFacePoint2, SLM2);
-            socketLength = CalculateSocketLength(obImager, landmark, OBImagerTypes.Landmark.ScaleFacePoint1, OBImagerTypes.Landmark.ScaleFacePoint2);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.DCP, SLM1);
+            obImager.EnquireMarkerCoordinates(OBImagerTypes.Landmark.PCP, SLM2);
+            socketLength = CalculateSocketLength(obImager, landmark, OBImagerTypes.Landmark.DCP, OBImagerTypes.Landmark.PCP);
 
             // Check for socket length too short
             if (patchTopLocationInMM + patchBottomLocationInMM > socketLength)

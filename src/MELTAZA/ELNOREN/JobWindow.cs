@@ -21,7 +21,9 @@ namespace MELTAZA.ELNOREN
 	{
 		#region Fields
 		/// <summary>The job types that File, New offers.</summary>
-		public static readonly string[] JobTypes = new string[] { "TT", "TF", "KD", "HD", "Symes", "Chopart" };
+		public static readonly string[] JobTypes = new string[] { "TT", "TF", "KD", "HD", "Symes", "Chopart",
+			"MyoTR", "MyoTH", "MyoSD", "MyoED", "MyoWD", "MyoTC", "BPTR", "BPTH", "BPSD", "BPED", "BPWD", "BPTC",
+			"CosmeticTR", "CosmeticTH", "CosmeticSD", "CosmeticED", "CosmeticWD", "CosmeticTC" };
 		private const string JobFileFilter = "Job files (*.job)|*.job|All files (*.*)|*.*";
 		private MenuStrip menuStrip = new MenuStrip();
 		private TabControl tabEditors = new TabControl();
@@ -29,6 +31,8 @@ namespace MELTAZA.ELNOREN
 		private ToolStripStatusLabel lblStatus = new ToolStripStatusLabel();
 		private ApplicationSettings commonAppSettings;
 		private DataBlob jobBlob;
+		private const string OrderableItemsFile = "OrderableItems.xml";
+		private IOrderLineCollection lastOrderSummary;
 		private List<IEditor> editors = new List<IEditor>();
 		private IEditor activeEditor;
 		private List<IAboutPlugin> aboutPlugins = new List<IAboutPlugin>();
@@ -216,7 +220,22 @@ namespace MELTAZA.ELNOREN
 			blob.SetParentValue(ParentDataLevel.Session, "DateCreated", DateTime.Now);
 			blob.SetParentValue(ParentDataLevel.Array, "DateCreated", DateTime.Now);
 			UpgradeJob(blob, false);
+			blob.SetAdditionalDataSet(LoadOrderableItems());
 			ShowJob(blob);
+		}
+
+		/// <summary>
+		/// The orderable items shipped with the sample data (table AZU_OBCD_OrderableItems in
+		/// data/OrderableItems.xml), which the order tabs offer as the B1 list; null without the file.
+		/// </summary>
+		private static System.Data.DataSet LoadOrderableItems()
+		{
+			string fileName = System.IO.Path.Combine(ApplicationSettings.DataPath, OrderableItemsFile);
+			if (!System.IO.File.Exists(fileName))
+				return null;
+			System.Data.DataSet orderableItems = new System.Data.DataSet();
+			orderableItems.ReadXml(fileName, System.Data.XmlReadMode.ReadSchema);
+			return orderableItems;
 		}
 
 		/// <summary>
@@ -396,7 +415,8 @@ namespace MELTAZA.ELNOREN
 		{
 			List<string> names = new List<string>();
 			names.Add(jobType == "TT" ? "TTSpecLauncher" : "ESSpecification" + jobType);
-			names.Add(jobType + "ComponentSelectionEditor");
+			// One component tab serves all the upper-limb job types.
+			names.Add((MELTAZA.ELNOREN.Editors.ULComponentSelectionEditor.IsUpperLimbJobType(jobType) ? "UL" : jobType) + "ComponentSelectionEditor");
 			if (jobType == "TT")
 				names.Add("TTFotoEditor");
 			names.Add(jobType + "OrderEditor");
@@ -456,6 +476,7 @@ namespace MELTAZA.ELNOREN
 			{
 				editor2.LoadingProgress += new EventHandler<ProgressEventArgs>(editor_LoadingProgress);
 				editor2.StatusStringUpdate += new EventHandler(editor_StatusStringUpdate);
+				editor2.OrderSummaryRequested += new EventHandler<OrderSummaryRequestedEventArgs>(editor_OrderSummaryRequested);
 			}
 		}
 
@@ -806,6 +827,46 @@ namespace MELTAZA.ELNOREN
 		private void editor_StatusStringUpdate(object sender, EventArgs e)
 		{
 			ShowStatus(((MELTAZA.ELNOREN.Editors.Editor2)sender).StatusString);
+		}
+
+		/// <summary>
+		/// The summary the order tab last asked to show; null before any.
+		/// </summary>
+		public IOrderLineCollection LastOrderSummary
+		{
+			get { return lastOrderSummary; }
+		}
+
+		/// <summary>
+		/// Shows the order's lines in a plain list (only while the window is shown, so a hidden
+		/// window never waits on a dialog) and says in the status line how many there are.
+		/// </summary>
+		private void editor_OrderSummaryRequested(object sender, OrderSummaryRequestedEventArgs e)
+		{
+			lastOrderSummary = e.OrderLines;
+			int count = e.OrderLines == null ? 0 : e.OrderLines.Count;
+			ShowStatus("Order summary: " + count + (count == 1 ? " line" : " lines"));
+			if (!Visible)
+				return;
+			using (Form dialog = new Form())
+			{
+				dialog.Text = "Order summary";
+				dialog.StartPosition = FormStartPosition.CenterParent;
+				dialog.Size = new Size(480, 320);
+				ListBox lines = new ListBox();
+				lines.Dock = DockStyle.Fill;
+				if (e.OrderLines != null)
+					foreach (OrderLine line in e.OrderLines)
+						lines.Items.Add(line.ToString());
+				Button ok = new Button();
+				ok.Text = "OK";
+				ok.DialogResult = DialogResult.OK;
+				ok.Dock = DockStyle.Bottom;
+				dialog.Controls.Add(lines);
+				dialog.Controls.Add(ok);
+				dialog.AcceptButton = ok;
+				dialog.ShowDialog(this);
+			}
 		}
 
 		private void ShowStatus(string text)

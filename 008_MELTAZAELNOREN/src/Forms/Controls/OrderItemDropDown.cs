@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using OBCommonControls;
 using MELTAZA.ELNOREN.Data;
 
 namespace MELTAZA.ELNOREN.Forms.Controls

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using OBCommonControls;
 using MELTAZA.ELNOREN.Data;
 
 namespace MELTAZA.ELNOREN.Forms.Controls
@@ -168,15 +167,17 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			udQuantity.Enabled = this.QuantityModifiable;
 
 			// Detach the quantity box from the system preference-changed event by binding a
-			// delegate to its "UserPreferenceChanged" method by name; this throws if that method
-			// cannot be found.
+			// delegate to its "UserPreferenceChanged" method by name, where there is one.
 			this.RemoveUpDownEventHandler(this.udQuantity);
 		}
 		
 
 		private void RemoveUpDownEventHandler(UpDownBase obj)
 		{
-			Microsoft.Win32.SystemEvents.UserPreferenceChanged -= (Microsoft.Win32.UserPreferenceChangedEventHandler)Delegate.CreateDelegate(typeof(Microsoft.Win32.UserPreferenceChangedEventHandler), obj, "UserPreferenceChanged");
+			// Mono's UpDownBase has no such handler (it never attaches one), so there is nothing to detach there.
+			Delegate handler = Delegate.CreateDelegate(typeof(Microsoft.Win32.UserPreferenceChangedEventHandler), obj, "UserPreferenceChanged", false, false);
+			if (handler != null)
+				Microsoft.Win32.SystemEvents.UserPreferenceChanged -= (Microsoft.Win32.UserPreferenceChangedEventHandler)handler;
 		}
 
 		protected override void SetFocusItem()

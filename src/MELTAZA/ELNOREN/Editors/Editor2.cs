@@ -50,6 +50,8 @@ namespace MELTAZA.ELNOREN.Editors
 		public event EventHandler<ProgressEventArgs> LoadingProgress;
 		/// <summary>Raised when StatusString changes.</summary>
 		public event EventHandler StatusStringUpdate;
+		/// <summary>Raised when an order editor asks the host to show the order summary.</summary>
+		public event EventHandler<OrderSummaryRequestedEventArgs> OrderSummaryRequested;
 		#endregion
 
 		public Editor2()
@@ -591,6 +593,15 @@ namespace MELTAZA.ELNOREN.Editors
 			statusString = status;
 			if (StatusStringUpdate != null)
 				StatusStringUpdate(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Raises OrderSummaryRequested; order editors override it to act after the host has answered.
+		/// </summary>
+		protected virtual void OnOrderSummaryRequested(OrderSummaryRequestedEventArgs e)
+		{
+			if (OrderSummaryRequested != null)
+				OrderSummaryRequested(this, e);
 		}
 		#endregion
 

@@ -12,6 +12,10 @@ namespace MELTAZA.ELNOREN.Enums
 		/// <summary>Measuring only (stand-alone): socket adapters valid for ES stand-alone use.</summary>
 		ESMeasure,
 		/// <summary>Socket design: socket adapters valid for socket design.</summary>
-		ESSocket
+		ESSocket,
+		/// <summary>Upper limb: the ES limb kits are used, so electrode build-in procedures are added for electrodes marked on the photo.</summary>
+		UseESLimbKits,
+		/// <summary>Upper limb: an electrode change, which adds the electrode build-in procedures as UseESLimbKits does.</summary>
+		ElectrodeChange
 	}
 }

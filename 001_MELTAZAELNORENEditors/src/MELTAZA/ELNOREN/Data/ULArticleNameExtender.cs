@@ -1,5 +1,4 @@
 using System;
-using DataBlob;
 
 
 namespace MELTAZA.ELNOREN.Data

@@ -6,9 +6,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes
 	/// </summary>
 	public enum Landmark
 	{
-		/// <summary>The two ends of the calibration (scale) piece, which give the pixels per mm.</summary>
-		ScaleFacePoint1 = 0,
-		ScaleFacePoint2 = 1,
+		/// <summary>The distal and proximal ends of the calibration (scale) piece, which give the pixels per mm.</summary>
 		DCP = 2,
 		PCP = 3,
 		TDE = 4,
