@@ -13,6 +13,13 @@ namespace MELTAZA.ELNOREN
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+			// An error in a tab's event or layout is logged and the window stays up, as the job
+			// still holds the user's values.
+			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+			Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+			{
+				MELTAZA.ELNOREN.Tools.OBFileUtilities.WriteOBLog("Unhandled error", e.Exception.ToString());
+			};
 			JobWindow window = new JobWindow();
 			if (args.Length > 0)
 				window.OpenJob(args[0]);
