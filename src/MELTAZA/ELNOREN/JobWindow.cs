@@ -306,15 +306,17 @@ namespace MELTAZA.ELNOREN
 			foreach (IEditor editor in editors)
 			{
 				editor.JobDataToControlValues();
+				// The page joins the tab control first, so the editor is docked into a page of its
+				// full size: Mono's scrolling panels fail to lay out in a page too small for them.
 				TabPage page = new TabPage(editor.MyDisplayName);
-				page.Tag = editor;
+				tabEditors.TabPages.Add(page);
 				Control control = editor as Control;
 				if (control != null)
 				{
 					control.Dock = DockStyle.Fill;
 					page.Controls.Add(control);
 				}
-				tabEditors.TabPages.Add(page);
+				page.Tag = editor;
 			}
 			if (editors.Count > 0)
 				ActivateEditor(editors[0]);
@@ -482,7 +484,7 @@ namespace MELTAZA.ELNOREN
 
 		private void tabEditors_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (tabEditors.SelectedTab != null)
+			if (tabEditors.SelectedTab != null && tabEditors.SelectedTab.Tag != null)
 				ActivateEditor((IEditor)tabEditors.SelectedTab.Tag);
 		}
 
