@@ -84,8 +84,7 @@ namespace OBED
 				return true;
 			Close();
 
-			if (scriptPath != null && File.Exists(scriptPath)
-				&& (!File.Exists(databasePath) || File.GetLastWriteTimeUtc(scriptPath) > File.GetLastWriteTimeUtc(databasePath)))
+			if (scriptPath != null && ScriptDatabase.NeedsBuilding(databasePath, scriptPath))
 				BuildDatabase();
 			if (!File.Exists(databasePath))
 				return false;
@@ -122,35 +121,17 @@ namespace OBED
 		}
 
 		/// <summary>
-		/// Runs the script into a new file beside the database, then gives it the database's
-		/// name, so a failed script leaves no half-built database.
+		/// Builds the database from its script (see ScriptDatabase); a script that fails leaves no
+		/// database.
 		/// </summary>
 		private void BuildDatabase()
 		{
-			string building = databasePath + ".new";
 			try
 			{
-				if (File.Exists(building))
-					File.Delete(building);
-				using (SqliteConnection builder = new SqliteConnection(ConnectionString(building, false)))
-				{
-					builder.Open();
-					using (SqliteCommand command = builder.CreateCommand())
-					{
-						command.CommandText = "PRAGMA journal_mode = MEMORY; PRAGMA synchronous = OFF;";
-						command.ExecuteNonQuery();
-						command.CommandText = File.ReadAllText(scriptPath);
-						command.ExecuteNonQuery();
-					}
-				}
-				if (File.Exists(databasePath))
-					File.Delete(databasePath);
-				File.Move(building, databasePath);
+				ScriptDatabase.Build(databasePath, scriptPath);
 			}
 			catch (Exception e)
 			{
-				if (File.Exists(building))
-					File.Delete(building);
 				throw new InvalidDataException("The database " + databaseName + " could not be built from " + scriptPath + ": " + e.Message, e);
 			}
 		}

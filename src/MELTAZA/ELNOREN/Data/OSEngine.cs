@@ -95,8 +95,6 @@ namespace MELTAZA.ELNOREN.Data
 		#endregion
 
 		#region Fields
-		/// <summary>Guards the making of database files, which engines in several threads may attempt.</summary>
-		private static readonly object creationLock = new object();
 		/// <summary>Nested assemblies deeper than this are not followed (a guard against cycles).</summary>
 		private const int MaximumNesting = 8;
 		private const string IdKey = "id";
@@ -260,7 +258,7 @@ namespace MELTAZA.ELNOREN.Data
 		{
 			if (!databaseChecked)
 			{
-				if (!File.Exists(databasePath) || IsScriptNewer())
+				if (!File.Exists(databasePath) || ScriptDatabase.NeedsBuilding(databasePath, scriptPath))
 					CreateDatabase();
 				databaseChecked = true;
 			}
@@ -278,51 +276,19 @@ namespace MELTAZA.ELNOREN.Data
 		}
 
 		/// <summary>
-		/// Whether the shipped script was changed after the database file was made from it.
-		/// </summary>
-		private bool IsScriptNewer()
-		{
-			return File.Exists(scriptPath) && File.Exists(databasePath) && File.GetLastWriteTimeUtc(scriptPath) > File.GetLastWriteTimeUtc(databasePath);
-		}
-
-		/// <summary>
-		/// Runs the shipped script into a new file and moves it into place (replacing a file made
-		/// from an older script), so that no engine ever opens a half-made database.
+		/// Makes the database file from the shipped script; without a script there is no database.
 		/// </summary>
 		private void CreateDatabase()
 		{
-			lock (creationLock)
+			if (!File.Exists(scriptPath))
+				throw new DatabaseNotFoundException(serverName, dbName);
+			try
 			{
-				if (File.Exists(databasePath) && !IsScriptNewer())
-					return;
-				if (!File.Exists(scriptPath))
-					throw new DatabaseNotFoundException(serverName, dbName);
-				string temporaryPath = databasePath + "." + Guid.NewGuid().ToString("N") + ".tmp";
-				try
-				{
-					using (SqliteConnection connection = new SqliteConnection("Data Source=" + temporaryPath + ";Version=3"))
-					{
-						connection.Open();
-						using (SqliteTransaction transaction = connection.BeginTransaction())
-						using (SqliteCommand command = new SqliteCommand(File.ReadAllText(scriptPath), connection, transaction))
-						{
-							command.ExecuteNonQuery();
-							transaction.Commit();
-						}
-					}
-					if (File.Exists(databasePath))
-						File.Delete(databasePath);
-					File.Move(temporaryPath, databasePath);
-				}
-				catch (Exception exception)
-				{
-					throw new DatabaseNotFoundException(serverName, dbName, exception);
-				}
-				finally
-				{
-					if (File.Exists(temporaryPath))
-						File.Delete(temporaryPath);
-				}
+				ScriptDatabase.Build(databasePath, scriptPath);
+			}
+			catch (Exception exception)
+			{
+				throw new DatabaseNotFoundException(serverName, dbName, exception);
 			}
 		}
 
