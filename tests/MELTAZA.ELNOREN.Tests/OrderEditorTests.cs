@@ -116,6 +116,42 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Equal("1 x 1E30 - |2 x 1E05 - ", String.Join("|", window.LastOrderSummary.Select(l => l.ToString()).ToArray()));
 			}
 		}
+
+		/// <summary>
+		/// In B1 mode a TF job's specification tab opens in its B1 mode and its order tab is the
+		/// B1 one: it lists the build without checkboxes,
+		/// quantities or order button, orders from its own list, and comes back with the order when the job is written and opened.
+		/// </summary>
+		[Fact]
+		public void B1Mode_OpensTheTFB1OrderTab_WhichOrdersFromItsOwnList()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				window.B1Mode = true;
+				OrderEditor order = OpenOrder(window, "TF", TF[0], TF[1]);
+				window.Show();
+				ESSpecification specification = (ESSpecification)window.Editors[0];
+				Assert.Null(((ESSpecificationHandler)typeof(ESSpecification).GetProperty("ESSpecificationHandler", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(specification, null)).SocketStyleQuestioner);
+				Assert.IsType<TFB1OrderEditor>(order);
+				Assert.True(List(order).Visible);
+				Assert.False(List(order).ShowCheckboxes);
+				Assert.False(List(order).ShowQuantities);
+				Assert.False(order.Controls.Find("btnShowOrderSummary", true).Single().Visible);
+				MethodInfo summary = typeof(OrderEditor).GetMethod("PrepareOrderSummaryFromList", BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+				Assert.Contains((IOrderLineCollection)summary.Invoke(order, null), l => l.ArticleNumber.StartsWith("1E10"));
+				Assert.True(order.ControlValuesToJobData());
+
+				string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
+				window.JobBlob.Save(file);
+				window.OpenJob(file);
+				File.Delete(file);
+
+				OrderEditor opened = (OrderEditor)window.Editors.Single(e => e is OrderEditor);
+				window.ActivateEditor(opened);
+				Assert.IsType<TFB1OrderEditor>(opened);
+				Assert.Contains(Items(opened), i => i.Text.StartsWith("1E10") && i.Checked);
+			}
+		}
 		#endregion
 
 		#region The list and the summary

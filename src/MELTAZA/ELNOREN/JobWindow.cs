@@ -39,11 +39,13 @@ namespace MELTAZA.ELNOREN
 		private string helpBaseFileName = String.Empty;
 		private string customerNotice;
 		private bool customerNoticePending;
+		private bool b1Mode;
 		#endregion
 
 		public JobWindow()
 		{
 			commonAppSettings = new ApplicationSettings(typeof(JobWindow).Assembly.GetName());
+			b1Mode = Convert.ToBoolean(commonAppSettings.GetMachineSetting("B1Mode", "false"));
 			Text = "MELTAZA ELNOREN";
 			Size = new Size(1024, 768);
 			tabEditors.Dock = DockStyle.Fill;
@@ -203,6 +205,16 @@ namespace MELTAZA.ELNOREN
 		}
 
 		/// <summary>
+		/// Whether the window runs in B1 mode (machine setting B1Mode): each job it shows gets the
+		/// state value B1Mode the editors read, and a TF job's order tab is the B1 one.
+		/// </summary>
+		public bool B1Mode
+		{
+			get { return b1Mode; }
+			set { b1Mode = value; }
+		}
+
+		/// <summary>
 		/// The editors of the open job, in tab order.
 		/// </summary>
 		public IList<IEditor> Editors
@@ -220,7 +232,8 @@ namespace MELTAZA.ELNOREN
 			blob.SetParentValue(ParentDataLevel.Session, "DateCreated", DateTime.Now);
 			blob.SetParentValue(ParentDataLevel.Array, "DateCreated", DateTime.Now);
 			UpgradeJob(blob, false);
-			blob.SetAdditionalDataSet(LoadOrderableItems());
+			// In B1 mode the order tabs order from their own list and never fill the B1 one.
+			blob.SetAdditionalDataSet(b1Mode ? null : LoadOrderableItems());
 			ShowJob(blob);
 		}
 
@@ -283,7 +296,8 @@ namespace MELTAZA.ELNOREN
 			jobBlob = blob;
 			string jobType = (string)blob.GetJobValue("JobType", String.Empty);
 			Text = "MELTAZA ELNOREN - " + jobType;
-			foreach (string editorName in EditorNames(jobType))
+			blob.SetStateValue("B1Mode", b1Mode, Category.Transient, Name);
+			foreach (string editorName in EditorNames(jobType, b1Mode))
 			{
 				IEditor editor = CreateEditor(editorName, blob);
 				if (editor != null)
@@ -297,7 +311,11 @@ namespace MELTAZA.ELNOREN
 				editor.OBRootPath = AppDomain.CurrentDomain.BaseDirectory;
 				editor.CommonAppSettings = commonAppSettings;
 				editor.SetDatabaseDefaults(commonAppSettings.GetMachineSetting("DBDefaultServerName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserName", String.Empty), commonAppSettings.GetMachineSetting("DBDefaultUserPassword", String.Empty));
-				editor.Initialise();
+				// In B1 mode the specification tab opens in its B1 mode.
+				if (b1Mode && editor is ESSpecification)
+					((ESSpecification)editor).Initialise(ESMode.B1);
+				else
+					editor.Initialise();
 				editor.SetDataBlob(blob);
 				Subscribe(editor);
 			}
@@ -411,9 +429,9 @@ namespace MELTAZA.ELNOREN
 		#region Editors
 		/// <summary>
 		/// The names of a job type's editors, in tab order: specification (for TT chosen by its
-		/// launcher), component selection, photos (TT) and order.
+		/// launcher), component selection, photos (TT) and order (for TF in B1 mode the B1 one).
 		/// </summary>
-		public static string[] EditorNames(string jobType)
+		public static string[] EditorNames(string jobType, bool b1Mode = false)
 		{
 			List<string> names = new List<string>();
 			names.Add(jobType == "TT" ? "TTSpecLauncher" : "ESSpecification" + jobType);
@@ -421,7 +439,7 @@ namespace MELTAZA.ELNOREN
 			names.Add((MELTAZA.ELNOREN.Editors.ULComponentSelectionEditor.IsUpperLimbJobType(jobType) ? "UL" : jobType) + "ComponentSelectionEditor");
 			if (jobType == "TT")
 				names.Add("TTFotoEditor");
-			names.Add(jobType + "OrderEditor");
+			names.Add(jobType + (b1Mode && jobType == "TF" ? "B1" : String.Empty) + "OrderEditor");
 			return names.ToArray();
 		}
 
