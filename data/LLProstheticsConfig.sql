@@ -470,7 +470,7 @@ INSERT INTO ArticleProperty VALUES
 -- =============================================================================================
 INSERT INTO PropertyType (name, clrType) VALUES
 	('isDefault', 'bool'), ('includeWhenNoHandCircumferenceSpecified', 'bool'), ('cocontractionRequired', 'bool'),
-	('dependantOnSkinTone', 'bool'), ('includesBattery', 'bool'), ('cableActivated', 'bool'),
+	('dependantOnSkinTone', 'bool'), ('includesBattery', 'bool'), ('cableActivated', 'bool'), ('includesRotation', 'bool'),
 	('compatibleWithCableActivation', 'bool'), ('validForShowAll', 'bool'), ('validForNotShowAll', 'bool'),
 	('allowsPronation', 'bool'), ('includesLaminationRing', 'bool'), ('influencesLaminationRingSize', 'bool'),
 	('priority', 'int'), ('minHandCirc', 'int'), ('maxHandCirc', 'int'), ('minFingerLength', 'int'), ('maxFingerLength', 'int'),
@@ -484,14 +484,15 @@ INSERT INTO Component VALUES
 	(112, 10, 'General Procedures', 13), (113, 10, 'Structural BE', 14), (114, 10, 'SocketAdapters', 15),
 	(32, 3, 'ExceptionalPriorities', 3);
 
--- Connector codes: the mechanical 'ul_std', and the electrical ones (a cable's up end takes the
--- provider's down connector, its down end the consumer's up connector).
+-- Connector codes: the mechanical 'ul_std', 'lamFree' (what the builds start from when the job names
+-- no socket or liner: the free lamination, which takes 'ul_std' parts), and the electrical ones (a
+-- cable's up end takes the provider's down connector, its down end the consumer's up connector).
 INSERT INTO Article (id, componentId, name) VALUES
 	(2101, 20, 'ul_std'), (2102, 20, 'el_batt'), (2103, 20, 'el_elbow'), (2104, 20, 'el_wrist'), (2105, 20, 'el_hand'),
-	(2106, 20, 'el_electrode');
+	(2106, 20, 'el_electrode'), (2107, 20, 'lamFree');
 INSERT INTO ArticleProperty VALUES
 	(2101, 'connectsTo', 'ul_std'), (2102, 'connectsTo', 'el_batt'), (2103, 'connectsTo', 'el_elbow'),
-	(2104, 'connectsTo', 'el_wrist'), (2105, 'connectsTo', 'el_hand'), (2106, 'connectsTo', 'el_electrode');
+	(2104, 'connectsTo', 'el_wrist'), (2105, 'connectsTo', 'el_hand'), (2106, 'connectsTo', 'el_electrode'), (2107, 'connectsTo', 'ul_std');
 
 -- Articles the assemblies contain
 INSERT INTO Article (id, componentId, name) VALUES
@@ -512,8 +513,10 @@ INSERT INTO ArticleProperty VALUES
 	(9041, 'articleNumber', '13E200'), (9041, 'displayName_English', 'Electrode'),
 	(9051, 'articleNumber', '757B20'), (9051, 'displayName_English', 'Battery'),
 	(9061, 'articleNumber', '8S11'), (9061, 'displayName_English', 'Glove'), (9061, 'gloveCode', 'g7'),
-	(9062, 'articleNumber', '8S4'), (9062, 'displayName_English', 'Child glove'), (9062, 'gloveCode', 'g5');
--- Gloves come in the skin tones 1 to 20 (the digit the article number is extended by).
+	(9062, 'articleNumber', '8S4'), (9062, 'displayName_English', 'Child glove'), (9062, 'gloveCode', 'g5'),
+	(9061, 'extensibleArticleNumber', '1'), (9062, 'extensibleArticleNumber', '1');
+-- Gloves come in the skin tones 1 to 20 (the digit the article number is extended by: their numbers
+-- are extensible, the other parts' are not).
 INSERT INTO ArticleProperty (articleId, property, value)
 	SELECT g.id, 'skinTone', t.value FROM Article g,
 		(SELECT '1' AS value UNION ALL SELECT '2' UNION ALL SELECT '3' UNION ALL SELECT '4' UNION ALL SELECT '5'
@@ -525,7 +528,7 @@ INSERT INTO ArticleProperty (articleId, property, value)
 	SELECT a.id, p.name, p.value FROM Article a,
 		(SELECT 'availableIn' AS name, 'all' AS value UNION ALL SELECT 'isServiceFab', '0' UNION ALL SELECT 'excludeFromOrderForm', '0'
 		UNION ALL SELECT 'extensibleArticleNumber', '0') p
-	WHERE a.componentId BETWEEN 100 AND 107;
+	WHERE a.componentId BETWEEN 100 AND 107 AND NOT (p.name = 'extensibleArticleNumber' AND a.componentId = 107);
 
 -- Electrical cables, smallest first: battery to elbow, elbow to wrist, wrist to hand, battery to
 -- hand (the short build without elbow and wrist), electrodes to elbow and to hand.
@@ -557,10 +560,12 @@ INSERT INTO AssemblyContent (assemblyId, position, articleId, subAssemblyId, isO
 	(901, 1, 9001, NULL, 0), (911, 1, 9011, NULL, 0), (921, 1, 9021, NULL, 0),
 	(931, 1, 9031, NULL, 0), (932, 1, 9032, NULL, 0), (933, 1, 9034, NULL, 0),
 	(941, 1, 9012, NULL, 0), (951, 1, 9022, NULL, 0), (961, 1, 9033, NULL, 0),
-	(971, 1, 9041, NULL, 0), (971, 2, 9041, NULL, 0), (981, 1, 9051, NULL, 0);
+	(971, 1, 9041, NULL, 0), (971, 2, 9041, NULL, 0), (981, 1, 9051, NULL, 0),
+	(931, 2, 9061, NULL, 0), (932, 2, 9061, NULL, 0), (961, 2, 9061, NULL, 0);
 
 -- What every upper-limb assembly shares: levels (as each build spells its AmputationLevel),
--- country, sides, patient types, signal strengths and contents it accepts.
+-- country, sides, patient types, signal strengths and contents it accepts ('all' but for the
+-- electric elbow and wrist, which name theirs below: h hand, w wrist rotation, e elbow).
 INSERT INTO AssemblyProperty (assemblyId, property, value)
 	SELECT s.id, p.name, p.value FROM Assembly s,
 		(SELECT 'validFor' AS name, 'myoTR' AS value UNION ALL SELECT 'validFor', 'myoTH' UNION ALL SELECT 'validFor', 'MyoSD'
@@ -576,7 +581,7 @@ INSERT INTO AssemblyProperty (assemblyId, property, value)
 		UNION ALL SELECT 'validForShowAll', '1' UNION ALL SELECT 'validForNotShowAll', '1'
 		UNION ALL SELECT 'systemHeight', '0.0' UNION ALL SELECT 'systemHeightMax', '0.0' UNION ALL SELECT 'priority', '1'
 		UNION ALL SELECT 'imageCode', 'imgUL') p
-	WHERE s.id BETWEEN 901 AND 999;
+	WHERE s.id BETWEEN 901 AND 999 AND NOT (p.name = 'prosthesisContaining' AND s.id IN (941, 951));
 -- The 50 mm lamination ring joins elbows, wrists and terminal devices (wristConnectionDiameter).
 INSERT INTO AssemblyProperty (assemblyId, property, value)
 	SELECT s.id, 'laminationRingDiameter', '50' FROM Assembly s WHERE s.id BETWEEN 901 AND 999 AND (s.category LIKE '%Elbows' OR s.category LIKE '%Wrists');
@@ -584,7 +589,7 @@ INSERT INTO AssemblyProperty (assemblyId, property, value)
 	SELECT s.id, 'wristConnectionDiameter', '50' FROM Assembly s WHERE s.category LIKE 'Configured%TerminalDevices';
 INSERT INTO AssemblyProperty VALUES
 	(901, 'articleNumber', '12S4'), (901, 'displayName_English', 'Shoulder joint'), (901, 'baseArticle', '12S4'),
-	(901, 'downConnector', 'ul_std'),
+	(901, 'upConnector', 'ul_std'), (901, 'downConnector', 'ul_std'),
 	(911, 'articleNumber', '12K44'), (911, 'displayName_English', 'Elbow joint'), (911, 'baseArticle', '12K44'),
 	(911, 'upConnector', 'ul_std'), (911, 'downConnector', 'ul_std'), (911, 'compatibleWithCableActivation', '1'),
 	(921, 'articleNumber', '10S1'), (921, 'displayName_English', 'Friction wrist'), (921, 'baseArticle', '10S1'),
@@ -598,15 +603,16 @@ INSERT INTO AssemblyProperty VALUES
 	(941, 'articleNumber', '12K50'), (941, 'displayName_English', 'Electric elbow'), (941, 'baseArticle', '12K50'),
 	(941, 'upConnector', 'ul_std'), (941, 'downConnector', 'ul_std'), (941, 'inputs', 'NN'), (941, 'program', 'Digital'),
 	(941, 'myoTestCode', 'E1'), (941, 'electricalUpConnector', 'el_elbow+el_elbow'), (941, 'electricalDownConnector', 'el_elbow'),
-	(941, 'includesBattery', '0'),
+	(941, 'includesBattery', '0'), (941, 'prosthesisContaining', 'he'), (941, 'prosthesisContaining', 'hwe'),
 	(951, 'articleNumber', '10S17'), (951, 'displayName_English', 'Electric wrist rotator'), (951, 'baseArticle', '10S17'),
 	(951, 'upConnector', 'ul_std'), (951, 'downConnector', 'ul_std'), (951, 'inputs', 'NN'), (951, 'program', 'Rotation Proportional'),
 	(951, 'myoTestCode', 'W1'), (951, 'electricalUpConnector', 'el_wrist'), (951, 'electricalDownConnector', 'el_wrist'),
-	(951, 'allowsPronation', '1'),
+	(951, 'allowsPronation', '1'), (951, 'includesRotation', '1'), (951, 'inputsBE', 'NN'),
+	(951, 'prosthesisContaining', 'hw'), (951, 'prosthesisContaining', 'hwe'),
 	(961, 'articleNumber', '8E38'), (961, 'displayName_English', 'Electric hand'), (961, 'baseArticle', '8E38'),
 	(961, 'upConnector', 'ul_std'), (961, 'type', 'hand'), (961, 'gloveCode', 'g7'), (961, 'inputs', 'NN'),
 	(961, 'program', 'Digital'), (961, 'myoTestCode', 'H1'), (961, 'electricalUpConnector', 'el_hand+el_hand'),
-	(961, 'includesBattery', '0'),
+	(961, 'includesBattery', '0'), (961, 'inputsBE', 'NN'),
 	(971, 'articleNumber', '13E200'), (971, 'displayName_English', 'Two electrodes'), (971, 'baseArticle', 'NN'),
 	(971, 'signalStrengthCh1', 'N'), (971, 'signalStrengthCh2', 'N'), (971, 'electricalDownConnector', 'el_electrode'),
 	(981, 'articleNumber', '757B20'), (981, 'displayName_English', 'Battery'), (981, 'baseArticle', '757B20'),

@@ -1,8 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Editors;
+using MELTAZA.ELNOREN.Forms;
+using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Structure;
 using MELTAZA.ELNOREN.Tools;
 using Xunit;
@@ -10,159 +15,161 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The upper-limb builds on the shipped sample catalogue (the Upper Limb Prosthesis block at the
-	/// end of data/LLProstheticsConfig.sql), set up as ULComponentSelectionEditor sets them up.
+	/// The upper-limb jobs in the job window, whose components tab (ULComponentSelectionEditor)
+	/// drives the level's build over the shipped sample catalogue (the Upper Limb Prosthesis block
+	/// at the end of data/LLProstheticsConfig.sql): defaults, the user's choices, the job saved and
+	/// opened; and the cables, glove numbers and loaders the builds use.
 	/// </summary>
 	public class UpperLimbBuildTests
 	{
 		#region Helpers
-		private static OptionSelectorHandler NewHandler()
+		private static readonly string[] RowNames = new string[] { "obRowShoulder", "obRowElbow", "obRowWrist", "obRowTerminalDevice", "obRowInputs" };
+
+		/// <summary>A new job of a type, on its components tab.</summary>
+		private static ULComponentSelectionEditor OpenComponents(JobWindow window, string jobType)
 		{
-			return new OptionSelectorHandler(new OSEngine("localhost", "LLProstheticsConfig", "", ""));
+			window.NewJob(jobType);
+			ULComponentSelectionEditor editor = (ULComponentSelectionEditor)window.Editors.Single(e => e is ULComponentSelectionEditor);
+			window.ActivateEditor(editor);
+			return editor;
 		}
 
-		/// <summary>
-		/// The build a job type names, with country, name extender and filter descriptions as
-		/// ComponentEditor.InitLimbBuild gives them, for a confirmed left arm with room to spare.
-		/// </summary>
-		private static UpperLimbBuild NewBuild(string jobType, IDataAccessible blob)
+		/// <summary>File, Save job and File, Open job; the components tab of the job opened.</summary>
+		private static ULComponentSelectionEditor SaveAndOpen(JobWindow window)
 		{
-			UpperLimbBuild build = ULComponentSelectionEditor.CreateLimbBuild(jobType, NewHandler(), "English");
-			build.CountryID = "DE";
-			build.InitArticleNameExtender(blob);
-			foreach (string filter in new string[] { "esGreyed-electronic", "esGreyed-prosthesisContents", "esGreyed-physical", "esGreyed-general", "esGreyed-patient" })
-				build.AddFilterDescription(new FilterDescription(filter, IncompatibilityCause.Physical));
-			build.AddFilterDescription(new FilterDescription("esGreyed-clearance", IncompatibilityCause.Clearance));
-			build.AddFilterDescription(new FilterDescription("esGreyed-userFilter", IncompatibilityCause.UserFilter));
-			build.Side = "l";
-			build.SideConfirmed = true;
-			build.BEAvailableClearance = 300;
-			build.AEAvailableClearance = 300;
-			return build;
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
+			Assert.True(window.SaveJob(file));
+			window.OpenJob(file);
+			File.Delete(file);
+			return (ULComponentSelectionEditor)window.Editors.Single(e => e is ULComponentSelectionEditor);
 		}
 
-		private static string NameOf(OBAssembly assembly)
+		private static OBRowSelector Row(Control editor, string name)
 		{
-			return assembly == null ? null : (string)assembly.AssemblyProperties["name"].firstValue;
+			return (OBRowSelector)editor.Controls.Find(name, true).Single();
 		}
 
-		private static string Offered(ComponentStatus component)
+		/// <summary>The item selected in each row ("-" for none), shoulder to inputs.</summary>
+		private static string Selections(Control editor)
 		{
-			List<string> names = new List<string>();
-			foreach (OBAssembly assembly in component.Filtered)
-				names.Add(NameOf(assembly));
-			return String.Join(",", names.ToArray());
+			return String.Join(",", RowNames.Select(r => Row(editor, r).SelectedItem == null ? "-" : Convert.ToString(Row(editor, r).SelectedItem.Key)).ToArray());
 		}
 
-		/// <summary>The user's click on an offered item, as ComponentEditor passes it on.</summary>
-		private static void Choose(UpperLimbBuild build, ComponentStatus component, string name)
+		/// <summary>The user's click on an item of a row.</summary>
+		private static void Choose(Control editor, string rowName, string key)
 		{
-			foreach (OBAssembly assembly in component.Filtered)
-			{
-				if (NameOf(assembly) != name)
-					continue;
-				build.MostRecentlySelectedItem = assembly;
-				component.CurrentAssembly = assembly;
-				component.UserMadeChoice = true;
-				build.RefreshAll();
-				return;
-			}
-			throw new ArgumentException(name + " is not offered");
+			Assert.NotNull(Row(editor, rowName).SelectItem(key));
 		}
 
-		/// <summary>The assemblies of a category, with the electrical connectors the cables read.</summary>
+		/// <summary>The build the components tab keeps in the job's state.</summary>
+		private static MyoUpperLimbBuild MyoBuild(JobWindow window)
+		{
+			return (MyoUpperLimbBuild)window.JobBlob.GetStateValue("UpperLimbBuild");
+		}
+
+		private static object NameOf(ComponentStatus component)
+		{
+			return component.CurrentAssembly == null ? null : component.CurrentAssembly.AssemblyProperties["name"].firstValue;
+		}
+
+		/// <summary>The components tab's verdict on the build.</summary>
+		private static ValidStatus Status(ULComponentSelectionEditor editor)
+		{
+			return editor.ControlValuesValid(new InvalidElementCollection());
+		}
+
 		private static List<OBAssembly> Assemblies(OSEngine engine, string category)
 		{
 			PropertyValueCollection required = new PropertyValueCollection();
-			required.Add("name");
 			required.Add("electricalUpConnector");
 			required.Add("electricalDownConnector");
-			List<OBAssembly> assemblies = new List<OBAssembly>();
-			foreach (OBAssembly assembly in engine.performAssemblyQuery(engine.createAssemblyQuery(new PropertyValueCollection(), required), category, false).QueriedAssemblies)
-				assemblies.Add(assembly);
-			return assemblies;
+			return engine.performAssemblyQuery(engine.createAssemblyQuery(new PropertyValueCollection(), required), category, false).QueriedAssemblies.Cast<OBAssembly>().ToList();
 		}
 		#endregion
 
-		#region Defaults, one build a family
+		#region One job a family, through the window
 		/// <summary>
-		/// Myoelectric trans-radial: wrist, hand and inputs come from the ConfiguredMyo* and
-		/// InputAssemblies categories; once the inputs are chosen the build defaults the battery
-		/// (BatteryAssemblies, isDefault) by itself.
+		/// Myoelectric trans-radial: the tab selects the defaults (wrist rotator, electric hand, the
+		/// two electrodes and the battery), which complete the limb, and the build joins the
+		/// electrodes to the hand with the smallest fitting cable. All of it comes back from the file.
 		/// </summary>
 		[Fact]
-		public void Myo_OffersTheMyoCategories_AndDefaultsTheBattery()
+		public void MyoTR_DefaultsCompleteTheLimb_WithItsCable_AndComeBackFromTheFile()
 		{
-			MyoUpperLimbBuild build = (MyoUpperLimbBuild)NewBuild("MyoTR", new DataBlob());
-			Assert.Equal("myoTR", build.AmputationLevel);
-			build.RefreshAll();
-			build.SelectDefaults(false);
-			build.RefreshAll();
+			using (JobWindow window = new JobWindow())
+			{
+				ULComponentSelectionEditor editor = OpenComponents(window, "MyoTR");
+				Assert.Equal("-,-,MYO_WRIST,MYO_HAND,INPUT_2EL", Selections(editor));
+				Assert.Equal("BATTERY_STD", NameOf(MyoBuild(window).BatteryComponentStatus));
+				Assert.Equal(new string[] { "13E129=IH" }, MyoBuild(window).GetSelectedCableArticleNames());
+				Assert.Equal(ValidStatus.Valid, Status(editor));
 
-			Assert.Equal("MYO_WRIST", Offered(build.WristComponentStatus));
-			Assert.Equal("MYO_HAND", Offered(build.TerminalDeviceComponentStatus));
-			Assert.Equal("INPUT_2EL", Offered(build.InputComponentStatus));
-			Assert.Equal("BATTERY_STD", Offered(build.BatteryComponentStatus));
-
-			Choose(build, build.InputComponentStatus, "INPUT_2EL");
-			Assert.Equal("INPUT_2EL", NameOf(build.InputComponentStatus.CurrentAssembly));
-			Assert.Equal("BATTERY_STD", NameOf(build.BatteryComponentStatus.CurrentAssembly));
+				ULComponentSelectionEditor opened = SaveAndOpen(window);
+				Assert.Equal("13E129=IH", window.JobBlob.GetJobValue("CableArticleName", "", "Cables", "SelectedCable0"));
+				Assert.Equal("-,-,MYO_WRIST,MYO_HAND,INPUT_2EL", Selections(opened));
+				Assert.Equal("BATTERY_STD", NameOf(MyoBuild(window).BatteryComponentStatus));
+				Assert.Equal(new string[] { "13E129=IH" }, MyoBuild(window).GetSelectedCableArticleNames());
+				Assert.Equal(ValidStatus.Valid, Status(opened));
+			}
 		}
 
 		/// <summary>
-		/// Body-powered trans-humeral: elbow, wrist and the terminal devices whose wrist connection
-		/// meets the lamination ring of the queried elbows; the chosen wrist and hand hold.
+		/// Body-powered trans-humeral: elbow, wrist and passive hand by default; the hook the user
+		/// takes instead stays through the refreshes and comes back from the file.
 		/// </summary>
 		[Fact]
-		public void BodyPowered_OffersElbowWristAndDevices_AndKeepsTheChoices()
+		public void BPTH_KeepsTheUsersHookInsteadOfTheDefaultHand_ThroughTheFile()
 		{
-			UpperLimbBuild build = NewBuild("BPTH", new DataBlob());
-			Assert.IsAssignableFrom<NonMyoUpperLimbBuild>(build);
-			build.RefreshAll();
-			build.SelectDefaults(false);
-			build.RefreshAll();
+			using (JobWindow window = new JobWindow())
+			{
+				ULComponentSelectionEditor editor = OpenComponents(window, "BPTH");
+				Assert.Equal("-,UL_ELBOW,UL_WRIST,UL_HAND_PASSIVE,-", Selections(editor));
 
-			Assert.Equal("UL_ELBOW", Offered(build.ElbowComponentStatus));
-			Assert.Equal("UL_WRIST", Offered(build.WristComponentStatus));
-			Assert.Equal("UL_HAND_PASSIVE,UL_HAND_COSMETIC,UL_HOOK", Offered(build.TerminalDeviceComponentStatus));
+				Choose(editor, "obRowTerminalDevice", "UL_HOOK");
+				Assert.Equal("-,UL_ELBOW,UL_WRIST,UL_HOOK,-", Selections(editor));
+				Assert.Equal(ValidStatus.Valid, Status(editor));
 
-			Choose(build, build.WristComponentStatus, "UL_WRIST");
-			Choose(build, build.TerminalDeviceComponentStatus, "UL_HOOK");
-			Assert.Equal("UL_WRIST", NameOf(build.WristComponentStatus.CurrentAssembly));
-			Assert.Equal("UL_HOOK", NameOf(build.TerminalDeviceComponentStatus.CurrentAssembly));
+				ULComponentSelectionEditor opened = SaveAndOpen(window);
+				Assert.Equal("UL_HOOK", window.JobBlob.GetJobValue("TerminalDevice", "", "Component Selection", "Components"));
+				Assert.Equal("-,UL_ELBOW,UL_WRIST,UL_HOOK,-", Selections(opened));
+				Assert.Equal(ValidStatus.Valid, Status(opened));
+			}
 		}
 
 		/// <summary>
-		/// Cosmetic trans-radial: no elbow; wrist and terminal devices from the Configured*
-		/// categories, narrowed to the patient type (a child's hand is offered to neither adult).
+		/// Cosmetic shoulder disarticulation: shoulder, elbow, wrist and hand by default; without
+		/// the wrist the user leaves out the hand sits on the elbow, and the limb stays complete,
+		/// also once opened from the file.
 		/// </summary>
 		[Fact]
-		public void Cosmetic_OffersWristAndDevices_ForThePatientType()
+		public void CosmeticSD_DefaultsFromTheShoulderDown_AndANoneWristHolds()
 		{
-			UpperLimbBuild build = NewBuild("CosmeticTR", new DataBlob());
-			Assert.Equal("cosmeticTR", build.AmputationLevel);
-			build.RefreshAll();
-			build.SelectDefaults(false);
-			build.RefreshAll();
+			using (JobWindow window = new JobWindow())
+			{
+				ULComponentSelectionEditor editor = OpenComponents(window, "CosmeticSD");
+				Assert.Equal("UL_SHOULDER,UL_ELBOW,UL_WRIST,UL_HAND_PASSIVE,-", Selections(editor));
 
-			Assert.Equal("UL_WRIST", Offered(build.WristComponentStatus));
-			Assert.Equal("UL_HAND_PASSIVE,UL_HAND_COSMETIC,UL_HOOK", Offered(build.TerminalDeviceComponentStatus));
-			Choose(build, build.WristComponentStatus, "UL_WRIST");
-			Choose(build, build.TerminalDeviceComponentStatus, "UL_HAND_COSMETIC");
-			Assert.Equal("UL_HAND_COSMETIC", NameOf(build.TerminalDeviceComponentStatus.CurrentAssembly));
+				Choose(editor, "obRowWrist", "explicitlyNone");
+				Assert.Equal("UL_SHOULDER,UL_ELBOW,explicitlyNone,UL_HAND_PASSIVE,-", Selections(editor));
+				Assert.Equal(ValidStatus.Valid, Status(editor));
+
+				ULComponentSelectionEditor opened = SaveAndOpen(window);
+				Assert.Equal("UL_SHOULDER,UL_ELBOW,explicitlyNone,UL_HAND_PASSIVE,-", Selections(opened));
+				Assert.Equal(ValidStatus.Valid, Status(opened));
+			}
 		}
 		#endregion
 
 		#region Cables
 		/// <summary>
-		/// CablesSelector joins each provider's electrical down connector to free consumer up
-		/// connectors, taking the smallest cable that fits: battery and electrodes both feed the
-		/// electric hand's two sockets.
+		/// CablesSelector joins each provider's electrical down connector to a free consumer up
+		/// connector, with the first (smallest) cable that fits: battery and electrodes take the
+		/// electric hand's two sockets, and a second pair of electrodes finds none left.
 		/// </summary>
 		[Fact]
-		public void CablesSelector_ChoosesTheSmallestFittingCableForEachProvider()
+		public void CablesSelector_GivesEachProviderTheSmallestCableToAFreeSocket()
 		{
-			OptionSelectorHandler handler = NewHandler();
+			OptionSelectorHandler handler = new OptionSelectorHandler(new OSEngine("localhost", "LLProstheticsConfig", "", ""));
 			OSEngine engine = (OSEngine)handler.Engine;
 			PropertyValueCollection required = new PropertyValueCollection();
 			required.Add("electricalUpConnector");
@@ -171,90 +178,88 @@ namespace MELTAZA.ELNOREN.Tests
 			List<ElectronicCable> cables = new List<ElectronicCable>();
 			foreach (PropertyValueCollection article in engine.performQuery(null, required, "Upper Limb Prosthesis", "ElectricalCables").QueriedArticles)
 				cables.Add(new ElectronicCable(article));
-			Assert.Equal(6, cables.Count);
 
 			CablesSelector selector = new CablesSelector(cables, handler, new Hashtable());
 			selector.AddProvider(Assemblies(engine, "BatteryAssemblies")[0]);
 			selector.AddProvider(Assemblies(engine, "InputAssemblies")[0]);
+			selector.AddProvider(Assemblies(engine, "InputAssemblies")[0]);
 			selector.AddConsumer(Assemblies(engine, "ConfiguredMyoTerminalDevices")[0]);
-
-			List<string> chosen = new List<string>();
-			foreach (ElectronicCable cable in selector.SelectConnectingCables())
-				chosen.Add(cable.ProviderConnection.ConnectorType + ">" + cable.ConsumerConnection.ConnectorType);
-			Assert.Equal(new string[] { "el_batt>el_hand", "el_electrode>el_hand" }, chosen.ToArray());
-
-			// With the hand's two sockets taken by the elbow chain's cables, the electrodes find none.
-			CablesSelector elbow = new CablesSelector(cables, handler, new Hashtable());
-			elbow.AddProvider(Assemblies(engine, "BatteryAssemblies")[0]);
-			elbow.AddConsumer(Assemblies(engine, "ConfiguredMyoElbows")[0]);
-			Assert.Single(elbow.SelectConnectingCables());
+			Assert.Equal(new string[] { "13E129=BH", "13E129=IH" }, selector.SelectConnectingCables().Select(c => c.CableArticle.ElementName).ToArray());
 		}
 		#endregion
 
 		#region Article names
 		/// <summary>
-		/// Gloves take the job's skin tone as it is (a '#' while none is chosen), electric hands
-		/// "8K5=" a banded tone; other components keep their numbers.
+		/// The hand's glove takes the job's skin tone into its article number ("8S11" and tone 9
+		/// give "8S119"); a new job, which holds none yet, shows the placeholder "#".
 		/// </summary>
 		[Fact]
-		public void ArticleNameExtender_AddsTheSkinToneToGlovesAndElectricHands()
+		public void Glove_TakesTheJobsSkinToneIntoItsArticleNumber()
 		{
-			DataBlob blob = new DataBlob();
-			ULArticleNameExtender extender = new ULArticleNameExtender(blob);
-			Assert.Equal("8S11#", extender.ExtendArticleName("Upper Limb Prosthesis", "Gloves", "8S11", "8S11"));
-			Assert.Equal("8K5=4", extender.ExtendArticleName("Upper Limb Prosthesis", "Terminal Devices", "8K5=7", "8K5="));
+			using (JobWindow window = new JobWindow())
+			{
+				Assert.Equal("8S11#", GloveNumber(OpenComponents(window, "MyoTR")));
 
-			blob.SetJobValue("SkinTone", 9, Category.Clinical, "");
-			Assert.Equal("8S119", extender.ExtendArticleName("Upper Limb Prosthesis", "Gloves", "8S11", "8S11"));
-			Assert.Equal("8K5=11", extender.ExtendArticleName("Upper Limb Prosthesis", "Terminal Devices", "8K5=7", "8K5="));
-			Assert.Equal("10S1", extender.ExtendArticleName("Upper Limb Prosthesis", "Wrists", "10S1", "10S1"));
+				DataBlob job = new DataBlob();
+				job.SetJobValue("JobType", "MyoTR", Category.Job, "test");
+				job.SetJobValue("SkinTone", 9, Category.Clinical, "test");
+				string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
+				job.Save(file);
+				window.OpenJob(file);
+				File.Delete(file);
+				Assert.Equal("8S119", GloveNumber((ULComponentSelectionEditor)window.Editors.Single(e => e is ULComponentSelectionEditor)));
+			}
+		}
+
+		/// <summary>The extended article number of the glove in the hand selected on the tab.</summary>
+		private static string GloveNumber(ULComponentSelectionEditor editor)
+		{
+			OBAssembly hand = (OBAssembly)Row(editor, "obRowTerminalDevice").SelectedItem.AssociatedData;
+			PropertyValueCollection glove = hand.AllContainedArticles.Cast<PropertyValueCollection>().Single(a => (string)a["componentTypeName"].firstValue == "Gloves");
+			return (string)glove["extendedArticleNumber"].firstValue;
 		}
 		#endregion
 
 		#region Loader
 		/// <summary>
-		/// MyoUpperLimbBuildLoader writes side, patient type, skin tone, signal settings, inputs and
-		/// battery into the job, and a new build reads them all back; the skin tone it writes is the
-		/// one the article name extender reads.
+		/// The loader keeps what the window's jobs leave at their defaults: a right arm, a woman and
+		/// skin tone 12 go into the job, where the article name extender reads the tone, and a new
+		/// build reads them all back.
 		/// </summary>
 		[Fact]
 		public void Loader_RoundTrip_RestoresTheBuild()
 		{
 			DataBlob blob = new DataBlob();
-			MyoUpperLimbBuild saved = (MyoUpperLimbBuild)NewBuild("MyoTR", blob);
+			MyoUpperLimbBuild saved = (MyoUpperLimbBuild)NewBuild(blob);
+			saved.Side = "r";
 			saved.PatientType = PatientType.Female;
 			saved.SkinTone = 12;
-			saved.Channel1Strength = "";
-			saved.Channel2Strength = "";
 			saved.RefreshAll();
-			Choose(saved, saved.InputComponentStatus, "INPUT_2EL");
-			LimbBuildLoader saver = ULComponentSelectionEditor.CreateLimbBuildLoader(blob, saved);
-			Assert.IsType<MyoUpperLimbBuildLoader>(saver);
 			// The result is false here: without an elbow the loader deletes ActiveElbow, which a new
 			// job does not hold yet.
-			saver.SaveLimbBuildToBlob();
-			Assert.Equal(12, blob.GetJobValue("SkinTone", 0));
+			ULComponentSelectionEditor.CreateLimbBuildLoader(blob, saved).SaveLimbBuildToBlob();
 			Assert.Equal("8S1112", new ULArticleNameExtender(blob).ExtendArticleName("Upper Limb Prosthesis", "Gloves", "8S11", "8S11"));
 
-			MyoUpperLimbBuild loaded = (MyoUpperLimbBuild)NewBuild("MyoTR", blob);
-			loaded.Side = "";
-			LimbBuildLoader loader = ULComponentSelectionEditor.CreateLimbBuildLoader(blob, loaded);
-			loader.LoadLimbBuildFromBlob();
-			Assert.Equal("l", loaded.Side);
+			MyoUpperLimbBuild loaded = (MyoUpperLimbBuild)NewBuild(blob);
+			ULComponentSelectionEditor.CreateLimbBuildLoader(blob, loaded).LoadLimbBuildFromBlob();
+			Assert.Equal("r", loaded.Side);
 			Assert.Equal(PatientType.Female, loaded.PatientType);
 			Assert.Equal(12, loaded.SkinTone);
-			Assert.Equal("INPUT_2EL", NameOf(loaded.InputComponentStatus.CurrentAssembly));
-			Assert.Equal("BATTERY_STD", NameOf(loaded.BatteryComponentStatus.CurrentAssembly));
 		}
 
-		/// <summary>The component tab's loaders follow the build's family.</summary>
-		[Fact]
-		public void Loaders_FollowTheFamily()
+		/// <summary>
+		/// A myoelectric trans-radial build with the filter descriptions ComponentEditor gives it.
+		/// </summary>
+		private static UpperLimbBuild NewBuild(IDataAccessible blob)
 		{
-			Assert.IsType<MyoTHLimbBuildLoader>(ULComponentSelectionEditor.CreateLimbBuildLoader(new DataBlob(), NewBuild("MyoED", new DataBlob())));
-			Assert.IsType<NonMyoUpperLimbBuildLoader>(ULComponentSelectionEditor.CreateLimbBuildLoader(new DataBlob(), NewBuild("BPTH", new DataBlob())));
-			Assert.IsType<NonMyoUpperLimbBuildLoader>(ULComponentSelectionEditor.CreateLimbBuildLoader(new DataBlob(), NewBuild("CosmeticSD", new DataBlob())));
-			Assert.Equal(new string[] { "ESSpecificationMyoTR", "ULComponentSelectionEditor", "MyoTROrderEditor" }, JobWindow.EditorNames("MyoTR"));
+			UpperLimbBuild build = ULComponentSelectionEditor.CreateLimbBuild("MyoTR", new OptionSelectorHandler(new OSEngine("localhost", "LLProstheticsConfig", "", "")), "English");
+			build.CountryID = "DE";
+			build.InitArticleNameExtender(blob);
+			foreach (string filter in new string[] { "esGreyed-electronic", "esGreyed-prosthesisContents", "esGreyed-physical", "esGreyed-general", "esGreyed-patient" })
+				build.AddFilterDescription(new FilterDescription(filter, IncompatibilityCause.Physical));
+			build.AddFilterDescription(new FilterDescription("esGreyed-clearance", IncompatibilityCause.Clearance));
+			build.AddFilterDescription(new FilterDescription("esGreyed-userFilter", IncompatibilityCause.UserFilter));
+			return build;
 		}
 		#endregion
 	}

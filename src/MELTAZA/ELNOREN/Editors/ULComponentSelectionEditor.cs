@@ -204,6 +204,17 @@ namespace MELTAZA.ELNOREN.Editors
 			return "Terminal Devices";
 		}
 
+		/// <summary>
+		/// Arriving at the tab refreshes the build and fills the rows, as LLComponentEditor does; the
+		/// build selects its defaults while the user has chosen nothing.
+		/// </summary>
+		public override void BecomeActive(string previousActiveTabName)
+		{
+			base.BecomeActive(previousActiveTabName);
+			if (RequiredJobDataAvailableWhenArrivedAtTab)
+				RefreshRows();
+		}
+
 		/// <summary>A row shows while the level's build uses its component.</summary>
 		protected override void UpdateRowVisibility()
 		{
