@@ -99,6 +99,7 @@ namespace MELTAZA.ELNOREN.Tests
 			using (JobWindow window = new JobWindow())
 			{
 				ULComponentSelectionEditor editor = OpenComponents(window, "MyoTR");
+				Assert.Equal("Components", editor.MyDisplayName);
 				Assert.Equal("-,-,MYO_WRIST,MYO_HAND,INPUT_2EL", Selections(editor));
 				Assert.Equal("BATTERY_STD", NameOf(MyoBuild(window).BatteryComponentStatus));
 				Assert.Equal(new string[] { "13E129=IH" }, MyoBuild(window).GetSelectedCableArticleNames());

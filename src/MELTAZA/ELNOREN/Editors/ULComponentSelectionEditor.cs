@@ -71,6 +71,12 @@ namespace MELTAZA.ELNOREN.Editors
 			Rows.Add(row);
 			return row;
 		}
+
+		/// <summary>The component editors' text database is a DataSet XML file.</summary>
+		protected override bool TextDBXML
+		{
+			get { return true; }
+		}
 		#endregion
 
 		#region Job types
