@@ -1161,6 +1161,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			if ((filter & OBImager.ObjectFilter.Patches) != 0) { Patches.Clear(); ActivePatch = string.Empty; }
 			if ((filter & OBImager.ObjectFilter.EdgePatch) != 0) EdgePatch = null;
 			if ((filter & OBImager.ObjectFilter.AlignmentTool) != 0) { AlignmentTools.Clear(); ActiveAlignmentTool = string.Empty; }
+			if ((filter & OBImager.ObjectFilter.Lines) != 0) Lines.Clear();
 			Changed = true;
 		}
 
@@ -1280,6 +1281,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 						tool.ALo = new PointF((float)Parse(f[3]), (float)Parse(f[4]));
 						tool.Thickness = Parse(f[5]);
 						AlignmentTools[string.Join(" ", f, 6, f.Length - 6)] = tool;
+						ActiveAlignmentTool = string.Join(" ", f, 6, f.Length - 6);	// active, as a tool is when it is made
 						break;
 					case "edgepatch":
 						if (f.Length < 6)

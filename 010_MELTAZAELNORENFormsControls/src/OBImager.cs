@@ -259,7 +259,11 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             //
             // Summary:
             //     The patches interpolated between the views (photo editor, 014)
-            InterpolatedPatches = 4096
+            InterpolatedPatches = 4096,
+            //
+            // Summary:
+            //     The lines drawn on the calibration piece (photo editor, 014)
+            Lines = 8192
         }
 
         /// <summary>

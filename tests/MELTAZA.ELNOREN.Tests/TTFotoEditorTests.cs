@@ -102,10 +102,13 @@ namespace MELTAZA.ELNOREN.Tests
 		/// <summary>
 		/// Starts the editor's own OBImager by the test-only entry and sets what the editor sets after a
 		/// successful Start: the engine's answer (0) in licenceAnswer, and the two views its constructor creates.
+		/// The patch shapes are found in the data folder beside the program (the FixedDataPath setting names
+		/// it relative to the working folder, which is not the program's in the tests).
 		/// </summary>
 		private static void StartImaging(TTFotoEditor editor)
 		{
 			OBImager imager = ImagerOf(editor);
+			editor.FixedDataPath = MELTAZA.ELNOREN.Tools.ApplicationSettings.DataPath;
 			typeof(OBImager).GetMethod("StartForTest", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(imager, null);
 			SetField(editor, "licenceAnswer", 0);
 			foreach (string view in new string[] { "Anterior", "Lateral" })
@@ -142,10 +145,10 @@ namespace MELTAZA.ELNOREN.Tests
 		}
 
 		/// <summary>
-		/// Where the user clicks the anterior markers (bitmap pixels): DCP and PCP near the calibration dots, TDE at the
-		/// limb's distal end. (MPT would be (400,200).)
+		/// Where the user clicks the anterior markers (bitmap pixels): DCP near the distal calibration dot, PCP near the
+		/// proximal one, TDE at the limb's distal end. (MPT would be (400,200).)
 		/// </summary>
-		private static readonly Point[] AnteriorMarkers = new Point[] { new Point(82, 152), new Point(78, 448), new Point(400, 515) };
+		private static readonly Point[] AnteriorMarkers = new Point[] { new Point(78, 448), new Point(82, 152), new Point(400, 515) };
 
 		/// <summary>
 		/// A white 800 x 600 photo with a dark limb (a tapering shape with a rounded distal end, x 330-470, y 60-530)
@@ -278,10 +281,10 @@ namespace MELTAZA.ELNOREN.Tests
 			Assert.Equal("Anterior", imager.Active);
 			Assert.True(imager.BitmapAllocated("Anterior"));
 			Assert.True(imager.BitmapAllocated("Lateral"));
-			// DCP and PCP are centred on the calibration dots (80,150) and (80,450); TDE stays where it was clicked.
+			// DCP and PCP are centred on the calibration dots (80,450) and (80,150); TDE stays where it was clicked.
 			Assert.Equal(80, MarkerAt(imager, Landmark.DCP).x, 0);
-			Assert.Equal(150, MarkerAt(imager, Landmark.DCP).y, 0);
-			Assert.Equal(450, MarkerAt(imager, Landmark.PCP).y, 0);
+			Assert.Equal(450, MarkerAt(imager, Landmark.DCP).y, 0);
+			Assert.Equal(150, MarkerAt(imager, Landmark.PCP).y, 0);
 			Assert.InRange(MarkerAt(imager, Landmark.TDE).y, 510, 520);
 			Assert.False(imager.MarkerExists(Landmark.MPT));
 		}
@@ -329,7 +332,7 @@ namespace MELTAZA.ELNOREN.Tests
 			Assert.True(imager.BitmapAllocated("Anterior"));
 			Assert.True(imager.BitmapAllocated("Lateral"));
 			imager.Active = "Anterior";
-			Assert.Equal(150, MarkerAt(imager, Landmark.DCP).y, 0);
+			Assert.Equal(450, MarkerAt(imager, Landmark.DCP).y, 0);
 			Assert.InRange(MarkerAt(imager, Landmark.TDE).y, 510, 520);
 			Assert.Equal(Forms.Controls.ViewSelectorSide.Right, ((Forms.Controls.ViewSelector)Field(reopened, "viewSelector")).WhichSide);
 		}
@@ -349,6 +352,141 @@ namespace MELTAZA.ELNOREN.Tests
 			// 012 PrintTT prints "AnteriorPhotoData" for PhotoViewAnterior and "LateralPhotoData" for PhotoViewLateral.
 			Assert.IsAssignableFrom<Image>(window.JobBlob.GetPrintValue("AnteriorPhotoData"));
 			Assert.IsAssignableFrom<Image>(window.JobBlob.GetPrintValue("LateralPhotoData"));
+		}
+		#endregion
+
+		#region Alignment, contour, patches and finish
+		/// <summary>Where the user clicks the lateral markers DCP, PCP, TDE, MPT and LFC (the lateral photo is the same picture).</summary>
+		private static readonly Point[] LateralMarkers = AnteriorMarkers.Concat(new Point[] { new Point(400, 200), new Point(400, 120) }).ToArray();
+
+		/// <summary>
+		/// Goes on from the anterior MPT step as the user does: clicks MPT at (400,200), Next through the anterior
+		/// alignment and contour steps, adds a patch when asked to on the anterior patches step, Next, and clicks the
+		/// five lateral markers. The wizard is then on the lateral alignment step.
+		/// </summary>
+		private void RunWizardToLateralAlignment(TTFotoEditor editor, bool rightSide, bool addPatch)
+		{
+			Wizard wizard = WizardOf(editor);
+			RunWizardToAnteriorMPT(editor, rightSide);
+			ClickOnPhoto(editor, new Point(400, 200));
+			ClickNext(wizard);
+			ClickNext(wizard);
+			Assert.Equal("WizardStepPatchesAnterior", wizard.CurrentStepID);
+			if (addPatch)
+				AddFirstPatch(editor);
+			ClickNext(wizard);
+			foreach (Point marker in LateralMarkers)
+				ClickOnPhoto(editor, marker);
+			Assert.Equal("WizardStepAlignmentLateral", wizard.CurrentStepID);
+		}
+
+		/// <summary>A click on the patch browser's first shape, then the drag onto the photo (the OBImager's MouseMove handler).</summary>
+		private static void AddFirstPatch(TTFotoEditor editor)
+		{
+			PatchBrowser browser = (PatchBrowser)Field(Field(editor, "handlePatchBrowser"), "patchBrowser");
+			Rectangle cell = browser.PatchCell(0);
+			typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(browser,
+				new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0) });
+			Call(editor, "obImager_MouseMove", ImagerOf(editor), new MouseEventArgs(MouseButtons.None, 0, 300, 300, 0));
+		}
+
+		/// <summary>Runs the action, clicking away the message boxes it shows as the user does; answers how many it showed.</summary>
+		private static int MessagesWhile(Action action)
+		{
+			int messages = 0;
+			using (Timer closer = new Timer())
+			{
+				closer.Interval = 100;
+				closer.Tick += delegate
+				{
+					foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+					{
+						messages++;
+						box.Close();
+					}
+				};
+				closer.Start();
+				action();
+			}
+			return messages;
+		}
+
+		/// <summary>The active view's alignment tool runs from the limb's middle at MPT (400,200) down the limb.</summary>
+		private static void AssertToolAlongTheLimb(OBImager imager)
+		{
+			Vec2D high = new Vec2D(), low = new Vec2D();
+			imager.AlignmentToolGetAHi(high);
+			imager.AlignmentToolGetALo(low);
+			Assert.InRange(high.x, 398, 402);
+			Assert.InRange(high.y, 198, 202);
+			Assert.InRange(low.y, 440, 600);
+			Assert.InRange(low.x, 360, 440);
+		}
+
+		[Fact]
+		public void Wizard_TakesBothPhotosToTheFinish_AndTheJobOpensWithTheirOverlays()
+		{
+			TTFotoEditor editor = StartedTTJob();
+			Wizard wizard = WizardOf(editor);
+			OBImager imager = ImagerOf(editor);
+			int contourSize = 0;
+			ToolStripStatusLabel status = (ToolStripStatusLabel)Field(window, "lblStatus");
+
+			int messages = MessagesWhile(delegate
+			{
+				RunWizardToLateralAlignment(editor, false, true);
+				AssertToolAlongTheLimb(imager);
+				contourSize = imager.ContourSize;
+				ClickNext(wizard);
+				ClickNext(wizard);
+				ClickNext(wizard);
+				Assert.Equal("WizardFinish", wizard.CurrentStepID);
+				((CheckBox)Field(wizard.CurrentStep, "checkBoxGoToSocketView")).Checked = true;
+				ClickNext(wizard);
+			});
+
+			// No warning on the way; Finish asks the window for the socket view tab, which a job of this program lacks.
+			Assert.Equal(0, messages);
+			Assert.Equal("There is no TTViewEditor tab in this job.", status.Text);
+			Assert.Same(editor, window.ActiveEditor);
+			editor.ControlValuesToJobData();
+			Assert.Equal(true, window.JobBlob.GetJobValue("WizardFinished"));
+			Assert.Equal((int)Side.Left, window.JobBlob.GetJobValue("AmputationSide"));
+			string file = Path.Combine(folders[0], "job.xml");
+			window.JobBlob.Save(file);
+			window.OpenJob(file);
+			TTFotoEditor reopened = window.Editors.OfType<TTFotoEditor>().Single();
+			StartImaging(reopened);
+			ArriveAtTab(reopened);
+
+			imager = ImagerOf(reopened);
+			Assert.Equal("WizardFinish", WizardOf(reopened).CurrentStepID);
+			foreach (string view in new string[] { "Anterior", "Lateral" })
+			{
+				imager.Active = view;
+				Assert.Equal(contourSize, imager.ContourSize);	// both photos are the same picture
+				Assert.True(imager.EdgePatchExists(), view + " edge patch");
+				Assert.True(imager.MarkerExists(Landmark.MPT), view + " MPT");
+				// The alignment tool stays after its step, for the contour's proximal chop and the later recalculations.
+				AssertToolAlongTheLimb(imager);
+			}
+			Assert.True(imager.MarkerExists(Landmark.LFC));
+			imager.Active = "Anterior";
+			Assert.True(imager.PatchExists("ET_P_0"));
+			Assert.Equal("ET_P_0", ((PatchHeightSelectionHandle)Field(reopened, "handleAnteriorPatchHeight1")).Patch);
+		}
+
+		[Fact]
+		public void LateralAlignment_WarnsWhenTheChosenSideDisagreesWithThePhoto()
+		{
+			// The test photos go with a left limb: in the lateral photo the calibration piece lies left of the limb.
+			TTFotoEditor editor = StartedTTJob();
+
+			int messages = MessagesWhile(() => RunWizardToLateralAlignment(editor, true, false));
+
+			// The one warning comes from the lateral alignment check; the step goes on with its tool.
+			Assert.Equal(1, messages);
+			Assert.True(ImagerOf(editor).AlignmentToolExists("Proximal"));
 		}
 		#endregion
 	}

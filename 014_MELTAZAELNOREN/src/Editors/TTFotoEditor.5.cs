@@ -233,8 +233,8 @@ namespace MELTAZA.ELNOREN.Editors
                     // Backgrounds stay.
                     if (this.obImager.Active != string.Empty)
                     {
-                        this.obImager.SetDrawFilter(CAFSControls.OBImager.ObjectFilter.LeadBitmap | CAFSControls.OBImager.ObjectFilter.AlignmentTool);
-                        this.obImager.DeleteSelective(this.obImager.Active, CAFSControls.OBImager.ObjectFilter.AlignmentTool);
+                        this.obImager.SetDrawFilter(CAFSControls.OBImager.ObjectFilter.LeadBitmap | CAFSControls.OBImager.ObjectFilter.Lines);
+                        this.obImager.DeleteSelective(this.obImager.Active, CAFSControls.OBImager.ObjectFilter.Lines);
                     }
                     break;
                 #endregion

@@ -504,13 +504,13 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		}
 
 		/// <summary>
-		/// Where the line through a and b crosses the contour: resultPos on the side of b, resultNeg
-		/// on the other. FindFirstAndLastPoints gives the crossings nearest a, FindExtremePoints
-		/// the farthest.
+		/// Where the line through a in the direction b crosses the contour: resultPos ahead of a
+		/// along b, resultNeg behind it. FindFirstAndLastPoints gives the crossings nearest a,
+		/// FindExtremePoints the farthest.
 		/// </summary>
 		public void EnquireContourIntersect(ContourIntersectOption option, Vec2D a, Vec2D b, Vec2D resultPos, Vec2D resultNeg)
 		{
-			List<KeyValuePair<double, PointF>> crossings = View.Crossings(Point(a), Point(b));
+			List<KeyValuePair<double, PointF>> crossings = View.Crossings(Point(a), Point(a + b));
 			List<KeyValuePair<double, PointF>> positive = crossings.FindAll(c => c.Key >= 0);
 			List<KeyValuePair<double, PointF>> negative = crossings.FindAll(c => c.Key < 0);
 			if (positive.Count == 0 || negative.Count == 0)
