@@ -65,6 +65,18 @@ namespace MELTAZA.ELNOREN.Tests
 			typeof(OrderEditor).GetMethod("btnShowOrderSummary_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(order, new object[] { order, EventArgs.Empty });
 		}
 
+		/// <summary>The job written to a file and opened again, on the order tab of the job opened.</summary>
+		private static OrderEditor SaveAndOpen(JobWindow window)
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
+			window.JobBlob.Save(file);
+			window.OpenJob(file);
+			File.Delete(file);
+			OrderEditor opened = (OrderEditor)window.Editors.Single(e => e is OrderEditor);
+			window.ActivateEditor(opened);
+			return opened;
+		}
+
 		public static IEnumerable<object[]> Builds()
 		{
 			return ComponentEditorTests.Builds();
@@ -141,13 +153,7 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Contains((IOrderLineCollection)summary.Invoke(order, null), l => l.ArticleNumber.StartsWith("1E10"));
 				Assert.True(order.ControlValuesToJobData());
 
-				string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
-				window.JobBlob.Save(file);
-				window.OpenJob(file);
-				File.Delete(file);
-
-				OrderEditor opened = (OrderEditor)window.Editors.Single(e => e is OrderEditor);
-				window.ActivateEditor(opened);
+				OrderEditor opened = SaveAndOpen(window);
 				Assert.IsType<TFB1OrderEditor>(opened);
 				Assert.Contains(Items(opened), i => i.Text.StartsWith("1E10") && i.Checked);
 			}
@@ -231,14 +237,8 @@ namespace MELTAZA.ELNOREN.Tests
 				blank.Quantity = 2;
 				Assert.True(order.ControlValuesToJobData());
 
-				string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
-				window.JobBlob.Save(file);
-				window.OpenJob(file);
-				File.Delete(file);
-
-				OrderEditor opened = (OrderEditor)window.Editors.Single(e => e is OrderEditor);
+				OrderEditor opened = SaveAndOpen(window);
 				Assert.NotSame(order, opened);
-				window.ActivateEditor(opened);
 				OrderItemQuantityFreeform restored = Items(opened).OfType<OrderItemQuantityFreeform>().First();
 				Assert.Equal("Carbon foot by another maker", restored.DescriptionText);
 				Assert.Equal(2, restored.Quantity);

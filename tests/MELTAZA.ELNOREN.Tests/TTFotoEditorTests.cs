@@ -182,6 +182,18 @@ namespace MELTAZA.ELNOREN.Tests
 			return editor;
 		}
 
+		/// <summary>The job written to a file and opened again, on its photo tab with the imaging engine started.</summary>
+		private TTFotoEditor SavedAndOpened()
+		{
+			string file = Path.Combine(folders[0], "job.xml");
+			window.JobBlob.Save(file);
+			window.OpenJob(file);
+			TTFotoEditor reopened = window.Editors.OfType<TTFotoEditor>().Single();
+			StartImaging(reopened);
+			ArriveAtTab(reopened);
+			return reopened;
+		}
+
 		/// <summary>Opens another tab and then the photo tab, so the photo tab reads the job as on a tab switch.</summary>
 		private void ArriveAtTab(TTFotoEditor editor)
 		{
@@ -319,13 +331,7 @@ namespace MELTAZA.ELNOREN.Tests
 			Assert.NotEqual(string.Empty, window.JobBlob.GetJobValue("AnteriorOverlay"));
 			Assert.Equal("WizardStepPlaceMarkerAnteriorMPT", window.JobBlob.GetJobValue("WizardCurrentStepID"));
 			Assert.Equal(false, window.JobBlob.GetJobValue("WizardFinished"));
-			string file = Path.Combine(folders[0], "job.xml");
-
-			window.JobBlob.Save(file);
-			window.OpenJob(file);
-			TTFotoEditor reopened = window.Editors.OfType<TTFotoEditor>().Single();
-			StartImaging(reopened);
-			ArriveAtTab(reopened);
+			TTFotoEditor reopened = SavedAndOpened();
 
 			OBImager imager = ImagerOf(reopened);
 			Assert.Equal("WizardStepPlaceMarkerAnteriorMPT", WizardOf(reopened).CurrentStepID);
@@ -452,12 +458,7 @@ namespace MELTAZA.ELNOREN.Tests
 			editor.ControlValuesToJobData();
 			Assert.Equal(true, window.JobBlob.GetJobValue("WizardFinished"));
 			Assert.Equal((int)Side.Left, window.JobBlob.GetJobValue("AmputationSide"));
-			string file = Path.Combine(folders[0], "job.xml");
-			window.JobBlob.Save(file);
-			window.OpenJob(file);
-			TTFotoEditor reopened = window.Editors.OfType<TTFotoEditor>().Single();
-			StartImaging(reopened);
-			ArriveAtTab(reopened);
+			TTFotoEditor reopened = SavedAndOpened();
 
 			imager = ImagerOf(reopened);
 			Assert.Equal("WizardFinish", WizardOf(reopened).CurrentStepID);
