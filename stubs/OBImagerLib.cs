@@ -1280,8 +1280,8 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 						tool.AHi = new PointF((float)Parse(f[1]), (float)Parse(f[2]));
 						tool.ALo = new PointF((float)Parse(f[3]), (float)Parse(f[4]));
 						tool.Thickness = Parse(f[5]);
-						AlignmentTools[string.Join(" ", f, 6, f.Length - 6)] = tool;
 						ActiveAlignmentTool = string.Join(" ", f, 6, f.Length - 6);	// active, as a tool is when it is made
+						AlignmentTools[ActiveAlignmentTool] = tool;
 						break;
 					case "edgepatch":
 						if (f.Length < 6)
