@@ -21,8 +21,9 @@ namespace MELTAZA.ELNOREN
 				MELTAZA.ELNOREN.Tools.OBFileUtilities.WriteOBLog("Unhandled error", e.Exception.ToString());
 			};
 			JobWindow window = new JobWindow();
+			// A job named at the start opens once the window is up: its tabs lay out in a window that exists.
 			if (args.Length > 0)
-				window.OpenJob(args[0]);
+				window.Shown += delegate { window.OpenJob(args[0]); };
 			Application.Run(window);
 		}
 	}

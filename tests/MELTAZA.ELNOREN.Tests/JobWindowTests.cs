@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Editors;
 using MELTAZA.ELNOREN.Forms;
@@ -148,6 +149,22 @@ namespace MELTAZA.ELNOREN.Tests
 
 			Assert.False(File.Exists(file));
 			Assert.DoesNotContain("ESSpecificationProbe.ControlValuesToJobData", ProbeEditor.Calls);
+		}
+
+		[Fact]
+		public void NewJob_ReplacesTheTabsOfTheJobShown_WhileTheFocusIsInOne()
+		{
+			window.Show();
+			window.NewJob("Probe");
+			TextBox box = new TextBox();
+			((Control)window.Editors[0]).Controls.Add(box);
+			box.Focus();
+
+			window.NewJob("Probe");
+
+			TabControl tabs = window.Controls.OfType<TabControl>().Single();
+			Assert.Equal(window.Editors, tabs.TabPages.Cast<TabPage>().Select(page => page.Tag));
+			Assert.Same(window.Editors[0], tabs.SelectedTab.Tag);
 		}
 
 		[Fact]

@@ -40,6 +40,7 @@ namespace MELTAZA.ELNOREN
 		private string customerNotice;
 		private bool customerNoticePending;
 		private bool b1Mode;
+		private List<Tuple<ToolStripItem, ToolStripItemCollection, int>> shownEditorMenuItems = new List<Tuple<ToolStripItem, ToolStripItemCollection, int>>();
 		#endregion
 
 		public JobWindow()
@@ -78,6 +79,8 @@ namespace MELTAZA.ELNOREN
 			file.DropDownItems.Add(new ToolStripSeparator());
 			file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, new EventHandler(delegate { Close(); })));
 			ToolStripMenuItem tools = new ToolStripMenuItem("&Tools");
+			// The editors' items name the menu they join by its global name: Tools is "extras".
+			tools.Name = "extras";
 			tools.DropDownItems.Add(new ToolStripMenuItem("&Limb statistics...", null, new EventHandler(limbStatistics_Click)));
 			ToolStripMenuItem help = new ToolStripMenuItem("&Help");
 			help.DropDownItems.Add(new ToolStripMenuItem("&About...", null, new EventHandler(about_Click)));
@@ -343,10 +346,13 @@ namespace MELTAZA.ELNOREN
 
 		private void CloseJob()
 		{
+			HideEditorMenus();
 			foreach (IEditor editor in editors)
 				editor.PrepareForClose();
 			editors.Clear();
 			activeEditor = null;
+			// Under Mono the tab control fails when its pages go while one is selected and the focus is in it.
+			tabEditors.SelectedIndex = -1;
 			tabEditors.TabPages.Clear();
 			jobBlob = null;
 		}
@@ -523,10 +529,51 @@ namespace MELTAZA.ELNOREN
 				previous.ControlValuesToJobData();
 				previous.BecomeInactive(editor.MyName);
 			}
+			HideEditorMenus();
 			tabEditors.SelectedIndex = editors.IndexOf(editor);
 			if (previous != null)
 				editor.JobDataToControlValues();
 			editor.BecomeActive(previous == null ? String.Empty : previous.MyName);
+			ShowEditorMenus(editor);
+		}
+
+		/// <summary>
+		/// Shows the active editor's menu (GetRequiredMenus) in the window's menus: an item whose
+		/// GlobalMenuName names a window menu hands that menu its drop-down items, another joins
+		/// the menu bar before Help. Items the editor hides stay hidden.
+		/// </summary>
+		private void ShowEditorMenus(IEditor editor)
+		{
+			foreach (ToolStripItem item in editor.GetRequiredMenus())
+			{
+				MELTAZA.ELNOREN.Forms.Controls.OBMenuStripItem obItem = item as MELTAZA.ELNOREN.Forms.Controls.OBMenuStripItem;
+				ToolStripMenuItem windowMenu = obItem == null || obItem.GlobalMenuName.Length == 0 ? null : menuStrip.Items[obItem.GlobalMenuName] as ToolStripMenuItem;
+				if (windowMenu != null)
+					foreach (ToolStripItem child in new ArrayList(obItem.DropDownItems))
+						MoveEditorMenuItem(child, windowMenu.DropDownItems, windowMenu.DropDownItems.Count);
+				else
+					MoveEditorMenuItem(item, menuStrip.Items, menuStrip.Items.Count - 1);
+			}
+		}
+
+		/// <summary>
+		/// Moves an editor's menu item into a window menu, noting where it came from.
+		/// </summary>
+		private void MoveEditorMenuItem(ToolStripItem item, ToolStripItemCollection to, int index)
+		{
+			ToolStripItemCollection from = item.Owner.Items;
+			shownEditorMenuItems.Add(Tuple.Create(item, from, from.IndexOf(item)));
+			to.Insert(index, item);
+		}
+
+		/// <summary>
+		/// Hands the shown editor menu items back to the editor's menu, each to its place.
+		/// </summary>
+		private void HideEditorMenus()
+		{
+			for (int i = shownEditorMenuItems.Count - 1; i >= 0; i--)
+				shownEditorMenuItems[i].Item2.Insert(shownEditorMenuItems[i].Item3, shownEditorMenuItems[i].Item1);
+			shownEditorMenuItems.Clear();
 		}
 
 		public IEditor ActiveEditor

@@ -221,9 +221,13 @@ namespace MELTAZA.ELNOREN.Editors
 			return new List<string>(new string[] { Language });
 		}
 
+		/// <summary>
+		/// The items of the editor's menu (EditorMenu), which the host shows while the editor's tab
+		/// is active.
+		/// </summary>
 		public virtual ArrayList GetRequiredMenus()
 		{
-			return new ArrayList();
+			return new ArrayList(EditorMenu.Items);
 		}
 		#endregion
 

@@ -30,8 +30,9 @@ namespace MELTAZA.ELNOREN.Printing
 		{
 			this.printed = printed;
 			Text = "Print preview";
-			Size = new Size(760, 900);
-			StartPosition = FormStartPosition.CenterParent;
+			// Wholly on the screen: centred on the window, a preview taller than it reached past the screen's top.
+			Size = new Size(760, Math.Min(900, Screen.PrimaryScreen.WorkingArea.Height));
+			StartPosition = FormStartPosition.CenterScreen;
 			pnlPages.Dock = DockStyle.Fill;
 			pnlPages.AutoScroll = true;
 			pnlPages.FlowDirection = FlowDirection.TopDown;
