@@ -34,6 +34,7 @@ namespace MELTAZA.ELNOREN.Editors
 		private object cmdManager;
 		private ValidStatus currentValidityStatus = ValidStatus.Valid;
 		private ContextMenuStrip editorMenu;
+		private List<ContextMenuStrip> editorMenus = new List<ContextMenuStrip>();
 		private IOBTranslation translator;
 		private bool requiredJobDataAvailableWhenArrivedAtTab = true;
 		private Image thumbnail;
@@ -169,8 +170,8 @@ namespace MELTAZA.ELNOREN.Editors
 		}
 
 		/// <summary>
-		/// The editor's own menu, which the host shows with the window's menus; an editor sets its
-		/// designed menu here.
+		/// The editor's own menu, which the host shows with the window's menus; each class of an
+		/// editor sets its designed menu here, and the items of all of them are shown.
 		/// </summary>
 		public ContextMenuStrip EditorMenu
 		{
@@ -180,7 +181,11 @@ namespace MELTAZA.ELNOREN.Editors
 					editorMenu = new ContextMenuStrip();
 				return editorMenu;
 			}
-			set { editorMenu = value; }
+			set
+			{
+				editorMenu = value;
+				editorMenus.Add(value);
+			}
 		}
 
 		public IOBTranslation Translator
@@ -222,12 +227,15 @@ namespace MELTAZA.ELNOREN.Editors
 		}
 
 		/// <summary>
-		/// The items of the editor's menu (EditorMenu), which the host shows while the editor's tab
-		/// is active.
+		/// The items of the menus set as the editor's menu (EditorMenu), which the host shows while
+		/// the editor's tab is active.
 		/// </summary>
 		public virtual ArrayList GetRequiredMenus()
 		{
-			return new ArrayList(EditorMenu.Items);
+			ArrayList menus = new ArrayList();
+			foreach (ContextMenuStrip menu in editorMenus)
+				menus.AddRange(menu.Items);
+			return menus;
 		}
 		#endregion
 
