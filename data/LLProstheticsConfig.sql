@@ -351,6 +351,29 @@ INSERT INTO AssemblyProperty VALUES
 INSERT INTO AssemblyProperty VALUES
 	(61, 'articleNumber', '4R57'), (61, 'displayName_English', 'Rotation adapter'), (61, 'displayLevel', 'adapter');
 
+-- Socket adapters of mixed material: SA_MIX_TI and SA_MIX_AL share the base article 4R8, so a click
+-- on either opens the material dialog over both. Their adapters (display level main) differ, the
+-- screw set (display level adapter) is the same; otherwise they are SA_STD.
+INSERT INTO Article (id, componentId, name) VALUES
+	(7101, 6, '4R81'), (7102, 6, '4R82'), (7103, 6, '4R85'), (7111, 40, 'C4R81'), (7112, 40, 'C4R82'), (7113, 40, 'C4R85');
+INSERT INTO ArticleProperty VALUES
+	(7101, 'articleNumber', '4R81'), (7101, 'catalogueCode', 'C4R81'), (7101, 'material', 'titanium'), (7101, 'isServiceFab', '0'), (7101, 'displayLevel', 'main'),
+	(7102, 'articleNumber', '4R82'), (7102, 'catalogueCode', 'C4R82'), (7102, 'material', 'aluminium'), (7102, 'isServiceFab', '0'), (7102, 'displayLevel', 'main'),
+	(7103, 'articleNumber', '4R85'), (7103, 'catalogueCode', 'C4R85'), (7103, 'material', 'steel'), (7103, 'isServiceFab', '0'), (7103, 'displayLevel', 'adapter'),
+	(7111, 'catalogueCode', 'C4R81'), (7111, 'displayName_English', 'Titanium socket adapter'),
+	(7112, 'catalogueCode', 'C4R82'), (7112, 'displayName_English', 'Aluminium socket adapter'),
+	(7113, 'catalogueCode', 'C4R85'), (7113, 'displayName_English', 'Steel screw set');
+INSERT INTO Assembly (id, category, name, obsolete) VALUES
+	(42, 'SocketAdapterAssemblies', 'SA_MIX_TI', 0), (43, 'SocketAdapterAssemblies', 'SA_MIX_AL', 0);
+INSERT INTO AssemblyContent (assemblyId, position, articleId, subAssemblyId, isOptionalContent) VALUES
+	(42, 1, 7101, NULL, 0), (42, 2, 7103, NULL, 0), (43, 1, 7102, NULL, 0), (43, 2, 7103, NULL, 0);
+INSERT INTO AssemblyProperty (assemblyId, property, value)
+	SELECT s.id, p.property, p.value FROM Assembly s, AssemblyProperty p
+	WHERE s.id IN (42, 43) AND p.assemblyId = 41 AND p.property NOT IN ('articleNumber', 'displayName_English', 'baseArticle', 'material');
+INSERT INTO AssemblyProperty VALUES
+	(42, 'articleNumber', '4R81'), (42, 'displayName_English', 'Socket adapter, titanium'), (42, 'baseArticle', '4R8'), (42, 'material', 'mixed'),
+	(43, 'articleNumber', '4R82'), (43, 'displayName_English', 'Socket adapter, aluminium'), (43, 'baseArticle', '4R8'), (43, 'material', 'mixed');
+
 -- ---------------------------------------------------------------------------------------------
 -- Articles the QA questionnaires choose from
 -- The questionnaires of data/LLProstheticsQA.sql narrow each of these components to one article

@@ -265,41 +265,39 @@ namespace MELTAZA.ELNOREN.Tests
 
 		#region Material dialog
 		/// <summary>
-		/// The material dialog over the feet that share the base article 1E: picking the article of
-		/// the standard foot in its row chooses that foot.
+		/// A click on the TT socket adapter of mixed material opens the material dialog over the
+		/// adapters sharing its base article 4R8, as the editor opens it; the dialog lists their
+		/// articles by display level, and picking the aluminium adapter and OK sets its assembly in
+		/// the row and the build.
 		/// </summary>
 		[Fact]
-		public void MaterialDialog_ChoosesTheAssemblyOfThePickedArticle()
+		public void MaterialDialog_ListsTheAlternatives_AndOKSetsThePickedOne()
 		{
 			using (JobWindow window = new JobWindow())
+			using (Timer user = new Timer())
 			{
 				LLComponentEditor editor = OpenComponents(window, "TT");
-				OBRowSelector feet = Row(editor, "obRowFoot");
-				ArrayList alternatives = new ArrayList(feet.Where(i => i.AssociatedData is OBAssembly).Select(i => i.AssociatedData).ToArray());
-				// The dialog shows the contained articles by their display level, which the build's
-				// queries do not ask for: the feet's articles are put on the "main" level here.
-				foreach (OBAssembly alternative in alternatives)
+				OBRowSelector adapters = Row(editor, "obRowSocketAdapter");
+				string listed = null;
+				user.Interval = 100;
+				user.Tick += delegate
 				{
-					foreach (PropertyValueCollection article in alternative.Contents.OfType<PropertyValueCollection>())
-						article.Add("displayLevel", "main");
-				}
-				OBAssembly mismatch = (OBAssembly)Item(feet, "F_MISMATCH").AssociatedData;
-				OptionSelectorHandler handler = new OptionSelectorHandler(new OSEngine("localhost", "LLProstheticsConfig", "", ""));
-				OSImageCache cache = new OSImageCache(handler);
-
-				using (AssemblyMaterialDialog dialog = new AssemblyMaterialDialog(handler, cache, mismatch, alternatives, "", 0))
-				{
-					dialog.AddMaterialTranslation("titan", "Titanium");
-					dialog.Show();
-					Application.DoEvents();
-					OBRowSelector articles = AllControls(dialog).OfType<OBRowSelector>().Single(r => r.Any(i => "1E10".Equals(i.Key)));
-
-					articles.SelectItem("1E10");
+					AssemblyMaterialDialog dialog = Application.OpenForms.OfType<AssemblyMaterialDialog>().SingleOrDefault();
+					if (dialog == null || !dialog.Visible)
+						return;
+					user.Stop();
+					listed = String.Join(";", AllControls(dialog).OfType<OBRowSelector>().Select(r => String.Join(",", r.Select(i => (string)i.Key).OrderBy(k => k).ToArray())).ToArray());
+					OBRowSelector articles = AllControls(dialog).OfType<OBRowSelector>().FirstOrDefault(r => r.Any(i => "4R82".Equals(i.Key)));
+					if (articles != null)
+						articles.SelectItem("4R82");
 					((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+				};
+				user.Start();
+				typeof(OBRowSelector).GetMethod("HandleItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(adapters, new object[] { Item(adapters, "SA_MIX_TI") });
 
-					Assert.Equal(DialogResult.OK, dialog.DialogResult);
-					Assert.Equal("F_STD", dialog.SelectedAssembly.AssemblyProperties["name"].firstValue);
-				}
+				Assert.Equal("4R81,4R82;4R85", listed);
+				Assert.Equal("SA_MIX_AL", adapters.SelectedItem.Key);
+				Assert.Equal("SA_MIX_AL", ((LowerLimbBuild)window.JobBlob.GetStateValue("TTLimbBuild")).SocketAdapterComponentStatus.CurrentAssembly.AssemblyProperties["name"].firstValue);
 			}
 		}
 		#endregion

@@ -1074,7 +1074,8 @@ namespace MELTAZA.ELNOREN.Data
 		/// <summary>
 		/// The assemblies of the category meeting the query's criteria, each with name, obsolete and
 		/// the required properties, and its contents: the articles with the default component
-		/// properties (and isOptionalContent, isPlaceholder, SuppressArticleInShortAssemblyName),
+		/// properties (and isOptionalContent, isPlaceholder, SuppressArticleInShortAssemblyName and
+		/// the displayLevel the material dialog sorts them by),
 		/// nested assemblies likewise. As for articles, the required properties marked distinct
 		/// decide whether the results are distinct, with or without the flag.
 		/// </summary>
@@ -1166,6 +1167,8 @@ namespace MELTAZA.ELNOREN.Data
 					article.Add("isPlaceholder", content.IsPlaceholder);
 				if (!article.propertyExists("SuppressArticleInShortAssemblyName"))
 					article.Add("SuppressArticleInShortAssemblyName", content.SuppressInShortName);
+				if (!article.propertyExists("displayLevel"))
+					article.Add(MakePair(content.Article, "displayLevel", "displayLevel"));
 				result.Contents.Add(article);
 			}
 			return result;
