@@ -282,6 +282,10 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 				Height = target;
 			}
 			SetBodyVisible(true);
+			// The container panel stays behind the controls placed on the handle itself, and the
+			// expanded handle in front of its neighbours.
+			pnlControlContainer.SendToBack();
+			BringToFront();
 			Invalidate();
 			OnExpanded(EventArgs.Empty);
 		}

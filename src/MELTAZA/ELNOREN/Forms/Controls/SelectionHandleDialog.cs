@@ -8,7 +8,8 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 	/// <summary>
 	/// A selection handle with OK and Cancel buttons at the foot of its body. Either button
 	/// collapses the handle and raises Confirmed or Cancelled. When ModalWhenExpanded is set, the
-	/// other controls of its parent are disabled while it is expanded.
+	/// handle comes to the front while it is expanded, on its form where its parent cannot hold
+	/// it whole, and the other controls of its parent are disabled.
 	/// </summary>
 	public class SelectionHandleDialog : SelectionHandle
 	{
@@ -19,6 +20,9 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		private string tooltipText = "";
 		private bool modalWhenExpanded;
 		private readonly List<Control> disabledSiblings = new List<Control>();
+		private Control homeParent;
+		private Point homeLocation;
+		private int homeIndex;
 		#endregion
 
 		#region Events
@@ -130,6 +134,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			btnCancel.BringToFront();
 			if (modalWhenExpanded && Parent != null)
 			{
+				FloatOnForm();
 				foreach (Control sibling in Parent.Controls)
 				{
 					if (sibling != this && sibling.Enabled)
@@ -142,6 +147,25 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			base.OnExpanded(e);
 		}
 
+		/// <summary>
+		/// When its parent cannot hold the handle whole, it is moved onto its form at the same
+		/// place on screen, kept within the form and in front, until it collapses.
+		/// </summary>
+		private void FloatOnForm()
+		{
+			Form form = FindForm();
+			if (form != null && Parent != form && !Parent.ClientRectangle.Contains(Bounds))
+			{
+				homeParent = Parent;
+				homeLocation = Location;
+				homeIndex = homeParent.Controls.GetChildIndex(this);
+				Point onForm = form.PointToClient(homeParent.PointToScreen(Location));
+				Parent = form;
+				Location = new Point(Math.Max(0, Math.Min(onForm.X, form.ClientSize.Width - Width)), Math.Max(0, Math.Min(onForm.Y, form.ClientSize.Height - Height)));
+				BringToFront();
+			}
+		}
+
 		protected override void OnCollapsed(EventArgs e)
 		{
 			foreach (Control sibling in disabledSiblings)
@@ -149,6 +173,13 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 				sibling.Enabled = true;
 			}
 			disabledSiblings.Clear();
+			if (homeParent != null)
+			{
+				Parent = homeParent;
+				homeParent.Controls.SetChildIndex(this, homeIndex);
+				Location = homeLocation;
+				homeParent = null;
+			}
 			base.OnCollapsed(e);
 		}
 
