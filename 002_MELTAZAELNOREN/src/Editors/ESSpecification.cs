@@ -1322,6 +1322,10 @@ namespace MELTAZA.ELNOREN.Editors
 
 		private void udPatientMobility_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			// Mono's NumericUpDown can miss a typed grade; the box's text is taken as it is left.
+			decimal typed;
+			if (Decimal.TryParse(udPatientMobility.Text, out typed))
+				udPatientMobility.Value = Math.Max(udPatientMobility.Minimum, Math.Min(udPatientMobility.Maximum, typed));
 			mobisGraphic.PatientMobility = (int) udPatientMobility.Value;
 		}
 
