@@ -460,6 +460,37 @@ INSERT INTO ArticleProperty VALUES
 	(6801, 'forHarmony', '0'), (6801, 'socketType', 'ptb'), (6801, 'socketType', 'ic'), (6801, 'articleNumber', '21Y-E'),
 	(6801, 'orderFormAlternativesBase', '21Y'), (6801, 'displayName_English', 'Electronic valve');
 
+-- ---------------------------------------------------------------------------------------------
+-- Sockets and a socket style for the levels other than TT: TF adds a thermoplastic socket to its
+-- laminate SOCKET_IC; KD, HD, Symes and Chopart share a laminate and a thermoplastic socket (the
+-- socket material question tells them apart); the five share one style, STYLE_STANDARD.
+-- ---------------------------------------------------------------------------------------------
+INSERT INTO Article (id, componentId, name) VALUES
+	(6901, 8, 'SOCKET_IC_THERMO'), (6902, 8, 'SOCKET_LL_LAMINATE'), (6903, 8, 'SOCKET_LL_THERMO'),
+	(6911, 9, 'STYLE_STANDARD');
+
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, p.name, p.value FROM Article a,
+		(SELECT 'availableIn' AS name, 'all' AS value UNION ALL SELECT 'validForSocketDesign', '1'
+		UNION ALL SELECT 'validForESStandalone', '1' UNION ALL SELECT 'vacuumSocket', '0' UNION ALL SELECT 'vacuumType', 'none'
+		UNION ALL SELECT 'forHarmony', '0' UNION ALL SELECT 'harmonyType', '' UNION ALL SELECT 'isModel', '0'
+		UNION ALL SELECT 'isServiceFab', '1' UNION ALL SELECT 'imageCode', 'imgSocket' UNION ALL SELECT 'catalogueCode', 'CSOCKET') p
+	WHERE a.id IN (6901, 6902, 6903);
+INSERT INTO ArticleProperty (articleId, property, value)
+	SELECT a.id, 'validFor', l.level FROM Article a,
+		(SELECT 'KD' AS level UNION ALL SELECT 'HD' UNION ALL SELECT 'Symes' UNION ALL SELECT 'Chopart') l
+	WHERE a.id IN (6902, 6903, 6911);
+INSERT INTO ArticleProperty VALUES
+	(6901, 'validFor', 'TF'), (6901, 'socketType', 'ic'), (6901, 'material', 'thermoplastic'), (6901, 'isDefinitive', '0'),
+	(6901, 'systemHeight', '12.0'), (6901, 'articleNumber', 'S-ICT'), (6901, 'displayName_English', 'Thermoplastic ischial containment socket'),
+	(6902, 'material', 'laminate'), (6902, 'isDefinitive', '1'), (6902, 'systemHeight', '10.0'), (6902, 'articleNumber', 'S-LAM'),
+	(6902, 'displayName_English', 'Laminated socket'),
+	(6903, 'material', 'thermoplastic'), (6903, 'isDefinitive', '0'), (6903, 'systemHeight', '8.0'), (6903, 'articleNumber', 'S-THL'),
+	(6903, 'displayName_English', 'Thermoplastic socket'),
+	(6911, 'validFor', 'TF'), (6911, 'availableIn', 'all'), (6911, 'isCurrentVersion', '1'), (6911, 'isCustomerVersion', '0'),
+	(6911, 'TSWB', '0'), (6911, 'validForVacuumSocket', '1'), (6911, 'allowsCoveredPatellaChoice', '0'),
+	(6911, 'articleNumber', 'ST-STD'), (6911, 'isServiceFab', '1'), (6911, 'displayName_English', 'Standard style');
+
 -- =============================================================================================
 -- Upper Limb Prosthesis (added with the upper-limb builds; the rows above are unchanged)
 -- Shoulders, elbows, wrists and terminal devices for the myoelectric (ConfiguredMyo*), body-powered

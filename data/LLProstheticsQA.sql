@@ -186,3 +186,7 @@ INSERT INTO Restriction (id, questionID, answerID, propertyName, propertyDataTyp
 	(27, NULL, 227, 'material', 1, NULL, NULL, 'aluminium', '='), (28, NULL, 228, 'material', 1, NULL, NULL, 'titanium', '='),
 	(29, NULL, 229, 'includesTube', 2, 1, NULL, NULL, '='), (30, NULL, 230, 'includesTube', 2, 0, NULL, NULL, '='),
 	(31, NULL, 231, 'material', 1, NULL, NULL, 'steel', '='), (32, NULL, 232, 'material', 1, NULL, NULL, 'titanium', '=');
+
+-- The suspension question's two answers stand side by side, so that it fits the socket handle's
+-- style area above the socket questions.
+UPDATE Question SET numberOfColumns = 2 WHERE id = 104;
