@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -55,6 +57,23 @@ namespace MELTAZA.ELNOREN.Tests
 			editor.CompleteJobInitialisation();
 			editor.JobDataToControlValues();
 			return editor;
+		}
+
+		/// <summary>
+		/// Clicks what a user clicking the middle of the control would hit: the control found
+		/// from the window down through each level's topmost visible child at that point.
+		/// </summary>
+		private static Control ClickAt(Form window, Control target)
+		{
+			Control hit = window;
+			Point point = window.PointToClient(target.PointToScreen(new Point(target.Width / 2, target.Height / 2)));
+			for (Control child = hit.GetChildAtPoint(point); child != null; child = hit.GetChildAtPoint(point))
+			{
+				point = child.PointToClient(hit.PointToScreen(point));
+				hit = child;
+			}
+			typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(hit, new object[] { EventArgs.Empty });
+			return hit;
 		}
 
 		private static DataBlob NewBlob(string jobType)
@@ -187,6 +206,53 @@ namespace MELTAZA.ELNOREN.Tests
 				Weight(editor).Text = "70";
 				editor.ControlValuesToJobData();
 				Assert.Equal(70.0, Convert.ToDouble(editor.MyDataBlob.GetJobValue("PatientWeight")));
+			}
+		}
+
+		[Fact]
+		public void KD_TheDevicePanelsQuestionsAreAnswered_AndItsSocketAndStyleGoIntoTheJob()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				window.Show();
+				window.NewJob("KD");
+				ESSpecification editor = (ESSpecification)window.Editors[0];
+				SelectionHandleDialog device = (SelectionHandleDialog)editor.Controls.Find("shDevice", true).Single();
+				device.IsExpanded = true;
+				Application.DoEvents();
+
+				RadioButton laminate = (RadioButton)device.Controls.Find("socketMaterial:0:laminate", true).Single();
+				Assert.Same(laminate, ClickAt(window, laminate));
+				Assert.Equal("OK", ClickAt(window, device.Controls.OfType<Button>().Single(b => b.Text == "OK")).Text);
+				Assert.False(device.IsExpanded);
+
+				InvalidElementCollection invalid = new InvalidElementCollection();
+				editor.ControlValuesValid(invalid);
+				Assert.DoesNotContain("Please select a valid socket style", invalid.Messages);
+				Assert.DoesNotContain("Please select a valid socket material", invalid.Messages);
+				editor.ControlValuesToJobData();
+				Assert.Equal("SOCKET_LL_LAMINATE", window.JobBlob.GetJobValue("socket", "", "Component Selection", "Components"));
+				Assert.Equal("STYLE_STANDARD", window.JobBlob.GetJobValue("socketStyle", "", "Component Selection", "Components"));
+			}
+		}
+
+		[Fact]
+		public void AMobilityGradeTypedIntoItsBox_CountsWhenTheBoxIsLeft()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				window.NewJob("HD");
+				ESSpecification editor = (ESSpecification)window.Editors[0];
+				NumericUpDown mobility = Mobility(editor);
+				// The user replaces the box's text with a 3 and leaves it with Tab.
+				mobility.Controls.OfType<TextBox>().Single().Text = "3";
+				typeof(Control).GetMethod("OnValidating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mobility, new object[] { new CancelEventArgs() });
+
+				InvalidElementCollection invalid = new InvalidElementCollection();
+				editor.ControlValuesValid(invalid);
+				Assert.DoesNotContain("Please select a MOBIS mobility value between 1 and 4", invalid.Messages);
+				editor.ControlValuesToJobData();
+				Assert.Equal(3, Convert.ToInt32(window.JobBlob.GetJobValue("PatientMobility")));
 			}
 		}
 	}
