@@ -189,6 +189,29 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.NotNull(window.JobBlob.GetStateValue("qaEngine") as QAEngine);
 			}
 		}
+
+		/// <summary>
+		/// Reached without the patient's mobility and weight, the tab covers its rows with a warning;
+		/// given them, the tab shows its rows again when it is reached next.
+		/// </summary>
+		[Fact]
+		public void PatientDataWarning_GoesOnceTheMobilityAndWeightAreGiven()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				window.NewJob("TF");
+				LLComponentEditor editor = (LLComponentEditor)window.Editors.Single(e => e is LLComponentEditor);
+				window.ActivateEditor(editor);
+				Assert.Single(AllControls(editor).OfType<TabModalWarning>());
+
+				window.JobBlob.SetJobValue("PatientMobility", 3, Category.Job, "test");
+				window.JobBlob.SetJobValue("PatientWeight", 80.0, Category.Job, "test");
+				window.ActivateEditor(window.Editors[0]);
+				window.ActivateEditor(editor);
+
+				Assert.Empty(AllControls(editor).OfType<TabModalWarning>());
+			}
+		}
 		#endregion
 
 		#region Marks on the rows

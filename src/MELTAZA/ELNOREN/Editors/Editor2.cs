@@ -501,7 +501,7 @@ namespace MELTAZA.ELNOREN.Editors
 
 		#region Tab-modal warnings
 		/// <summary>
-		/// The warning made by CreateTabModalWarningDialog.
+		/// The warning made by CreateTabModalWarningDialog, or the queued one shown last.
 		/// </summary>
 		protected TabModalWarning DlgTabModalWarning
 		{
@@ -536,15 +536,23 @@ namespace MELTAZA.ELNOREN.Editors
 			tabModalWarningQueue.Enqueue(warning);
 		}
 
+		/// <summary>
+		/// Empties the queue and takes away the warning shown; the caller checks its cause again.
+		/// </summary>
 		protected void ClearTabModalWarningQueue()
 		{
 			tabModalWarningQueue.Clear();
+			if (dlgTabModalWarning != null && dlgTabModalWarning.Parent != null)
+				dlgTabModalWarning.Parent.Controls.Remove(dlgTabModalWarning);
 		}
 
 		protected void ShowFirstQueuedTabModalWarning()
 		{
 			if (tabModalWarningQueue.Count > 0)
-				tabModalWarningQueue.Dequeue().Show(this);
+			{
+				dlgTabModalWarning = tabModalWarningQueue.Dequeue();
+				dlgTabModalWarning.Show(this);
+			}
 		}
 
 		private void tabModalWarning_ButtonClick(object sender, EventArgs e)
