@@ -211,6 +211,39 @@ namespace MELTAZA.ELNOREN.Tests
 				File.Delete(file);
 			}
 		}
+
+		[Fact]
+		public void ClickOnRight_StaysChecked_AndAJobSavedAfterATabSwitchReopensAsRight()
+		{
+			string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".job");
+			try
+			{
+				using (JobWindow window = new JobWindow())
+				{
+					window.NewJob("TT");
+					RadioButton right = Find<RadioButton>(Measurements((Control)window.Editors[0]), "rbtnRight");
+					// A click as the window system delivers it: left button down, then up over the button.
+					foreach (int msg in new int[] { 0x201, 0x202 })
+						typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+							.Invoke(right, new object[] { Message.Create(right.Handle, msg, (IntPtr)(msg == 0x201 ? 1 : 0), (IntPtr)((5 << 16) | 5)) });
+					Assert.True(right.Checked);
+
+					window.ActivateEditor(window.Editors[1]);
+					window.JobBlob.Save(file);
+				}
+				using (JobWindow window = new JobWindow())
+				{
+					window.OpenJob(file);
+
+					Assert.Equal((int)AmpSide.Right, window.JobBlob.GetJobValue("AmputationSide"));
+					Assert.True(Find<RadioButton>(Measurements((Control)window.Editors[0]), "rbtnRight").Checked);
+				}
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
 		#endregion
 
 		#region Range checks
