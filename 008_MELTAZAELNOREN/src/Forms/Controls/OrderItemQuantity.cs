@@ -34,6 +34,9 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			// Mono docks the box's text over its spinner (its first control), which hides the
+			// right-aligned quantity; the spinner sent back is docked first and the text fills the rest.
+			udQuantity.Controls[0].SendToBack();
 
 			// Default properties
 			Expanded = true;
