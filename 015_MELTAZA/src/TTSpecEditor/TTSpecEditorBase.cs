@@ -113,16 +113,16 @@ namespace TTSpecEditor
 
         /// <summary>
         /// AutoCheck is off for both buttons, so clicks set Checked here. CheckedChanged then
-        /// applies the side. Wired to MouseClick, which follows Click: Mono's Click toggles a
-        /// button whose AutoCheck is off.
+        /// applies the side. Wired to Click, after Mono's own Click, which toggles a button whose
+        /// AutoCheck is off (a click, or Space after KeyPress).
         /// </summary>
-        private void rbtnRight_MouseDown(object sender, MouseEventArgs e)
+        private void rbtnRight_MouseDown(object sender, EventArgs e)
         {
             rbtnLeft.Checked = false;
             rbtnRight.Checked = true;
         }
 
-        private void rbtnLeft_MouseDown(object sender, MouseEventArgs e)
+        private void rbtnLeft_MouseDown(object sender, EventArgs e)
         {
             rbtnLeft.Checked = true;
             rbtnRight.Checked = false;
@@ -802,7 +802,7 @@ namespace TTSpecEditor
             this.rbtnLeft.Size = new System.Drawing.Size(112, 16);
             this.rbtnLeft.TabIndex = 35;
             this.rbtnLeft.Text = "left";
-            this.rbtnLeft.MouseClick += new System.Windows.Forms.MouseEventHandler(this.rbtnLeft_MouseDown);
+            this.rbtnLeft.Click += new System.EventHandler(this.rbtnLeft_MouseDown);
             this.rbtnLeft.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.rbtnLeft_KeyPress);
             this.rbtnLeft.CheckedChanged += new System.EventHandler(this.rbtnLeft_CheckedChanged);
             // 
@@ -819,7 +819,7 @@ namespace TTSpecEditor
             this.rbtnRight.TabStop = true;
             this.rbtnRight.Text = "right";
             this.rbtnRight.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.rbtnRight.MouseClick += new System.Windows.Forms.MouseEventHandler(this.rbtnRight_MouseDown);
+            this.rbtnRight.Click += new System.EventHandler(this.rbtnRight_MouseDown);
             this.rbtnRight.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.rbtnRight_KeyPress);
             this.rbtnRight.CheckedChanged += new System.EventHandler(this.rbtnRight_CheckedChanged);
             // 
