@@ -302,6 +302,7 @@ namespace MELTAZA.ELNOREN.Tests
 				LLComponentEditor editor = OpenComponents(window, "TT");
 				OBRowSelector adapters = Row(editor, "obRowSocketAdapter");
 				string listed = null;
+				bool shownWhole = false;
 				user.Interval = 100;
 				user.Tick += delegate
 				{
@@ -309,6 +310,8 @@ namespace MELTAZA.ELNOREN.Tests
 					if (dialog == null || !dialog.Visible)
 						return;
 					user.Stop();
+					// Each row lies wholly within the panel that holds it, so the user sees it.
+					shownWhole = AllControls(dialog).OfType<OBRowSelector>().All(r => r.Parent.ClientRectangle.Contains(r.Bounds));
 					listed = String.Join(";", AllControls(dialog).OfType<OBRowSelector>().Select(r => String.Join(",", r.Select(i => (string)i.Key).OrderBy(k => k).ToArray())).ToArray());
 					OBRowSelector articles = AllControls(dialog).OfType<OBRowSelector>().FirstOrDefault(r => r.Any(i => "4R82".Equals(i.Key)));
 					if (articles != null)
@@ -319,6 +322,7 @@ namespace MELTAZA.ELNOREN.Tests
 				typeof(OBRowSelector).GetMethod("HandleItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(adapters, new object[] { Item(adapters, "SA_MIX_TI") });
 
 				Assert.Equal("4R81,4R82;4R85", listed);
+				Assert.True(shownWhole);
 				Assert.Equal("SA_MIX_AL", adapters.SelectedItem.Key);
 				Assert.Equal("SA_MIX_AL", ((LowerLimbBuild)window.JobBlob.GetStateValue("TTLimbBuild")).SocketAdapterComponentStatus.CurrentAssembly.AssemblyProperties["name"].firstValue);
 			}

@@ -55,9 +55,30 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			pnlControlContainer.Name = "pnlControlContainer";
 			pnlControlContainer.BackColor = Color.Transparent;
 			pnlControlContainer.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-			pnlControlContainer.SetBounds(4, headerHeight, Math.Max(1, Width - 8), Math.Max(1, Height - headerHeight - 4));
+			FitControlContainer();
 			Controls.Add(pnlControlContainer);
 			collapsedSize = new Size(Width, headerHeight);
+		}
+
+		/// <summary>
+		/// Fits the container panel to the body, behind the controls placed on the handle itself,
+		/// as the expanded handle is made: Mono takes the panel's size as it is when the layout of
+		/// a handle resized in code resumes, so the panel would keep the handle's first size.
+		/// </summary>
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			if (isExpanded)
+			{
+				FitControlContainer();
+				pnlControlContainer.SendToBack();
+			}
+		}
+
+		/// <summary>Sets the container panel to the handle's body.</summary>
+		private void FitControlContainer()
+		{
+			pnlControlContainer.SetBounds(4, headerHeight, Math.Max(1, Width - 8), Math.Max(1, Height - headerHeight - 4));
 		}
 		#endregion
 
