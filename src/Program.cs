@@ -22,8 +22,13 @@ namespace MELTAZA.ELNOREN
 			};
 			JobWindow window = new JobWindow();
 			// A job named at the start opens once the window is up: its tabs lay out in a window that exists.
+			// Under Mono the window shows before the message loop runs, so its error is handed to the handler above.
 			if (args.Length > 0)
-				window.Shown += delegate { window.OpenJob(args[0]); };
+				window.Shown += delegate
+				{
+					try { window.OpenJob(args[0]); }
+					catch (Exception ex) { Application.OnThreadException(ex); }
+				};
 			Application.Run(window);
 		}
 	}
