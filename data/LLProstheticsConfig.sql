@@ -90,18 +90,18 @@ INSERT INTO ArticleProperty VALUES
 	(102, 'articleNumber', '1E20-{size}{side}'), (102, 'catalogueCode', 'C1E20'), (102, 'extensibleArticleNumber', '1'),
 	(102, 'imageCode', 'img1E20'), (102, 'material', 'carbon'), (102, 'isServiceFab', '0'),
 	(103, 'articleNumber', '1E30'), (103, 'catalogueCode', 'C1E30'), (103, 'extensibleArticleNumber', '0'),
-	(103, 'imageCode', 'img1E30'), (103, 'material', 'titanium'), (103, 'isServiceFab', '0'),
+	(103, 'imageCode', 'img1E30'), (103, 'material', 'titan'), (103, 'isServiceFab', '0'),
 	(104, 'articleNumber', '1E05'), (104, 'catalogueCode', 'C1E05'), (104, 'extensibleArticleNumber', '0'), (104, 'isServiceFab', '0'),
-	(201, 'articleNumber', '3R60'), (201, 'catalogueCode', 'C3R60'), (201, 'imageCode', 'img3R60'), (201, 'material', 'aluminium'),
+	(201, 'articleNumber', '3R60'), (201, 'catalogueCode', 'C3R60'), (201, 'imageCode', 'img3R60'), (201, 'material', 'alu'),
 	(201, 'isServiceFab', '0'), (201, 'systemHeight', '140.0'), (201, 'displayLevel', 'main'),
-	(202, 'articleNumber', '3R15'), (202, 'catalogueCode', 'C3R15'), (202, 'imageCode', 'img3R15'), (202, 'material', 'aluminium'), (202, 'isServiceFab', '0'),
-	(203, 'articleNumber', '3R90'), (203, 'catalogueCode', 'C3R90'), (203, 'imageCode', 'img3R90'), (203, 'material', 'steel'), (203, 'isServiceFab', '0'),
-	(301, 'articleNumber', '7E7'), (301, 'catalogueCode', 'C7E7'), (301, 'imageCode', 'img7E7'), (301, 'material', 'steel'), (301, 'isServiceFab', '0'),
-	(401, 'articleNumber', '2R57'), (401, 'catalogueCode', 'C2R57'), (401, 'material', 'aluminium'), (401, 'isServiceFab', '0'),
+	(202, 'articleNumber', '3R15'), (202, 'catalogueCode', 'C3R15'), (202, 'imageCode', 'img3R15'), (202, 'material', 'alu'), (202, 'isServiceFab', '0'),
+	(203, 'articleNumber', '3R90'), (203, 'catalogueCode', 'C3R90'), (203, 'imageCode', 'img3R90'), (203, 'material', 'ssteel'), (203, 'isServiceFab', '0'),
+	(301, 'articleNumber', '7E7'), (301, 'catalogueCode', 'C7E7'), (301, 'imageCode', 'img7E7'), (301, 'material', 'ssteel'), (301, 'isServiceFab', '0'),
+	(401, 'articleNumber', '2R57'), (401, 'catalogueCode', 'C2R57'), (401, 'material', 'alu'), (401, 'isServiceFab', '0'),
 	(401, 'forHarmony', '0'), (401, 'displayLevel', 'tube'),
-	(501, 'articleNumber', '2R49'), (501, 'catalogueCode', 'C2R49'), (501, 'material', 'aluminium'), (501, 'isServiceFab', '0'), (501, 'forHarmony', '0'),
-	(601, 'articleNumber', '4R41'), (601, 'catalogueCode', 'C4R41'), (601, 'material', 'titanium'), (601, 'isServiceFab', '0'), (601, 'displayLevel', 'adapter'),
-	(701, 'articleNumber', '4R57'), (701, 'catalogueCode', 'C4R57'), (701, 'material', 'titanium'), (701, 'isServiceFab', '0'), (701, 'displayLevel', 'adapter');
+	(501, 'articleNumber', '2R49'), (501, 'catalogueCode', 'C2R49'), (501, 'material', 'alu'), (501, 'isServiceFab', '0'), (501, 'forHarmony', '0'),
+	(601, 'articleNumber', '4R41'), (601, 'catalogueCode', 'C4R41'), (601, 'material', 'titan'), (601, 'isServiceFab', '0'), (601, 'displayLevel', 'adapter'),
+	(701, 'articleNumber', '4R57'), (701, 'catalogueCode', 'C4R57'), (701, 'material', 'titan'), (701, 'isServiceFab', '0'), (701, 'displayLevel', 'adapter');
 
 -- ---------------------------------------------------------------------------------------------
 -- Lower Limb Prosthesis: articles looked up by name or by criteria
@@ -284,7 +284,7 @@ INSERT INTO AssemblyProperty VALUES
 	(2, 'material', 'carbon'), (2, 'alignmentType', 'std'), (2, 'upConnector', 'pyramid_f'),
 	(2, 'MaxWeight', '75.0'), (2, 'shiftLeftMaxWeight', '75.0'), (2, 'shiftRightMaxWeight', '75.0'),
 	(3, 'displayOrder', '3'), (3, 'articleNumber', '1E30'), (3, 'displayName_English', 'Titanium foot'), (3, 'imageCode', 'img1E30'),
-	(3, 'material', 'titanium'), (3, 'alignmentType', 'other'), (3, 'upConnector', 'incompatible_y'),
+	(3, 'material', 'titan'), (3, 'alignmentType', 'other'), (3, 'upConnector', 'incompatible_y'),
 	(3, 'MaxWeight', '125.0'), (3, 'shiftLeftMaxWeight', '125.0'), (3, 'shiftRightMaxWeight', '125.0'),
 	(4, 'displayOrder', '4'), (4, 'articleNumber', '1E05'), (4, 'displayName_English', 'Old foot'), (4, 'imageCode', 'img1E05'),
 	(4, 'material', 'carbon'), (4, 'alignmentType', 'std'), (4, 'upConnector', 'pyramid_f'),
@@ -299,7 +299,7 @@ INSERT INTO AssemblyProperty (assemblyId, property, value)
 		UNION ALL SELECT 'availableIn', 'all' UNION ALL SELECT 'downConnector', 'pyramid_m'
 		UNION ALL SELECT 'systemHeight', '150.0' UNION ALL SELECT 'rotationCentre', '10.0'
 		UNION ALL SELECT 'includesTube', '0' UNION ALL SELECT 'allowNoToleranceForTubes', '0' UNION ALL SELECT 'cosmesisType', ''
-		UNION ALL SELECT 'baseArticle', '3R' UNION ALL SELECT 'material', 'aluminium') p
+		UNION ALL SELECT 'baseArticle', '3R' UNION ALL SELECT 'material', 'alu') p
 	WHERE s.category = 'KneeAssemblies';
 INSERT INTO AssemblyProperty VALUES
 	(11, 'displayOrder', '1'), (11, 'articleNumber', '3R60'), (11, 'displayName_English', 'Hydraulic knee'), (11, 'imageCode', 'img3R60'),
@@ -310,6 +310,8 @@ INSERT INTO AssemblyProperty VALUES
 	(13, 'displayOrder', '3'), (13, 'articleNumber', '3R90'), (13, 'displayName_English', 'Steel knee'), (13, 'imageCode', 'img3R90'),
 	(13, 'alignmentType', 'std'), (13, 'alignmentType', 'hip'), (13, 'upConnector', 'incompatible_y'), (13, 'MaxWeight', '125.0'),
 	(13, 'mobility', '3'), (13, 'mobility', '4');
+-- The steel knee is stainless steel, unlike the other knees.
+UPDATE AssemblyProperty SET value = 'ssteel' WHERE assemblyId = 13 AND property = 'material';
 
 -- Hip
 INSERT INTO AssemblyProperty VALUES
@@ -317,7 +319,7 @@ INSERT INTO AssemblyProperty VALUES
 	(21, 'mobility', '3'), (21, 'mobility', '4'), (21, 'availableIn', 'all'), (21, 'MaxWeight', '125.0'),
 	(21, 'displayOrder', '1'), (21, 'articleNumber', '7E7'), (21, 'displayName_English', 'Hip joint'), (21, 'imageCode', 'img7E7'),
 	(21, 'alignmentType', 'hip'), (21, 'downConnector', 'pyramid_m'), (21, 'systemHeight', '100.0'), (21, 'systemHeightMax', '100.0'),
-	(21, 'baseArticle', '7E'), (21, 'material', 'steel');
+	(21, 'baseArticle', '7E'), (21, 'material', 'ssteel');
 
 -- Structural: S_TUBE below the knee / socket adapter, S_AK above the knee (TF)
 INSERT INTO AssemblyProperty VALUES
@@ -328,14 +330,14 @@ INSERT INTO AssemblyProperty VALUES
 	(31, 'interimOnlyTT', '0'), (31, 'upConnector', 'pyramid_f'), (31, 'downConnector', 'pyramid_m'),
 	(31, 'systemHeight', '50.0'), (31, 'systemHeightMax', '300.0'), (31, 'isStandard', '1'), (31, 'diameter', '30'),
 	(31, 'articleNumber', '2R57'), (31, 'displayName_English', 'Tube with clamp'), (31, 'imageCode', 'imgTube'),
-	(31, 'baseArticle', '2R'), (31, 'material', 'aluminium'),
+	(31, 'baseArticle', '2R'), (31, 'material', 'alu'),
 	(32, 'validFor', 'TF'), (32, 'mobility', '1'), (32, 'mobility', '2'), (32, 'mobility', '3'), (32, 'mobility', '4'),
 	(32, 'availableIn', 'all'), (32, 'MaxWeight', '150.0'), (32, 'includedTube', '0'), (32, 'alternativeToIncludedTube', '0'),
 	(32, 'providesHarmony', '0'), (32, 'availableProximally', '1'), (32, 'availableDistally', '0'), (32, 'availableAK', '1'),
 	(32, 'interimOnlyTT', '0'), (32, 'upConnector', 'pyramid_f'), (32, 'downConnector', 'pyramid_m'),
 	(32, 'systemHeight', '40.0'), (32, 'systemHeightMax', '200.0'), (32, 'isStandard', '0'), (32, 'diameter', '30'),
 	(32, 'articleNumber', '2R57-AK'), (32, 'displayName_English', 'Thigh tube'), (32, 'imageCode', 'imgTube'),
-	(32, 'baseArticle', '2R'), (32, 'material', 'aluminium');
+	(32, 'baseArticle', '2R'), (32, 'material', 'alu');
 
 -- Socket adapter
 INSERT INTO AssemblyProperty VALUES
@@ -344,7 +346,7 @@ INSERT INTO AssemblyProperty VALUES
 	(41, 'MaxWeight', '125.0'), (41, 'socketType', 'ptbTT'), (41, 'socketType', 'icTF'), (41, 'socketType', 'ptbSymes'),
 	(41, 'MaxCircDist', '40'), (41, 'MinCircDist', '10'), (41, 'allowsHarmony', '0'), (41, 'upConnector', 'pyramid_f'), (41, 'downConnector', 'pyramid_m'),
 	(41, 'systemHeight', '20.0'), (41, 'articleNumber', '4R41'), (41, 'displayName_English', 'Socket adapter'),
-	(41, 'imageCode', 'imgSA'), (41, 'baseArticle', '4R'), (41, 'material', 'titanium'), (41, 'alternativesKey', 'SA'),
+	(41, 'imageCode', 'imgSA'), (41, 'baseArticle', '4R'), (41, 'material', 'titan'), (41, 'alternativesKey', 'SA'),
 	(41, 'size', '1');
 
 -- Nested in K_STD
@@ -357,9 +359,9 @@ INSERT INTO AssemblyProperty VALUES
 INSERT INTO Article (id, componentId, name) VALUES
 	(7101, 6, '4R81'), (7102, 6, '4R82'), (7103, 6, '4R85'), (7111, 40, 'C4R81'), (7112, 40, 'C4R82'), (7113, 40, 'C4R85');
 INSERT INTO ArticleProperty VALUES
-	(7101, 'articleNumber', '4R81'), (7101, 'catalogueCode', 'C4R81'), (7101, 'material', 'titanium'), (7101, 'isServiceFab', '0'), (7101, 'displayLevel', 'main'),
-	(7102, 'articleNumber', '4R82'), (7102, 'catalogueCode', 'C4R82'), (7102, 'material', 'aluminium'), (7102, 'isServiceFab', '0'), (7102, 'displayLevel', 'main'),
-	(7103, 'articleNumber', '4R85'), (7103, 'catalogueCode', 'C4R85'), (7103, 'material', 'steel'), (7103, 'isServiceFab', '0'), (7103, 'displayLevel', 'adapter'),
+	(7101, 'articleNumber', '4R81'), (7101, 'catalogueCode', 'C4R81'), (7101, 'material', 'titan'), (7101, 'isServiceFab', '0'), (7101, 'displayLevel', 'main'),
+	(7102, 'articleNumber', '4R82'), (7102, 'catalogueCode', 'C4R82'), (7102, 'material', 'alu'), (7102, 'isServiceFab', '0'), (7102, 'displayLevel', 'main'),
+	(7103, 'articleNumber', '4R85'), (7103, 'catalogueCode', 'C4R85'), (7103, 'material', 'ssteel'), (7103, 'isServiceFab', '0'), (7103, 'displayLevel', 'adapter'),
 	(7111, 'catalogueCode', 'C4R81'), (7111, 'displayName_English', 'Titanium socket adapter'),
 	(7112, 'catalogueCode', 'C4R82'), (7112, 'displayName_English', 'Aluminium socket adapter'),
 	(7113, 'catalogueCode', 'C4R85'), (7113, 'displayName_English', 'Steel screw set');

@@ -156,11 +156,11 @@ INSERT INTO Answer (id, questionID, textID, answerCode, isDefault, displayOrder)
 	(217, 109, 217, 'pelite', 1, 1), (218, 109, 218, 'silicone', 0, 2),
 	(219, 110, 219, 'gel', 0, 1), (220, 110, 220, 'textile', 0, 2),
 	(221, 111, 221, 'expulsion', 0, 1), (222, 111, 222, 'electronic', 0, 2),
-	(223, 112, 223, 'carbon', 0, 1), (224, 112, 224, 'titanium', 0, 2),
-	(225, 113, 225, 'titanium', 0, 1), (226, 113, 226, 'aluminium', 0, 2),
-	(227, 114, 227, 'aluminium', 0, 1), (228, 114, 228, 'titanium', 0, 2),
+	(223, 112, 223, 'carbon', 0, 1), (224, 112, 224, 'titan', 0, 2),
+	(225, 113, 225, 'titan', 0, 1), (226, 113, 226, 'alu', 0, 2),
+	(227, 114, 227, 'alu', 0, 1), (228, 114, 228, 'titan', 0, 2),
 	(229, 115, 229, '1', 0, 1), (230, 115, 230, '0', 0, 2),
-	(231, 116, 231, 'steel', 0, 1), (232, 116, 232, 'titanium', 0, 2);
+	(231, 116, 231, 'ssteel', 0, 1), (232, 116, 232, 'titan', 0, 2);
 INSERT INTO AnswerValidities SELECT id, 1 FROM Answer;
 
 -- The linerDistalAttachment question is asked only for silicone liners.
@@ -181,11 +181,11 @@ INSERT INTO Restriction (id, questionID, answerID, propertyName, propertyDataTyp
 	(17, NULL, 217, 'material', 1, NULL, NULL, 'pelite', '='), (18, NULL, 218, 'material', 1, NULL, NULL, 'silicone', '='),
 	(19, NULL, 219, 'material', 1, NULL, NULL, 'gel', '='), (20, NULL, 220, 'material', 1, NULL, NULL, 'textile', '='),
 	(21, NULL, 221, 'valveType', 1, NULL, NULL, 'expulsion', '='), (22, NULL, 222, 'valveType', 1, NULL, NULL, 'electronic', '='),
-	(23, NULL, 223, 'material', 1, NULL, NULL, 'carbon', '='), (24, NULL, 224, 'material', 1, NULL, NULL, 'titanium', '='),
-	(25, NULL, 225, 'material', 1, NULL, NULL, 'titanium', '='), (26, NULL, 226, 'material', 1, NULL, NULL, 'aluminium', '='),
-	(27, NULL, 227, 'material', 1, NULL, NULL, 'aluminium', '='), (28, NULL, 228, 'material', 1, NULL, NULL, 'titanium', '='),
+	(23, NULL, 223, 'material', 1, NULL, NULL, 'carbon', '='), (24, NULL, 224, 'material', 1, NULL, NULL, 'titan', '='),
+	(25, NULL, 225, 'material', 1, NULL, NULL, 'titan', '='), (26, NULL, 226, 'material', 1, NULL, NULL, 'alu', '='),
+	(27, NULL, 227, 'material', 1, NULL, NULL, 'alu', '='), (28, NULL, 228, 'material', 1, NULL, NULL, 'titan', '='),
 	(29, NULL, 229, 'includesTube', 2, 1, NULL, NULL, '='), (30, NULL, 230, 'includesTube', 2, 0, NULL, NULL, '='),
-	(31, NULL, 231, 'material', 1, NULL, NULL, 'steel', '='), (32, NULL, 232, 'material', 1, NULL, NULL, 'titanium', '=');
+	(31, NULL, 231, 'material', 1, NULL, NULL, 'ssteel', '='), (32, NULL, 232, 'material', 1, NULL, NULL, 'titan', '=');
 
 -- The suspension question's two answers stand side by side, so that it fits the socket handle's
 -- style area above the socket questions.

@@ -134,8 +134,10 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Equal(80.0, Convert.ToDouble(window.JobBlob.GetJobValue("PatientWeight")));
 				// Mobility 3 and 80 kg leave out the light knee and foot (MaxWeight 75).
 				Assert.Equal("F_STD,F_MISMATCH", Keys(Row(editor, "obRowFoot")));
+				// TF sorts the stainless steel knee before the aluminium one; KD keeps the catalogue's
+				// order, and HD's lie either side of its separator.
 				if (jobType == "TF" || jobType == "KD" || jobType == "HD")
-					Assert.Equal("K_STD,K_MISMATCH", Keys(Row(editor, "obRowKnee")));
+					Assert.Equal(jobType == "TF" ? "K_MISMATCH,K_STD" : "K_STD,K_MISMATCH", Keys(Row(editor, "obRowKnee")));
 				Assert.True(window.JobBlob.StateValueExists(jobType + "LimbBuild"));
 
 				foreach (string[] pick in Picks(picks))
@@ -274,7 +276,7 @@ namespace MELTAZA.ELNOREN.Tests
 				LLComponentEditor editor = OpenComponents(window, "TF");
 				Interrogator filter = (Interrogator)editor.Controls.Find("itrFootFilter", true).Single();
 
-				filter.SetControlValue("footMaterial:0:titanium", true);
+				filter.SetControlValue("footMaterial:0:titan", true);
 
 				OBRowSelector feet = Row(editor, "obRowFoot");
 				Assert.True(Item(feet, "F_STD").Greyed);
@@ -282,6 +284,42 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Contains("filteredInByUser", Icons(Item(feet, "F_MISMATCH")));
 				// Greying by the user's filter alone leaves the tab complete once the build connects.
 				Assert.True(editor.ControlValuesToJobData());
+			}
+		}
+		#endregion
+
+		#region Material preferences
+		/// <summary>
+		/// Tools, Material Preferences in the window's menu, with the TF tab shown, puts the knee
+		/// of the preferred material first: titanium, stainless steel and aluminium come in that
+		/// order until aluminium is preferred.
+		/// </summary>
+		[Fact]
+		public void MaterialPreferences_PutThePreferredMaterialFirstInTheRows()
+		{
+			using (JobWindow window = new JobWindow())
+			using (Timer user = new Timer())
+			{
+				LLComponentEditor editor = OpenComponents(window, "TF");
+				Choose(editor, "obRowSocketAdapter", "SA_STD");
+				OBRowSelector knees = Row(editor, "obRowKnee");
+				Assert.Equal("K_MISMATCH,K_STD", Keys(knees));
+
+				user.Interval = 100;
+				user.Tick += delegate
+				{
+					InterrogatorDialog dialog = Application.OpenForms.OfType<InterrogatorDialog>().SingleOrDefault();
+					if (dialog == null || !dialog.Visible)
+						return;
+					user.Stop();
+					dialog.MainInterrogator.SetControlValue("alu", true);
+					dialog.AcceptButton.PerformClick();
+				};
+				user.Start();
+				ToolStripMenuItem tools = (ToolStripMenuItem)window.MainMenuStrip.Items["extras"];
+				tools.DropDownItems["mnuToolsMaterialPrefs"].PerformClick();
+
+				Assert.Equal("K_STD,K_MISMATCH", Keys(knees));
 			}
 		}
 		#endregion

@@ -255,7 +255,7 @@ namespace MELTAZA.ELNOREN.Tests
 			Choose(build, build.FootComponentStatus, "F_STD");
 
 			PropertyValueCollection criteria = new PropertyValueCollection();
-			criteria.Add("material", "titanium").groupName = "material";
+			criteria.Add("material", "titan").groupName = "material";
 			PropertyValueCollection required = new PropertyValueCollection();
 			required.Add("material");
 			build.FootComponentStatus.UserFilterRequiredProperties = required;

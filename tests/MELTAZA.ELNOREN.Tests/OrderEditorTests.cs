@@ -247,6 +247,27 @@ namespace MELTAZA.ELNOREN.Tests
 		}
 
 		/// <summary>
+		/// A dummy row (an article whose alternatives found nothing) stays hidden as its section
+		/// lays out in the window shown, and takes no room: the section's shown rows fill its height.
+		/// </summary>
+		[Fact]
+		public void DummyItem_StaysHiddenAndTakesNoHeight_InItsSection()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				OrderEditor order = OpenOrder(window, "TF", TF[0], TF[1]);
+				window.Show();
+				((RadioButton)order.Controls.Find("rbShowStandardOrderInfo", true).Single()).Checked = true;
+				OrderItemDummy dummy = Items(order).OfType<OrderItemDummy>().First();
+				OrderSection section = (OrderSection)dummy.Parent;
+				section.LayoutSection();
+
+				Assert.False(dummy.Visible);
+				Assert.Equal(section.Height, section.Controls.Cast<Control>().Where(c => c.Visible).Sum(c => c.Height));
+			}
+		}
+
+		/// <summary>
 		/// The "ItemN" packages of the saved order are numbered alike by the base save (article,
 		/// quantity) and the limb save (catalogue product and component type): dummy rows take no
 		/// number, so each package's component type belongs to its own article.

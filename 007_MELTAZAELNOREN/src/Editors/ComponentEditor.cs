@@ -1860,6 +1860,13 @@ namespace MELTAZA.ELNOREN.Editors
 
 		private void CurrentLimbBuild_CatalogueInfoLoaded(object sender, ComponentActionEventArgs e)
 		{
+			// Raised by the build's catalogue thread, which the window's thread may be joining: the rows are
+			// changed later on the window's thread.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new ComponentActionEventHandler(CurrentLimbBuild_CatalogueInfoLoaded), sender, e);
+				return;
+			}
 			foreach (RowPopulator rp in RowPopulators)
 			{
 				// Only the first populator whose target component matches refreshes its item text.

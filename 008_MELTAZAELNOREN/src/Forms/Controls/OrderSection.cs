@@ -914,7 +914,8 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 						{
 							IOrderListable item = (IOrderListable)o;
 							
-							if (hideItems)
+							// A dummy item stays hidden and takes no space.
+							if (hideItems || item is OrderItemDummy)
 							{
 								item.Visible = false;
 							}

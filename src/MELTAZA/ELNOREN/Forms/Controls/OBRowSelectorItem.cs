@@ -134,7 +134,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			set { moreInfoRequired = value; }
 		}
 
-		/// <summary>The item's place when the row sorts by RowItemDisplayOrderSortType.UseItemSortIndex.</summary>
+		/// <summary>The item's place in a sorted row, lowest first; the row's SortType orders items of equal index.</summary>
 		public int SortIndex
 		{
 			get { return sortIndex; }

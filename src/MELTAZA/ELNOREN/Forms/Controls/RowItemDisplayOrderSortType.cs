@@ -1,8 +1,9 @@
 namespace MELTAZA.ELNOREN.Forms.Controls
 {
 	/// <summary>
-	/// How OBRowSelector.SortItems orders the items of a row. Sorting works within each stretch
-	/// between separators, so the separators and the items after them keep their places.
+	/// How OBRowSelector.SortItems orders the items of a row that have the same SortIndex. Sorting
+	/// works within each stretch between separators, so the separators and the items after them
+	/// keep their places.
 	/// </summary>
 	public enum RowItemDisplayOrderSortType
 	{
@@ -14,7 +15,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		Fixed,
 		/// <summary>Narrowest item first, so that as many as possible fit the row.</summary>
 		ItemWidth,
-		/// <summary>By each item's SortIndex, lowest first.</summary>
+		/// <summary>By each item's SortIndex alone.</summary>
 		UseItemSortIndex
 	}
 }
