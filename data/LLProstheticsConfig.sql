@@ -154,9 +154,9 @@ INSERT INTO ArticleProperty VALUES
 	(1504, 'type', 'valvePosition'), (1504, 'validFor', 'TT'), (1504, 'validFor', 'TF'), (1504, 'articleNumber', 'P-VAL'),
 	(1504, 'isServiceFab', '1'), (1504, 'orderFormAlternativesBase', 'P-VAL'),
 	(1601, 'type', 'donningAssist'), (1601, 'size', '2'), (1601, 'orderableDefault', '1'), (1601, 'articleNumber', '99B2-L'),
-	(1601, 'orderFormAlternativesBase', '99B2'), (1601, 'extraQueryCode', ''), (1601, 'catalogueCode', 'CDONNING'), (1601, 'isServiceFab', '0'),
+	(1601, 'orderFormAlternativesBase', '99B2'), (1601, 'extraQueryCode', 'donningAssist'), (1601, 'availableIn', 'all'), (1601, 'catalogueCode', 'CDONNING'), (1601, 'isServiceFab', '0'),
 	(1602, 'type', 'donningAssist'), (1602, 'size', '1'), (1602, 'orderableDefault', '0'), (1602, 'articleNumber', '99B2-S'),
-	(1602, 'orderFormAlternativesBase', '99B2'), (1602, 'extraQueryCode', ''), (1602, 'catalogueCode', 'CDONNING'), (1602, 'isServiceFab', '0'),
+	(1602, 'orderFormAlternativesBase', '99B2'), (1602, 'extraQueryCode', 'donningAssist'), (1602, 'availableIn', 'all'), (1602, 'catalogueCode', 'CDONNING'), (1602, 'isServiceFab', '0'),
 	(1603, 'type', 'fitKit'), (1603, 'articleNumber', '4X100'), (1603, 'orderFormAlternativesBase', '4X100'), (1603, 'extraQueryCode', ''),
 	(1603, 'catalogueCode', 'CFITKIT'), (1603, 'isServiceFab', '0'),
 	(1604, 'type', 'electricHarmony'), (1604, 'articleNumber', '4R160'), (1604, 'orderFormAlternativesBase', '4R160'),
@@ -483,7 +483,7 @@ INSERT INTO ArticleProperty VALUES
 	(1201, 'valveType', 'expulsion'),
 	(6801, 'valveType', 'electronic'), (6801, 'validFor', 'TT'), (6801, 'validFor', 'TF'), (6801, 'availableIn', 'all'),
 	(6801, 'forHarmony', '0'), (6801, 'socketType', 'ptb'), (6801, 'socketType', 'ic'), (6801, 'articleNumber', '21Y-E'),
-	(6801, 'orderFormAlternativesBase', '21Y'), (6801, 'displayName_English', 'Electronic valve');
+	(6801, 'orderFormAlternativesBase', '21Y-E'), (6801, 'displayName_English', 'Electronic valve');
 
 -- ---------------------------------------------------------------------------------------------
 -- Sockets and a socket style for the levels other than TT: TF adds a thermoplastic socket to its

@@ -100,8 +100,6 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Same(order, window.Editors.Last());
 				Assert.Contains(Items(order), i => i.Text.StartsWith("1E10") && i.Checked);
 
-				// Without the B1 table the summary comes from the order list itself.
-				window.JobBlob.SetAdditionalDataSet(null);
 				ClickOrder(order);
 
 				Assert.NotNull(window.LastOrderSummary);
@@ -111,20 +109,24 @@ namespace MELTAZA.ELNOREN.Tests
 		}
 
 		/// <summary>
-		/// New jobs carry the shipped B1 orderable items; with them the summary is the B1 list.
+		/// With the setting OrderableItemsFile naming the shipped B1 orderable items, each job the
+		/// window shows, new or opened, carries them, and its summary is the B1 list.
 		/// </summary>
 		[Fact]
-		public void B1Items_ShippedWithTheSampleData_AreTheSummaryWhenPresent()
+		public void B1Items_NamedByTheSetting_AreTheSummaryOfNewAndOpenedJobs()
 		{
 			using (JobWindow window = new JobWindow())
 			{
+				window.OrderableItemsFile = "OrderableItems.xml";
 				OrderEditor order = OpenOrder(window, "TT", TT[0], TT[1]);
 				System.Data.DataSet b1 = window.JobBlob.GetAdditionalDataSet();
 				Assert.NotNull(b1);
 				Assert.True(b1.Tables.Contains("AZU_OBCD_OrderableItems"));
 
 				ClickOrder(order);
+				Assert.Equal("1 x 1E30 - |2 x 1E05 - ", String.Join("|", window.LastOrderSummary.Select(l => l.ToString()).ToArray()));
 
+				ClickOrder(SaveAndOpen(window));
 				Assert.Equal("1 x 1E30 - |2 x 1E05 - ", String.Join("|", window.LastOrderSummary.Select(l => l.ToString()).ToArray()));
 			}
 		}
@@ -180,6 +182,28 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Contains("2R57", texts);
 				Assert.Contains(texts, t => t.StartsWith("1E10"));
 				Assert.True(window.JobBlob.StateValueExists("TFLimbBuild"));
+
+				// Without a liner the build offers the donning assist, the large one ordered once.
+				ClickOrder(order);
+				Assert.Contains(window.LastOrderSummary, l => l.ArticleNumber == "99B2-L" && l.Quantity == 1);
+			}
+		}
+
+		/// <summary>
+		/// The valve line selects the valve the specification chose, not another valve of the catalogue.
+		/// </summary>
+		[Fact]
+		public void ValveLine_SelectsTheValveTheSpecificationChose()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				OrderEditor order = OpenOrder(window, "TT", TT[0], TT[1]);
+				window.JobBlob.SetJobValue("valve", "VALVE_21Y", Category.Job, "test", window.JobBlob.GetPackage("Component Selection", "Components"));
+				window.ActivateEditor(window.Editors.Single(e => e is LLComponentEditor));
+				window.ActivateEditor(order);
+
+				Assert.Contains(Items(order), i => i.Text == "21Y");
+				Assert.DoesNotContain(Items(order), i => i.Text == "21Y-E");
 			}
 		}
 
@@ -193,7 +217,6 @@ namespace MELTAZA.ELNOREN.Tests
 			using (JobWindow window = new JobWindow())
 			{
 				OrderEditor order = OpenOrder(window, "TT", TT[0], TT[1]);
-				window.JobBlob.SetAdditionalDataSet(null);
 				List<OrderItem> items = Items(order);
 				OrderItemQuantity tube = (OrderItemQuantity)items.Single(i => i.Text == "2R57");
 				OrderItemQuantity clamp = (OrderItemQuantity)items.Single(i => i.Text == "2R49");
@@ -279,7 +302,8 @@ namespace MELTAZA.ELNOREN.Tests
 			{
 				OrderEditor order = OpenOrder(window, "TF", TF[0], TF[1]);
 				List<OrderItem> items = Items(order);
-				Assert.IsType<OrderItemDummy>(items[0]);
+				// A dummy row comes before a numbered one (and Last throws without a dummy).
+				Assert.IsNotType<OrderItemDummy>(items.SkipWhile(i => !(i is OrderItemDummy)).Last());
 				Assert.True(order.ControlValuesToJobData());
 
 				DataBlob blob = window.JobBlob;

@@ -31,7 +31,7 @@ namespace MELTAZA.ELNOREN
 		private ToolStripStatusLabel lblStatus = new ToolStripStatusLabel();
 		private ApplicationSettings commonAppSettings;
 		private DataBlob jobBlob;
-		private const string OrderableItemsFile = "OrderableItems.xml";
+		private string orderableItemsFile;
 		private IOrderLineCollection lastOrderSummary;
 		private List<IEditor> editors = new List<IEditor>();
 		private IEditor activeEditor;
@@ -47,6 +47,7 @@ namespace MELTAZA.ELNOREN
 		{
 			commonAppSettings = new ApplicationSettings(typeof(JobWindow).Assembly.GetName());
 			b1Mode = Convert.ToBoolean(commonAppSettings.GetMachineSetting("B1Mode", "false"));
+			orderableItemsFile = commonAppSettings.GetMachineSetting("OrderableItemsFile", String.Empty);
 			Text = "MELTAZA ELNOREN";
 			Size = new Size(1024, 768);
 			tabEditors.Dock = DockStyle.Fill;
@@ -218,6 +219,16 @@ namespace MELTAZA.ELNOREN
 		}
 
 		/// <summary>
+		/// The file of B1 orderable items (machine setting OrderableItemsFile, taken from the data
+		/// folder when relative) that the window gives each job it shows outside B1 mode; empty for none.
+		/// </summary>
+		public string OrderableItemsFile
+		{
+			get { return orderableItemsFile; }
+			set { orderableItemsFile = value; }
+		}
+
+		/// <summary>
 		/// The editors of the open job, in tab order.
 		/// </summary>
 		public IList<IEditor> Editors
@@ -235,18 +246,18 @@ namespace MELTAZA.ELNOREN
 			blob.SetParentValue(ParentDataLevel.Session, "DateCreated", DateTime.Now);
 			blob.SetParentValue(ParentDataLevel.Array, "DateCreated", DateTime.Now);
 			UpgradeJob(blob, false);
-			// In B1 mode the order tabs order from their own list and never fill the B1 one.
-			blob.SetAdditionalDataSet(b1Mode ? null : LoadOrderableItems());
 			ShowJob(blob);
 		}
 
 		/// <summary>
-		/// The orderable items shipped with the sample data (table AZU_OBCD_OrderableItems in
-		/// data/OrderableItems.xml), which the order tabs offer as the B1 list; null without the file.
+		/// The orderable items the B1 system hands in with a job (table AZU_OBCD_OrderableItems in
+		/// the file OrderableItemsFile names), which the order tabs offer as the B1 list; null without the file.
 		/// </summary>
-		private static System.Data.DataSet LoadOrderableItems()
+		private System.Data.DataSet LoadOrderableItems()
 		{
-			string fileName = System.IO.Path.Combine(ApplicationSettings.DataPath, OrderableItemsFile);
+			if (String.IsNullOrEmpty(orderableItemsFile))
+				return null;
+			string fileName = System.IO.Path.Combine(ApplicationSettings.DataPath, orderableItemsFile);
 			if (!System.IO.File.Exists(fileName))
 				return null;
 			System.Data.DataSet orderableItems = new System.Data.DataSet();
@@ -300,6 +311,8 @@ namespace MELTAZA.ELNOREN
 			string jobType = (string)blob.GetJobValue("JobType", String.Empty);
 			Text = "MELTAZA ELNOREN - " + jobType;
 			blob.SetStateValue("B1Mode", b1Mode, Category.Transient, Name);
+			// In B1 mode the order tabs order from their own list and never fill the B1 one.
+			blob.SetAdditionalDataSet(b1Mode ? null : LoadOrderableItems());
 			foreach (string editorName in EditorNames(jobType, b1Mode))
 			{
 				IEditor editor = CreateEditor(editorName, blob);
