@@ -155,7 +155,7 @@ INSERT INTO ArticleProperty VALUES
 	(1504, 'isServiceFab', '1'), (1504, 'orderFormAlternativesBase', 'P-VAL'),
 	(1601, 'type', 'donningAssist'), (1601, 'size', '2'), (1601, 'orderableDefault', '1'), (1601, 'articleNumber', '99B2-L'),
 	(1601, 'orderFormAlternativesBase', '99B2'), (1601, 'extraQueryCode', 'donningAssist'), (1601, 'availableIn', 'all'), (1601, 'catalogueCode', 'CDONNING'), (1601, 'isServiceFab', '0'),
-	(1602, 'type', 'donningAssist'), (1602, 'size', '1'), (1602, 'orderableDefault', '0'), (1602, 'articleNumber', '99B2-S'),
+	(1602, 'size', '1'), (1602, 'orderableDefault', '0'), (1602, 'articleNumber', '99B2-S'),
 	(1602, 'orderFormAlternativesBase', '99B2'), (1602, 'extraQueryCode', 'donningAssist'), (1602, 'availableIn', 'all'), (1602, 'catalogueCode', 'CDONNING'), (1602, 'isServiceFab', '0'),
 	(1603, 'type', 'fitKit'), (1603, 'articleNumber', '4X100'), (1603, 'orderFormAlternativesBase', '4X100'), (1603, 'extraQueryCode', ''),
 	(1603, 'catalogueCode', 'CFITKIT'), (1603, 'isServiceFab', '0'),

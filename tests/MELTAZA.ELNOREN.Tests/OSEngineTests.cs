@@ -116,7 +116,7 @@ namespace MELTAZA.ELNOREN.Tests
 		public void DistinctProperties_KeepTheFirstElementOfEachValue()
 		{
 			PropertyValueCollection criteria = new PropertyValueCollection();
-			criteria.Add("type", "donningAssist");
+			criteria.Add("orderFormAlternativesBase", "99B2");
 			PropertyValueCollection required = new PropertyValueCollection();
 			required.Add("size", sortOrder.ascending);
 			required.Add("orderFormAlternativesBase").distinct = true;

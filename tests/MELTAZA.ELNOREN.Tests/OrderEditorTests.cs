@@ -49,6 +49,16 @@ namespace MELTAZA.ELNOREN.Tests
 			return order;
 		}
 
+		/// <summary>The TT order tab, its build given the expulsion valve the specification chose.</summary>
+		private static OrderEditor OpenTTOrderWithValve(JobWindow window)
+		{
+			OrderEditor order = OpenOrder(window, "TT", TT[0], TT[1]);
+			window.JobBlob.SetJobValue("valve", "VALVE_21Y", Category.Job, "test", window.JobBlob.GetPackage("Component Selection", "Components"));
+			window.ActivateEditor(window.Editors.Single(e => e is LLComponentEditor));
+			window.ActivateEditor(order);
+			return order;
+		}
+
 		private static OBOrderList List(OrderEditor order)
 		{
 			return (OBOrderList)order.Controls.Find("obolItems", true).Single();
@@ -183,9 +193,16 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Contains(texts, t => t.StartsWith("1E10"));
 				Assert.True(window.JobBlob.StateValueExists("TFLimbBuild"));
 
-				// Without a liner the build offers the donning assist, the large one ordered once.
+				// Without a liner the build offers one donning-assist line, the large one ordered
+				// once, and the small one is among its alternatives.
+				OrderItemDropDown donning = (OrderItemDropDown)Items(order).Single(i => i.Text.StartsWith("99B2"));
 				ClickOrder(order);
 				Assert.Contains(window.LastOrderSummary, l => l.ArticleNumber == "99B2-L" && l.Quantity == 1);
+
+				donning.SelectedItem = donning.OrderableItems.Cast<OrderableListItem>().Single(o => o.Name == "99B2-S");
+				ClickOrder(order);
+				Assert.Contains(window.LastOrderSummary, l => l.ArticleNumber == "99B2-S" && l.Quantity == 1);
+				Assert.DoesNotContain(window.LastOrderSummary, l => l.ArticleNumber == "99B2-L");
 			}
 		}
 
@@ -197,10 +214,7 @@ namespace MELTAZA.ELNOREN.Tests
 		{
 			using (JobWindow window = new JobWindow())
 			{
-				OrderEditor order = OpenOrder(window, "TT", TT[0], TT[1]);
-				window.JobBlob.SetJobValue("valve", "VALVE_21Y", Category.Job, "test", window.JobBlob.GetPackage("Component Selection", "Components"));
-				window.ActivateEditor(window.Editors.Single(e => e is LLComponentEditor));
-				window.ActivateEditor(order);
+				OrderEditor order = OpenTTOrderWithValve(window);
 
 				Assert.Contains(Items(order), i => i.Text == "21Y");
 				Assert.DoesNotContain(Items(order), i => i.Text == "21Y-E");
@@ -232,6 +246,34 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Contains(lines, l => l.ArticleNumber == "2R57" && l.Quantity == 2);
 				Assert.Contains(lines, l => l.ArticleNumber == "P-PAT" && l.Quantity == 1);
 				Assert.DoesNotContain(lines, l => l.ArticleNumber == "2R49");
+			}
+		}
+
+		/// <summary>
+		/// A quantity the user types into a line's box and leaves by validating the box (Tab or a
+		/// click elsewhere, not Return) counts, the first typed into the valve's drop-down line as
+		/// well as a second typed into the same box, and is ordered again when the job is saved
+		/// and opened.
+		/// </summary>
+		[Fact]
+		public void TypedQuantity_LeftByValidating_SurvivesSaveAndOpen()
+		{
+			using (JobWindow window = new JobWindow())
+			{
+				OrderEditor order = OpenTTOrderWithValve(window);
+				foreach (string typed in new[] { "21Y=2", "2R57=2", "2R57=3" })
+				{
+					NumericUpDown box = (NumericUpDown)Items(order).Single(i => i.Text == typed.Split('=')[0]).Controls.Find("udQuantity", true).Single();
+					box.Controls.OfType<TextBox>().Single().Text = typed.Split('=')[1];
+					typeof(Control).GetMethod("OnValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { EventArgs.Empty });
+				}
+				ClickOrder(order);
+				Assert.Contains(window.LastOrderSummary, l => l.ArticleNumber == "21Y" && l.Quantity == 2);
+				Assert.Contains(window.LastOrderSummary, l => l.ArticleNumber == "2R57" && l.Quantity == 3);
+				Assert.True(order.ControlValuesToJobData());
+
+				ClickOrder(SaveAndOpen(window));
+				Assert.Contains(window.LastOrderSummary, l => l.ArticleNumber == "2R57" && l.Quantity == 3);
 			}
 		}
 

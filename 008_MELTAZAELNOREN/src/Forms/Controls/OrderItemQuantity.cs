@@ -88,7 +88,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.udQuantity = new System.Windows.Forms.NumericUpDown();
+			this.udQuantity = new QuantityBox();
 			this.pnlContents.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.udQuantity)).BeginInit();
 			this.SuspendLayout();
@@ -157,10 +157,11 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 
 			// Set checkbox accordingly
 			bool prevAutomaticallyModifying = AutomaticallyModifying;
+			decimal quantity = udQuantity.Value;
 			// Mark this tick as automatic so the base class can tell it from a user tick, then
 			// restore the caller's flag so nested calls keep theirs.
 			AutomaticallyModifying = true;
-			if (udQuantity.Value > 0)
+			if (quantity > 0)
 				chkItemSelected.Checked = true;
 			else
 				chkItemSelected.Checked = false;
@@ -328,6 +329,21 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			set {defaultQuantityPerParent = value;}
 		}
 
+
+		/// <summary>
+		/// Mono's box marks its own rewrite of its text so the text-changed event does not count it
+		/// as typed, and only that event clears the mark; a rewrite to the same text raises none, so
+		/// the next text the user types is taken for the box's own and never read. The mark is
+		/// cleared once the rewrite is done, as the Windows box clears it.
+		/// </summary>
+		private class QuantityBox : NumericUpDown
+		{
+			protected override void UpdateEditText()
+			{
+				base.UpdateEditText();
+				ChangingText = false;
+			}
+		}
 
 		#endregion
 
