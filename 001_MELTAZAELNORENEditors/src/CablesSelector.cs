@@ -90,7 +90,7 @@ namespace MELTAZA.ELNOREN.Editors
                 bool ok = false;
                 foreach (ElectronicCableConnection consumerConnection in consumerConnectors)
                 {
-                    if (CheckConnectionIsValid(s, consumerConnection.ConnectorType))
+                    if (!mathchingConnectorList.Contains(consumerConnection) && CheckConnectionIsValid(s, consumerConnection.ConnectorType))
                     {
                         ok = true;
                         result = true;
