@@ -456,9 +456,11 @@ namespace MELTAZA.ELNOREN.Editors {
 							FullyQueryAssembly(whichComponent, a);
 						}
 						// The query results are cloned before appending, so the caller's list and
-						// the cached Queried list are not changed. Each obsolete name clones from
-						// the original results, so only the last name's additions survive.
-						queried = (ArrayList) results.Clone();
+						// the cached Queried list are not changed. The clone is made only once, so
+						// the additions for every obsolete name are kept.
+						if (queried == results) {
+							queried = (ArrayList) results.Clone();
+						}
 						queried.AddRange(aqrs.QueriedAssemblies);
 					}
 				}
