@@ -1051,7 +1051,7 @@ namespace MELTAZA.ELNOREN.Editors
                         // section only when the build is not AE.
                         double clearance = this.BEAvailableClearance - beSysHeightsMax - comfortSysHeightMax;
                         double roomToSpare = this.BEAvailableClearance - beSysHeightsMin - comfortSysHeight;
-                        retVal = this.CheckAssemblyFitsInClearance(beSysHeightsMin, beSysHeightsMax, clearance, roomToSpare, aboveRotationPoint);
+                        retVal = this.CheckAssemblyFitsInClearance(newSysHeight, newSysHeight, clearance, roomToSpare, aboveRotationPoint);
 
                         // if valid replace hand in terminal device
                         if (retVal && replaceableHandArticle != null && alternativeHandArticle != null) //only do following if doing "typical behaviour" and not when only checking for suitable hands i.e. when no TD is in build
