@@ -251,8 +251,9 @@ namespace MELTAZA.ELNOREN.Data
 
 			string[] languages = (string[]) GetAvailableLanguages().ToArray(typeof(string));
             validityTypes = new Dictionary<int, string>();
-            DataTable dt = RetrieveValidityTypes();
+            DataTable dt = dbDataVersion != "1" ? RetrieveValidityTypes() : null;
 
+            if (dt != null)
             foreach (DataRow row in dt.Rows)
             {
                 // The casts require an int id column and a string name column. A duplicate
