@@ -269,9 +269,13 @@ namespace MELTAZA.ELNOREN.Tools
 				{
 					foreach(object obj in queryResults)
 					{
-						// This branch casts straight to PropertyValueCollection, so it expects
-						// article results, not assemblies.
-						PropertyValueCollection pvc = (PropertyValueCollection)obj;
+						// Article results are used directly; assembly results supply their
+						// assembly properties.
+						PropertyValueCollection pvc;
+						if(obj is PropertyValueCollection)
+							pvc = (PropertyValueCollection)obj;
+						else
+							pvc = ((OBAssembly)obj).AssemblyProperties;
 
 						//Simply add the values of distinct properties in the returned query results
 						ivp = pvc[osPropertyName];
