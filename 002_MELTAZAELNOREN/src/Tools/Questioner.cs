@@ -190,6 +190,12 @@ namespace MELTAZA.ELNOREN.Tools
                     {
                         // curIndex only stays in step with the previous lists because hidden
                         // questions also get an entry (a null answer list) below.
+                        if (dynamicCriteriaModifiers.ContainsKey(question.QuestionCode))
+                        {
+                            DynamicCriteriaModifier criteriaModifier = (DynamicCriteriaModifier)dynamicCriteriaModifiers[question.QuestionCode];
+
+                            criteriaModifier(baseCriteriaWithQuestionCriteria, category, question);
+                        }
                         activeQuestions.Add(prevQuestions[curIndex]);
                         activeQuestionAnswers.Add(prevQuestionAnswers[curIndex]);
                     }
@@ -824,14 +830,19 @@ namespace MELTAZA.ELNOREN.Tools
                 int indx = 0;
                 if (!restriction.IsConditionForDefault)
                 {
-                    try
+                    bool added = false;
+                    while (!added)
                     {
-                        criteria.Add(restriction.PropertyName, restriction.PropertyValue, GetComparisonTypeFromString(restriction.ComparisonType), pname);
-                    }
-                    catch (PropertyAlreadyExistsException)
-                    {
-                        indx++;
-                        pname = restriction.PropertyName + indx;
+                        try
+                        {
+                            criteria.Add(restriction.PropertyName, restriction.PropertyValue, GetComparisonTypeFromString(restriction.ComparisonType), pname);
+                            added = true;
+                        }
+                        catch (PropertyAlreadyExistsException)
+                        {
+                            indx++;
+                            pname = restriction.PropertyName + indx;
+                        }
                     }
                 }
             }
