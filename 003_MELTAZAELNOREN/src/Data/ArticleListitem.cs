@@ -123,12 +123,12 @@ namespace MELTAZA.ELNOREN.Data
 
         /// <summary>
         /// Article is compared by reference with ==, so two separately built collections with the
-        /// same values count as different. A null obj throws before the type check.
+        /// same values count as different. A null obj or one of another type is not equal.
         /// </summary>
         public override bool Equals(object obj)
         {
             bool ret = true;
-            if (obj.GetType() == typeof(ArticleListItem))
+            if (obj != null && obj.GetType() == typeof(ArticleListItem))
             {
                 ArticleListItem li = (ArticleListItem)obj;
                 ret = displayText == li.DisplayText;
@@ -146,7 +146,7 @@ namespace MELTAZA.ELNOREN.Data
                 }
             }
             else
-                { throw new ArgumentException("The comparison object is of the wrong type - it should be of type 'ArticleListItem'", "obj"); }
+                { ret = false; }
             return ret;
         }
     }

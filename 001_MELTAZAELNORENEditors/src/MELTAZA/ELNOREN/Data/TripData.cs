@@ -155,10 +155,8 @@ namespace MELTAZA.ELNOREN.Data
         {
             bool result = true;
 
-            // Calling obj.GetType() on a null argument throws NullReferenceException. An argument
-            // of any other type, including a subclass, throws ArgumentException rather than
-            // returning false.
-            if (obj.GetType() == typeof(ArticleListItem))
+            // A null argument, or one of any other type, including a subclass, is not equal.
+            if (obj != null && obj.GetType() == typeof(ArticleListItem))
             {
                 ArticleListItem item = (ArticleListItem)obj;
 
@@ -186,7 +184,7 @@ namespace MELTAZA.ELNOREN.Data
             }
             else
             {
-                throw (new ArgumentException("The comparison object is of the wrong type - it should be of type 'ArticleListItem'", "obj"));
+                result = false;
             }
 
             return result;
