@@ -175,11 +175,11 @@ namespace MELTAZA.ELNOREN.Data
                     retVal = "5T9=S-HX-soft";
                     break;
                 
-                case "5t9=m-vx-stiff":
+                case "5t9=s-vx-stiff":
                     retVal = "5T9=S-HX-stiff";
                     break;
                 
-                case "5t9=m-vx-clear":
+                case "5t9=s-vx-clear":
                     retVal = "5T9=S-HX-clear";
                     break;
                 
