@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using MELTAZA.ELNOREN.Data;
 using MELTAZA.ELNOREN.Forms.Controls;
 using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes;
@@ -192,6 +194,39 @@ INSERT INTO ArticleProperty VALUES (102, 'equivalentTo', '1E19'), (6101, 'equiva
 			// start without a licence, so the adjustment is dropped.
 			Assert.False(blob.JobValueExists("ProximalMLAdjustment"));
 			Assert.False(blob.JobValueExists("ProximalMLRequired"));
+		}
+
+		/// <summary>
+		/// A legacy job whose anterior photo was not stored and that has no lateral overlay: the
+		/// anterior overlay keeps its scale, and the wizard resumes at the first marker missing on
+		/// the anterior photo. Rescaled numbers are written with a point on any machine.
+		/// </summary>
+		[Fact]
+		public void Upgrade5_0_KeepsAnOverlayWithoutPhoto_AndWritesNumbersInvariantly()
+		{
+			DataBlob blob = LegacyJob();
+			blob.DeleteJobValue("AnteriorImage");
+			blob.SetJobValue("AnteriorOverlay", "1 FILE 100\n2 PIXELSPERMMAT1000MM 2.5\n3 ALIGNMENTTOOL 50 60 50 100 0\n0\n0\n1 61 100 200\n2 62 100 475\n0\n0\n", Category.Job, "Test");
+			blob.DeleteJobValue("LateralOverlay");
+
+			Upgrade<TTCompatibility5_0>(blob);
+
+			Assert.StartsWith("1 PIXELSPERMMAT1000MM 2.5\n2 ALIGNMENTTOOL Proximal 50 60 50 210 0\n", (string)blob.GetJobValue("AnteriorOverlay"));
+			Assert.Equal("WizardStepPlaceMarkerAnteriorTDE", blob.GetJobValue("WizardCurrentStepID"));
+
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				blob = LegacyJob();
+				blob.SetJobValue("AnteriorImage", Photo(640, 480), Category.Job, "Test");
+				Upgrade<TTCompatibility5_0>(blob);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = culture;
+			}
+			Assert.StartsWith("1 PIXELSPERMMAT1000MM 6.25\n", (string)blob.GetJobValue("AnteriorOverlay"));
 		}
 
 		[Fact]

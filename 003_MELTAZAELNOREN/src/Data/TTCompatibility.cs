@@ -27,9 +27,8 @@ namespace MELTAZA.ELNOREN.Data
             public int version = 0;
             public Size imageSize = new Size(0, 0); // size in pixels of the underlying image
             /// <summary>
-            /// Reset() sets this to 0, not 1, so a photo with no stored image keeps a ratio of 0.
-            /// Any overlay read afterwards is then treated as needing rescaling and has its
-            /// coordinates multiplied by 0.
+            /// Reset() sets this back to 1, so a photo with no stored image keeps a ratio of 1
+            /// and its overlay is left unscaled.
             /// </summary>
             public double resamplingRatio = 1.0; // from the actual image used when creating job to the one being used when this was written (for pre v5 jobs only)
 
@@ -87,7 +86,7 @@ namespace MELTAZA.ELNOREN.Data
                 version = 0;
                 imageSize.Width = 0;
                 imageSize.Height = 0;
-                resamplingRatio = 0;
+                resamplingRatio = 1.0;
                 contourExists = false;
                 contourPointsCount = 0;
                 hasScaleFoto1Marker = false;
@@ -224,9 +223,8 @@ namespace MELTAZA.ELNOREN.Data
         }
 
         /// <summary>
-        /// Overlay numbers are always read with the invariant culture. Note that the rescaled
-        /// values are written back with ToString() in the current culture, so on a machine whose
-        /// decimal separator is a comma the rewritten overlay text differs from what was read.
+        /// Overlay numbers are always read with the invariant culture. The rescaled values are
+        /// written back with the invariant culture as well.
         /// </summary>
         private double ConvertStringToDouble(string inputString)
         {
@@ -318,7 +316,7 @@ namespace MELTAZA.ELNOREN.Data
                         // measurements unchanged. For example, 2.5 px/mm with a ratio of 0.5
                         // becomes 1.25 px/mm.
                         if (overlayInfo[currentOverlay].resamplingRatio != 1)
-                            splitter[2] = (ConvertStringToDouble(splitter[2]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
+                            splitter[2] = (ConvertStringToDouble(splitter[2]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
                         break;
 
                     case "ALIGNMENTTOOL":
@@ -332,7 +330,7 @@ namespace MELTAZA.ELNOREN.Data
                             {
                                 for (int k = 2; k <= 6; k++)
                                 {
-                                    splitter[k] = (ConvertStringToDouble(splitter[k]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
+                                    splitter[k] = (ConvertStringToDouble(splitter[k]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
                                 }
                             }
                             // Only the last version 100 alignment tool line seen is remembered. It
@@ -347,7 +345,7 @@ namespace MELTAZA.ELNOREN.Data
                             {
                                 for (int k = 3; k <= 7; k++)
                                 {
-                                    splitter[k] = (ConvertStringToDouble(splitter[k]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
+                                    splitter[k] = (ConvertStringToDouble(splitter[k]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
                                 }
                             }
                             // These points are read after rescaling, so the distal plate angle is
@@ -389,8 +387,8 @@ namespace MELTAZA.ELNOREN.Data
                 if (overlayInfo[currentOverlay].resamplingRatio != 1)
                 {
                     splitter = splitOverlayString[i].Split(splitterSeparator);
-                    splitter[1] = (ConvertStringToDouble(splitter[1]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
-                    splitter[2] = (ConvertStringToDouble(splitter[2]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
+                    splitter[1] = (ConvertStringToDouble(splitter[1]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
+                    splitter[2] = (ConvertStringToDouble(splitter[2]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
                     splitOverlayString[i] = string.Join(" ", splitter);
                 }
                 i += 1;
@@ -410,9 +408,9 @@ namespace MELTAZA.ELNOREN.Data
                 {
                     double test;
                     test = ConvertStringToDouble(splitter[2]) * overlayInfo[currentOverlay].resamplingRatio;
-                    splitter[2] = test.ToString();
+                    splitter[2] = test.ToString(CultureInfo.InvariantCulture);
                     test = ConvertStringToDouble(splitter[3]) * overlayInfo[currentOverlay].resamplingRatio;
-                    splitter[3] = test.ToString();
+                    splitter[3] = test.ToString(CultureInfo.InvariantCulture);
                 }
 
                 // Marker groups are identified by the numeric tags listed in the key table near
@@ -465,7 +463,7 @@ namespace MELTAZA.ELNOREN.Data
                     splitter = splitOverlayString[i].Split(splitterSeparator);
                     for (int k = 4; k <= 13; k++)
                     {
-                        splitter[k] = (ConvertStringToDouble(splitter[k]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
+                        splitter[k] = (ConvertStringToDouble(splitter[k]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
                     }
                     splitOverlayString[i] = string.Join(" ", splitter);
                 }
@@ -491,7 +489,7 @@ namespace MELTAZA.ELNOREN.Data
                     splitter = splitOverlayString[i].Split(splitterSeparator);
                     for (int m = 2; m <= 13; m++)
                     {
-                        splitter[m] = (ConvertStringToDouble(splitter[m]) * overlayInfo[currentOverlay].resamplingRatio).ToString();
+                        splitter[m] = (ConvertStringToDouble(splitter[m]) * overlayInfo[currentOverlay].resamplingRatio).ToString(CultureInfo.InvariantCulture);
                     }
                     splitOverlayString[i] = string.Join(" ", splitter);
                 }
@@ -531,8 +529,8 @@ namespace MELTAZA.ELNOREN.Data
                     direction.Normalize();
 
                     hidProxTibialBrushEnd = Vec2D.Add(hidProxTibialBrushStart, Vec2D.Multiply(direction, 60 * proxAlignToolLength));
-                    splitter[4] = hidProxTibialBrushEnd.X.ToString();
-                    splitter[5] = hidProxTibialBrushEnd.Y.ToString();
+                    splitter[4] = hidProxTibialBrushEnd.X.ToString(CultureInfo.InvariantCulture);
+                    splitter[5] = hidProxTibialBrushEnd.Y.ToString(CultureInfo.InvariantCulture);
                 }
                 splitOverlayString[lineWithProximalAlignmentTool] = string.Join(" ", splitter);
             }
@@ -750,8 +748,8 @@ namespace MELTAZA.ELNOREN.Data
                 try
                 {
                     // A missing overlay value is swallowed and leaves the previous overlayString
-                    // in place. For the lateral photo that means the anterior text from before is
-                    // still held here.
+                    // in place. For the lateral photo overlayString is cleared first, so no
+                    // anterior text is carried over.
                     overlayString = JobBlob.GetJobValue("AnteriorOverlay").ToString();
                 }
                 catch (Exception)
@@ -774,6 +772,7 @@ namespace MELTAZA.ELNOREN.Data
 
                 overlayInfo[currentOverlay].Reset();
                 ResampleBlobImage("LateralImage");
+                overlayString = "";
 
                 try
                 {
@@ -842,9 +841,8 @@ namespace MELTAZA.ELNOREN.Data
                     }
                     else if (!overlayInfo[0].hasTrueDistalEndMarker)
                     {
-                        // The anterior chain jumps to the lateral TDE step and does not test the
-                        // lateral femoral condyle marker.
-                        lastWorkingStep = "WizardStepPlaceMarkerLateralTDE";
+                        // The anterior chain does not test the lateral femoral condyle marker.
+                        lastWorkingStep = "WizardStepPlaceMarkerAnteriorTDE";
                     }
                     else if (!overlayInfo[0].hasMidPatellaTendonMarker)
                     {
