@@ -44,6 +44,7 @@ namespace MELTAZA.ELNOREN.Tools
         private bool referenceBodyPartFileLoaded;
         private string referenceDeviceFileLoaded;
         private string referenceLinerFileLoaded;
+        private bool resampledReferenceDeviceCreated;
 
         #endregion
 
@@ -197,9 +198,9 @@ namespace MELTAZA.ELNOREN.Tools
             }
 
             // Verify Body Part type (left or right)
+            this.geoModeller.Active = ReferenceBodyPartName;
             if (this.GM.ShapeSide != this.side)
             {
-                this.geoModeller.Active = ReferenceBodyPartName;
                 this.GM.Mirror();
             }
 
@@ -231,6 +232,11 @@ namespace MELTAZA.ELNOREN.Tools
         {
             string oldModelName = GM.Active;
 
+            if (createResampledReference && !this.resampledReferenceDeviceCreated)
+            {
+                this.referenceDeviceFileLoaded = null;
+            }
+
             if (this.referenceDeviceFileLoaded != this.deviceFile)
             {
                 // **************************************************
@@ -259,6 +265,7 @@ namespace MELTAZA.ELNOREN.Tools
                 this.geoModeller.OpenFile(fileOption.LoadNative, fullPath);
                 // Set as device file loaded
                 this.referenceDeviceFileLoaded = deviceFile;
+                this.resampledReferenceDeviceCreated = createResampledReference;
 
                 // Truncate the device at its most distal point
                 if (!this.productionMode)
@@ -290,9 +297,9 @@ namespace MELTAZA.ELNOREN.Tools
             // Verify device side (left or right). Do this for both the
             // resampled reference device and the reference device if it 
             // has been created and/or loaded.
+            this.GM.Active = DeviceBuilder.ReferenceDeviceName;
             if (this.GM.ShapeSide != this.side)
             {
-                this.GM.Active = DeviceBuilder.ReferenceDeviceName;
                 this.GM.Mirror();
                 if (createResampledReference)
                 {
@@ -350,9 +357,9 @@ namespace MELTAZA.ELNOREN.Tools
             }
 
             // Verify liner side (left or right)
+            this.geoModeller.Active = DeviceBuilder.ReferenceLinerName;
             if (this.GM.ShapeSide != this.side)
             {
-                this.geoModeller.Active = DeviceBuilder.ReferenceLinerName;
                 this.GM.Mirror();
             }
 
