@@ -730,21 +730,26 @@ namespace MELTAZA.ELNOREN.Tools
         {
             PropertyItem property = null;
 
-            foreach (DictionaryEntry entry in this.properties)
+            foreach (object key in new ArrayList(this.properties.Keys))
             {
                 // Values are cleared in place without adding or removing keys, so the full set of
                 // ExifCodes keys survives image changes.
-                if (properties[entry.Key] != null)
+                if (properties[key] != null)
                 {
-                    properties[entry.Key] = null;
+                    properties[key] = null;
                 }
+            }
+
+            if (ExifImage == null)
+            {
+                return;
             }
 
             IEnumerator ie = ExifImage.PropertyIdList.GetEnumerator();
             ie.Reset();
 
-            // This throws if ExifImage is null, because the setter calls it for any change,
-            // including a change to null.
+            // A null ExifImage leaves all properties cleared, because the setter calls this for
+            // any change, including a change to null.
             foreach (int id in ExifImage.PropertyIdList)
             {
                 try

@@ -186,6 +186,12 @@ namespace MELTAZA.ELNOREN.Tools
 				}
 			}
 
+			// A null image leaves all properties cleared.
+			if(ExifImage == null)
+			{
+				return;
+			}
+
 			// retrieve the properties
 
 			//Obtain an enumerator for the property item IDs
