@@ -62,7 +62,7 @@ namespace MELTAZA.ELNOREN.Tools
 				GM.RadialOffset(loft);
 				// When the loft already equals the thin wall, the uniform offset is correct as it
 				// is, and no tapering is needed.
-				if(loft != thicknessLo)
+				if(!individualLiner && loft != thicknessLo)
 				{
 					GM.ScaleAtLevelsClear();
 					// A factor of 1.0 at this landmark pins that level so the full offset is kept
