@@ -536,7 +536,7 @@ namespace MELTAZA.ELNOREN.Tools
             // differences of 30 and 5 give 0.30 − 0.05 = 0.25, which is above 0.2, so the method
             // throws. A zero span divides by zero and gives NaN or infinity rather than an
             // exception, and a NaN result never exceeds 0.2.
-            double eccentricity = System.Math.Abs(posteriorDiff / perimeterSpan) - System.Math.Abs(anteriorDiff / perimeterSpan);
+            double eccentricity = System.Math.Abs(System.Math.Abs(posteriorDiff / perimeterSpan) - System.Math.Abs(anteriorDiff / perimeterSpan));
 
             if (eccentricity > 0.2)
                 throw (new GeoModellerMorphToFotosException("Eccentric model shape"));
