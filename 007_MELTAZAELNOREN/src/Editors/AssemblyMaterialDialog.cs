@@ -732,7 +732,7 @@ namespace MELTAZA.ELNOREN.Editors
 							displayLevel = (string)pvc["displayLevel"].getFirstValueOrDefault("");
 						}
 
-						if (displayLevel != "")
+						if (displayLevel != "" && keyedRows.ContainsKey(displayLevel))
 						{
 							OBRowSelector row = (OBRowSelector)keyedRows[displayLevel];
 							// The flag keeps row_ItemSelected from treating this programmatic
