@@ -417,6 +417,10 @@ namespace MELTAZA.ELNOREN.Editors
                 PropertyValueCollection article = (PropertyValueCollection)item.Tag;
                 ShowCatalogueInfoForArticle(article);
             }
+            else
+            {
+                ShowCatalogueInfoForArticle(null);
+            }
             
         }
         private void ShowCatalogueInfoForArticle(PropertyValueCollection article)
@@ -463,6 +467,8 @@ namespace MELTAZA.ELNOREN.Editors
                 rtbNote.Text = "";
                 lblArticleNumber.Text = "";
                 lblNotesHeader.Visible = false;
+                picCatalogueImage.Image = null;
+                ShowMobisInfo(article);
             }
         }
         private void ShowCatalogueInfoForArticle(PropertyValueCollection article, PropertyValueCollection catalogueInfo)
