@@ -71,7 +71,7 @@ namespace MELTAZA.ELNOREN.Editors
 
 			rpBKStructural.SeparateFilteredItems = true;
 			rpSocketAdapter.SeparateFilteredItems = true;
-			rpSocketAdapter.SeparateFilteredItems = true;
+			rpFoot.SeparateFilteredItems = true;
 
 			rpSocketAdapter.DefaultImageTilt = 5;
 			rpBKStructural.DefaultImageTilt = 5;
