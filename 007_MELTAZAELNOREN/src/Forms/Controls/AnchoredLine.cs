@@ -180,6 +180,23 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             SetAnchoredPosition();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.sourceControl.Move -= new EventHandler(control_LocationChanged);
+                this.targetControl.Move -= new EventHandler(control_LocationChanged);
+                this.sourceControl.VisibleChanged -= new EventHandler(control_VisibleChanged);
+                this.targetControl.VisibleChanged -= new EventHandler(control_VisibleChanged);
+                this.sourceControl.SizeChanged -= new EventHandler(control_LocationChanged);
+                this.targetControl.SizeChanged -= new EventHandler(control_LocationChanged);
+                t.Stop();
+                t.Tick -= new EventHandler(t_Tick);
+                t.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
 
 
     }
