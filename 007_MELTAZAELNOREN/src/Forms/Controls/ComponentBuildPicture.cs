@@ -224,6 +224,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 				// gives an origin X of 100. The scroll position is reset because the old value no
 				// longer matches the new layout.
 				origin = new Point(this.Width * 2/3, origin.Y);
+				bottomPos.Offset(0, sbVertical.Value);
 				sbVertical.Value = 0;
 				Invalidate();
 				currentSize = ClientSize;
