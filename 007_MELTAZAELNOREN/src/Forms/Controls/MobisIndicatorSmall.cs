@@ -355,6 +355,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 			{
 				// The bands overlap at their edges, so a range can select several grades. For
 				// example, 60–110 kg gives grades 1, 2 and 3.
+				WeightGrades.Clear();
 				if (minWeightInKG < 75 && maxWeightInKG >= 0)
 				{
 					WeightGrades.Add(1);
