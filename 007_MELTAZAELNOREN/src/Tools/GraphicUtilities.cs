@@ -60,6 +60,7 @@ namespace MELTAZA.ELNOREN.Tools
 				// from to stay open for the bitmap's lifetime.
 				MemoryStream streamTheByteArray = new MemoryStream();
 				streamTheByteArray.Write(whichByteArray, 0, whichByteArray.Length);
+				streamTheByteArray.Position = 0;
 
 				//convert the stream to a bitmap
 				Image updatedImage = new Bitmap(streamTheByteArray);
@@ -206,9 +207,10 @@ namespace MELTAZA.ELNOREN.Tools
 		/// <returns>A resampled image.</returns>
 		public static System.Drawing.Image ResampleImage(System.Drawing.Image inImage, int newWidth, int newHeight, bool copyProps, Color clearColor)
 		{
-			// The new bitmap keeps the source pixel format; indexed formats make
-			// Graphics.FromImage throw below.
-			Bitmap tempBitmap = new Bitmap(newWidth, newHeight, inImage.PixelFormat);
+			// The new bitmap keeps the source pixel format; indexed formats are drawn into a
+			// 32bpp ARGB bitmap, since Graphics.FromImage cannot use them.
+			Bitmap tempBitmap = new Bitmap(newWidth, newHeight,
+				(inImage.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : inImage.PixelFormat);
 
 			// Keep the resolution of the source image.
 			tempBitmap.SetResolution(inImage.HorizontalResolution, inImage.VerticalResolution);

@@ -79,6 +79,7 @@ namespace MELTAZA.ELNOREN.Tools
 				// construction; disposing it early can break later use of the image.
 				System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
 				memoryStream.Write(whichByteArray,0,whichByteArray.Length);
+				memoryStream.Position = 0;
 				thisImage = new Bitmap(memoryStream);
 			}
 			return thisImage;
