@@ -132,6 +132,9 @@ namespace MELTAZA.ELNOREN.Tests
 				System.Data.DataSet b1 = window.JobBlob.GetAdditionalDataSet();
 				Assert.NotNull(b1);
 				Assert.True(b1.Tables.Contains("AZU_OBCD_OrderableItems"));
+				// The list hides its checkboxes, those of plain check lines such as a procedure too.
+				Assert.False(List(order).ShowCheckboxes);
+				Assert.False(((OrderItemCheck)Items(order).Single(i => i.Text == "P-PAT")).ShowCheck);
 
 				ClickOrder(order);
 				Assert.Equal("1 x 1E30 - |2 x 1E05 - ", String.Join("|", window.LastOrderSummary.Select(l => l.ToString()).ToArray()));

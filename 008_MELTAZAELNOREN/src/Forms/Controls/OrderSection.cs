@@ -540,7 +540,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 						{
 							((OrderSection)o).ShowCheckboxes = value;
 						}
-						else if (o is OrderItemQuantity)
+						else if (o is OrderItemCheck)
 						{
 							((OrderItemCheck)o).ShowCheck = value;
 						}
@@ -936,7 +936,10 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 								item.PerformLayout();
 
 								item.Top = top;
-								top += item.Height;
+								if (!item.IsIncorporated || checkStatus)
+								{
+									top += item.Height;
+								}
 								item.Width = width;
 							}
 						}
