@@ -1779,7 +1779,7 @@ internal partial class Module1
 
 	internal static float log(float _X)
 	{
-		return logf(_X);
+		return (float)Math.Log((double)_X);
 	}
 
 	internal unsafe static CRuntimeClass* GetDefaultRuntimeClass()
