@@ -126,7 +126,7 @@ namespace MELTAZA.ELNOREN.Data
 		{
 			bool result = true;
 
-			if(obj.GetType() == typeof(ArticleListItem))
+			if(obj != null && obj.GetType() == typeof(ArticleListItem))
 			{
 				ArticleListItem obj2 = (ArticleListItem)obj;
 				result = (displayText == obj2.DisplayText);
@@ -145,7 +145,7 @@ namespace MELTAZA.ELNOREN.Data
 			}
 			else
 			{
-				throw new System.ArgumentException("The comparison object is of the wrong type - it should be of type 'ArticleListItem'", "obj");
+				result = false;
 			}
 			return result;
 		}
