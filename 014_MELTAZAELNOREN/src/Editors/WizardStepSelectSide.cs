@@ -179,9 +179,9 @@ namespace MELTAZA.ELNOREN.Editors
                     break;
                 case "PhotoSelected":
                     // e.val is cast to string for the %filename% substitution; the label text is
-                    // updated but the label stays hidden.
+                    // updated and the label is shown.
                     labelAdditionalInstructions.Text = translation.GetTranslation((int)translationMap[labelAdditionalInstructions.Name]).Replace("%filename%", (string)e.val);
-                    labelAdditionalInstructions.Visible = false;
+                    labelAdditionalInstructions.Visible = true;
                     break;
             }
         }
