@@ -199,7 +199,8 @@ INSERT INTO ArticleProperty VALUES (102, 'equivalentTo', '1E19'), (6101, 'equiva
 		/// <summary>
 		/// A legacy job whose anterior photo was not stored and that has no lateral overlay: the
 		/// anterior overlay keeps its scale, and the wizard resumes at the first marker missing on
-		/// the anterior photo. Rescaled numbers are written with a point on any machine.
+		/// the anterior photo. A photo in an indexed format such as GIF is resampled too, and the
+		/// rescaled numbers are written with a point on any machine.
 		/// </summary>
 		[Fact]
 		public void Upgrade5_0_KeepsAnOverlayWithoutPhoto_AndWritesNumbersInvariantly()
@@ -219,7 +220,12 @@ INSERT INTO ArticleProperty VALUES (102, 'equivalentTo', '1E19'), (6101, 'equiva
 			{
 				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
 				blob = LegacyJob();
-				blob.SetJobValue("AnteriorImage", Photo(640, 480), Category.Job, "Test");
+				using (Bitmap gif = new Bitmap(640, 480))
+				{
+					MemoryStream stream = new MemoryStream();
+					gif.Save(stream, System.Drawing.Imaging.ImageFormat.Gif);
+					blob.SetJobValue("AnteriorImage", stream.ToArray(), Category.Job, "Test");
+				}
 				Upgrade<TTCompatibility5_0>(blob);
 			}
 			finally

@@ -209,9 +209,10 @@ namespace MELTAZA.ELNOREN.Tools
 		/// <returns>A new Image with the specified dimensions.</returns>
 		public static Image ResampleImage(Image inImage, int newWidth, int newHeight, bool copyProps, Color clearColor)
 		{	
-			// The output keeps the source pixel format and DPI, so the printed size changes with
-			// the pixel size.
-			Bitmap outBitmap = new Bitmap(newWidth, newHeight, inImage.PixelFormat);
+			// The output keeps the source pixel format (indexed formats become 32bpp ARGB) and DPI,
+			// so the printed size changes with the pixel size.
+			Bitmap outBitmap = new Bitmap(newWidth, newHeight,
+				(inImage.PixelFormat & PixelFormat.Indexed) != 0 ? PixelFormat.Format32bppArgb : inImage.PixelFormat);
 			outBitmap.SetResolution(inImage.HorizontalResolution, inImage.VerticalResolution);
 			Graphics graphic = Graphics.FromImage(outBitmap);
 			// Any area the image does not cover keeps the clear colour, for example transparent
