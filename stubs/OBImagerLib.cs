@@ -1,5 +1,5 @@
-// Stand-in for OBImagerLib, the native (C++/MFC) imaging engine behind OBImager (part 010), and for
-// the native reading of the .pat patch shapes that OBImager and PatchBrowser (part 011) share. The
+// Stand-in for OBImagerLib, the native (C++/MFC) imaging engine behind OBImager, and for
+// the native reading of the .pat patch shapes that OBImager and PatchBrowser share. The
 // engine cannot be had here. This stand-in keeps, per named view, the photo, its markers, a contour
 // found by threshold, alignment tools, an edge patch and .pat patches; it computes from them and draws
 // them. It holds no licence key: CheckPassword refuses every password, as the engine does for a wrong
@@ -1167,7 +1167,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 
 		/// <summary>
 		/// The modeller landmark a photo marker stands for when the socket builder reads the overlay
-		/// (GeoModeller.OVReadString, part 003): the true distal end is the model's DISTAL_POINT, the
+		/// (GeoModeller.OVReadString): the true distal end is the model's DISTAL_POINT, the
 		/// mid patella tendon its MPT, and the lateral photo's femoral condyle marker its FLARE_TOP
 		/// (the proximal landmark the builder asks the sagittal photo for). Other markers (the scale
 		/// beads, the tools' markers) have none and are written as NotApplicable, which the modeller

@@ -15,7 +15,7 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The TT job upgrades (003): each step on a job made for it, the chain to 5.2, the join to
+	/// The TT job upgrades: each step on a job made for it, the chain to 5.2, the join to
 	/// the job window, and the socket model built from a job's photos behind the modeller's
 	/// licence check.
 	/// </summary>

@@ -14,7 +14,7 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The component selection tabs (007 *ComponentSelectionEditor) in the job window over the
+	/// The component selection tabs (*ComponentSelectionEditor) in the job window over the
 	/// shipped catalogue (data/LLProstheticsConfig.sql) and filter questions
 	/// (data/LLProstheticsQA.sql): reached from the specification tab as the user reaches them,
 	/// their rows, the marks on the rows' items, the material dialog and the job saved and opened.

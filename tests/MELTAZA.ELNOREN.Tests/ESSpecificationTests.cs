@@ -14,7 +14,7 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The socket specification tabs (002 ESSpecification*) over the shipped catalogue
+	/// The socket specification tabs (ESSpecification*) over the shipped catalogue
 	/// (data/LLProstheticsConfig.sql) and questionnaire (data/LLProstheticsQA.sql): through the job
 	/// window's lifecycle for the types it opens them for, and set up as a host does for TT and for
 	/// the B1 mode.
@@ -42,7 +42,7 @@ namespace MELTAZA.ELNOREN.Tests
 
 		/// <summary>
 		/// A specification editor set up as the job window sets one up, but initialised in a mode
-		/// of the host's choosing, as part 015's spec containers do.
+		/// of the host's choosing, as the spec containers do.
 		/// </summary>
 		private static T NewEditor<T>(ESMode mode, DataBlob blob) where T : ESSpecification, new()
 		{

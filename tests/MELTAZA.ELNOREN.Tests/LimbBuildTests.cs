@@ -10,14 +10,14 @@ namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
 	/// The lower-limb builds on the shipped sample catalogue (data/LLProstheticsConfig.sql), driven
-	/// as the 007 component editors drive them.
+	/// as the component editors drive them.
 	/// </summary>
 	public class LimbBuildTests
 	{
 		#region Helpers
 		/// <summary>
 		/// A build as ComponentEditor.InitLimbBuild and LLComponentEditor set it up: country, name
-		/// extender, the filter descriptions (with 001's causes), then the patient data.
+		/// extender, the filter descriptions (with their causes), then the patient data.
 		/// </summary>
 		private static LowerLimbBuild NewBuild(string level, double weight, int mobility)
 		{

@@ -14,7 +14,7 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The order tabs (008 *OrderEditor) in the job window: built from the components tab's limb
+	/// The order tabs (*OrderEditor) in the job window: built from the components tab's limb
 	/// build, the summary the window shows, the order kept in the job, and the validity checks.
 	/// </summary>
 	public class OrderEditorTests

@@ -11,7 +11,7 @@ namespace MELTAZA.ELNOREN.Tests
 	/// <summary>
 	/// The questionnaires of the shipped QA database (data/LLProstheticsQA.sql) over the shipped
 	/// sample catalogue (data/LLProstheticsConfig.sql), set up as ESSpecificationHandler and the
-	/// 007 component editors set them up, and answered through the interrogator as a user would.
+	/// component editors set them up, and answered through the interrogator as a user would.
 	/// </summary>
 	public class QuestionnaireTests
 	{

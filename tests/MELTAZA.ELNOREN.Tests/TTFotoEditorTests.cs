@@ -15,7 +15,7 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The TT photo tab (014 TTFotoEditor with the 018 wizard) inside the job window.
+	/// The TT photo tab (TTFotoEditor with its wizard) inside the job window.
 	/// </summary>
 	public class TTFotoEditorTests : IDisposable
 	{
@@ -355,7 +355,7 @@ namespace MELTAZA.ELNOREN.Tests
 			Assert.True(reports[0].SelectionDisplayOrder < reports[1].SelectionDisplayOrder);
 			foreach (PrintableReportDetails report in reports)
 				Assert.True(editor.PreparePrintableReport(report));
-			// 012 PrintTT prints "AnteriorPhotoData" for PhotoViewAnterior and "LateralPhotoData" for PhotoViewLateral.
+			// PrintTT prints "AnteriorPhotoData" for PhotoViewAnterior and "LateralPhotoData" for PhotoViewLateral.
 			Assert.IsAssignableFrom<Image>(window.JobBlob.GetPrintValue("AnteriorPhotoData"));
 			Assert.IsAssignableFrom<Image>(window.JobBlob.GetPrintValue("LateralPhotoData"));
 		}

@@ -13,8 +13,8 @@ using Xunit;
 namespace MELTAZA.ELNOREN.Tests
 {
 	/// <summary>
-	/// The TT specification tab (part 015): the launcher's choice of spec container, the
-	/// container with its two children (002's ESSpecificationTT and a TT measurement editor) in the
+	/// The TT specification tab: the launcher's choice of spec container, the
+	/// container with its two children (ESSpecificationTT and a TT measurement editor) in the
 	/// job window, the measurements typed into the measurement editor, their range checks, and a
 	/// saved and opened job.
 	/// </summary>
@@ -147,7 +147,7 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.Equal(26, job.GetJobValue("FootSize"));
 				Assert.Equal(10, job.GetJobValue("HeelHeight"));
 				Assert.Equal(80.0, Convert.ToDouble(job.GetJobValue("PatientWeight")));
-				// The side is written as AmpSide's number, which part 001 reads back as a Side.
+				// The side is written as AmpSide's number, which the limb builds read back as a Side.
 				Assert.Equal((int)AmpSide.Right, job.GetJobValue("AmputationSide"));
 				Assert.Equal(Side.Right, (Side)job.GetJobValue("AmputationSide", Side.None));
 				Assert.Equal("1E-26R", new LLArticleNameExtender(job).ExtendArticleName("", "Feet", "1E56", "1E-{size}{side}"));

@@ -2,8 +2,8 @@ namespace MELTAZA.ELNOREN
 {
 	/// <summary>
 	/// The mode the socket specification (ES specification) runs in. Its host picks it and hands it
-	/// to ESSpecification.Initialise (the job window through Initialise(), which takes LEFT; part
-	/// 015's spec containers External, TT or TTDesign), and the editor hands the same value on to
+	/// to ESSpecification.Initialise (the job window through Initialise(), which takes LEFT; the
+	/// spec containers External, TT or TTDesign), and the editor hands the same value on to
 	/// ESSpecificationHandler.Initialise. Not the mode of a limb build, which is Enums.ESMode.
 	/// </summary>
 	public enum ESMode
@@ -20,11 +20,11 @@ namespace MELTAZA.ELNOREN
 		Individual,
 		/// <summary>Guided: the TF editor restricts the liner size.</summary>
 		Guided,
-		/// <summary>Hosted by a spec container outside the editor's own tab (015 SpecContainer).</summary>
+		/// <summary>Hosted by a spec container outside the editor's own tab (SpecContainer).</summary>
 		External,
-		/// <summary>Hosted by the TT socket components container (015).</summary>
+		/// <summary>Hosted by the TT socket components container.</summary>
 		TT,
-		/// <summary>Hosted by the TT socket design container (015).</summary>
+		/// <summary>Hosted by the TT socket design container.</summary>
 		TTDesign,
 		/// <summary>Stand-alone measuring: the questions of the "ES" application, sockets valid for ES stand-alone, no socket style.</summary>
 		Audiology,

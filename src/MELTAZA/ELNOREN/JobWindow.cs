@@ -798,7 +798,7 @@ namespace MELTAZA.ELNOREN
 		/// <summary>
 		/// Prints the limb statistics report from the print values the dialog has written into
 		/// the job (PrintLimbStatisticsOnly, JobType, Current/HistoricalStumpMeasurements, ...).
-		/// The job type's print job (012 PrintTT) reads PrintLimbStatisticsOnly and prepares the
+		/// The job type's print job (PrintTT) reads PrintLimbStatisticsOnly and prepares the
 		/// report alone from "TTLimbStatisticsV5.rpx"; its pages are shown as File, Print shows them.
 		/// </summary>
 		protected virtual void PrintLimbStatisticsReport(IDataAccessible blob)

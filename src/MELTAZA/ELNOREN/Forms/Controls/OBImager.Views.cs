@@ -10,7 +10,7 @@ using MELTAZA.ELNOREN.Forms.Controls.CPlusPlusTypes.OBImagerTypes;
 namespace MELTAZA.ELNOREN.Forms.Controls
 {
 	/// <summary>
-	/// The rest of the OBImager control (part 010 holds its first half): the named views, the photo
+	/// The rest of the OBImager control (OBImager.cs holds its first half): the named views, the photo
 	/// in each, and the overlay on it (markers, contour, alignment tool, edge patch, patches), all
 	/// kept and computed by the imaging engine OBImagerLib. The engine starts only with a licence
 	/// password (Start); until then the control shows the refusal and keeps no views.

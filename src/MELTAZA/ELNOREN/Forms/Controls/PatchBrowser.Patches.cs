@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace MELTAZA.ELNOREN.Forms.Controls
 {
 	/// <summary>
-	/// The rest of the PatchBrowser control (part 011 holds its first half): the .pat patch shapes
+	/// The rest of the PatchBrowser control (PatchBrowser.cs holds its first half): the .pat patch shapes
 	/// it offers, drawn as thumbnails of patchSize pixels in rows, and a click on one raising
 	/// PatchSelectedEvent with its name. The list of shapes lives in the native array m_PatchArray.
 	/// </summary>
@@ -16,7 +16,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
 	{
 		#region Start-up helpers
 		/// <summary>
-		/// The members the first half took from the C++/CLI start-up code (011 Module1.cs), done in
+		/// The members the first half took from the C++/CLI start-up code (Module1.cs), done in
 		/// managed code: native memory for the array, its constructor, and freeing it again.
 		/// </summary>
 		private static unsafe class Module1

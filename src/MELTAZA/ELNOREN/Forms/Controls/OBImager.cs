@@ -98,7 +98,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             WriteFile = 515,
             ReadFile = 514,
             Unknown = 256,
-            // The alignment tool could not be made from the scale face (fiducial) markers (photo editor, 014).
+            // The alignment tool could not be made from the scale face (fiducial) markers (photo editor).
             OBImagerError_FIDUCIAL_MARKERS = 1082,
         }
 
@@ -129,7 +129,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             MouseShade = 2,
             MousePaint = 1,
             MouseNone = 0,
-            // The photo editor's (014) own modes, which the engine's list above does not hold.
+            // The photo editor's own modes, which the engine's list above does not hold.
             SelectPan = 24,
             SetMarker = 25,
             MarkerCameraCalibration = 26,
@@ -143,7 +143,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             Style3 = 3,
             Style2 = 2,
             Style1 = 1,
-            // The photo editor's (014) own drawing styles.
+            // The photo editor's own drawing styles.
             Solid = 4,
             Curves = 5,
             Halo = 6,
@@ -190,7 +190,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             AlignmentToolTranslate = 2,
             Patch = 1,
             NoEntity = 0,
-            // The edge patches' height handles of the photo editor (014).
+            // The edge patches' height handles of the photo editor.
             PatchMedialFlareHeight = 10,
             PatchLateralFlareHeight = 11,
             PatchMedialWastageHeight = 12,
@@ -250,19 +250,19 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             None = 0,
             //
             // Summary:
-            //     The texts placed at the contour markers (photo editor, 014)
+            //     The texts placed at the contour markers (photo editor)
             ContourMarkerText = 1024,
             //
             // Summary:
-            //     The texts made for this session only (photo editor, 014)
+            //     The texts made for this session only (photo editor)
             ThisTimeTexts = 2048,
             //
             // Summary:
-            //     The patches interpolated between the views (photo editor, 014)
+            //     The patches interpolated between the views (photo editor)
             InterpolatedPatches = 4096,
             //
             // Summary:
-            //     The lines drawn on the calibration piece (photo editor, 014)
+            //     The lines drawn on the calibration piece (photo editor)
             Lines = 8192
         }
 
@@ -282,7 +282,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
             TrigColFromSectionGrad = 8,
             TrigColFromWholeImage = 4,
             BlurWorkingImage = 1,
-            // The photo editor's (014) own options.
+            // The photo editor's own options.
             OBIM_SQUARISE_CONTOUR = 4096,
             ImageObjectColour = 8192,
             WhiteObjectOnBlackBackground = 16384,
@@ -296,7 +296,7 @@ namespace MELTAZA.ELNOREN.Forms.Controls
         public enum LoadContourFileOption
         {
             TTUpdateOldProximalAlignToolLength = 1,
-            // The photo editor's (014) own options.
+            // The photo editor's own options.
             CompletionSave = 2,
             UnPackageAndLoad = 4,
         }
