@@ -6,10 +6,10 @@ using MELTAZA.ELNOREN.Data;
 namespace MELTAZA.ELNOREN.Editors
 {
 	/// <summary>
-	/// Chopart variant; differs from ZalbeNo only in using a ChopartLimbBuild.
+	/// Chopart variant; differs from LLOrderEditor only in using a ChopartLimbBuild.
 	/// </summary>
 	[LoadableEditor(true)]
-	public class ChopartOrderEditor : ZalbeNo
+	public class ChopartOrderEditor : LLOrderEditor
     {
         private System.ComponentModel.Container components = null;
 

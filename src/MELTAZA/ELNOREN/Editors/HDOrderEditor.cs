@@ -11,7 +11,7 @@ using OBED;
 namespace MELTAZA.ELNOREN.Editors
 {
 	[LoadableEditor(true)]
-	public class HDOrderEditor : ZalbeNo
+	public class HDOrderEditor : LLOrderEditor
 	{		
 		private System.ComponentModel.Container components = null;
 

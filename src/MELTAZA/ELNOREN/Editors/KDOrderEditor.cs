@@ -11,7 +11,7 @@ using OBED;
 namespace MELTAZA.ELNOREN.Editors
 {
 	[LoadableEditor(true)]
-	public class KDOrderEditor : ZalbeNo
+	public class KDOrderEditor : LLOrderEditor
 	{		
 		private System.ComponentModel.Container components = null;
 

@@ -2419,7 +2419,7 @@ namespace MELTAZA.ELNOREN.Editors
 
         protected override string TextDBFilename
         {
-            get { return "ZalbeNoText.dat"; }
+            get { return "LLOrderEditorText.dat"; }
         }
 		
 		#endregion

@@ -7,10 +7,10 @@ using MELTAZA.ELNOREN.Data;
 namespace MELTAZA.ELNOREN.Editors
 {
 	/// <summary>
-	/// Symes variant; differs from ZalbeNo only in using a SymesLimbBuild.
+	/// Symes variant; differs from LLOrderEditor only in using a SymesLimbBuild.
 	/// </summary>
 	[LoadableEditor(true)]
-    public class SymesOrderEditor : ZalbeNo
+    public class SymesOrderEditor : LLOrderEditor
     {
         private System.ComponentModel.Container components = null;
 

@@ -12,7 +12,7 @@ namespace MELTAZA.ELNOREN.Editors
 	/// TransFem Lower Limb order form editor
 	/// </summary>
 	[LoadableEditorAttribute(true)]
-	public class TFOrderEditor : ZalbeNo
+	public class TFOrderEditor : LLOrderEditor
 	{
 		private System.ComponentModel.Container components = null;
 

@@ -14,7 +14,7 @@ namespace MELTAZA.ELNOREN.Editors
 	/// check.
 	/// </summary>
 	[LoadableEditor(true)]
-	public class TTOrderEditor : ZalbeNo
+	public class TTOrderEditor : LLOrderEditor
     {
         private System.ComponentModel.Container components = null;
 

@@ -14,13 +14,13 @@ namespace MELTAZA.ELNOREN.Editors
 	/// Base editor for lower-limb orders; the Chopart, Symes and TT editors derive from it and
 	/// mainly swap the limb build type.
 	/// </summary>
-	public class ZalbeNo : LimbOrderEditor
+	public class LLOrderEditor : LimbOrderEditor
 	{
         private System.ComponentModel.Container components = null;
 
         #region Constructors and Destructors
 
-        public ZalbeNo()
+        public LLOrderEditor()
         {
             // This call is required by the Win Form Designer.
             InitializeComponent();
@@ -74,9 +74,9 @@ namespace MELTAZA.ELNOREN.Editors
             this.obolItems.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.obolItems.Name = "obolItems";
             // 
-            // ZalbeNo
+            // LLOrderEditor
             // 
-            this.Name = "ZalbeNo";
+            this.Name = "LLOrderEditor";
             this.obhpProductDetails.ResumeLayout(false);
             this.obhpItemList.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -88,7 +88,7 @@ namespace MELTAZA.ELNOREN.Editors
 
         protected override string TextDBFilename
         {
-            get { return "ZalbeNoText.dat"; }
+            get { return "LLOrderEditorText.dat"; }
         }
 
         protected override bool TextDBXML
@@ -125,7 +125,7 @@ namespace MELTAZA.ELNOREN.Editors
         {
             get
             {
-                return "ZalbeNo";
+                return "LLOrderEditor";
             }
         }
 
