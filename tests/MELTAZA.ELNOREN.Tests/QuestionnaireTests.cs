@@ -181,6 +181,16 @@ namespace MELTAZA.ELNOREN.Tests
 				Assert.NotEmpty(feet.QueriedAssemblies);
 				foreach (OBAssembly foot in feet.QueriedAssemblies)
 					Assert.Equal("carbon", foot.AssemblyProperties["material"].firstValue);
+
+				// A multiple choice question left without an answer falls back to its answer for no selection.
+				Question question = filter.Category.GetQuestionWithCode("footMaterial");
+				Answer titan = question.GetAnswerWithCode("titan");
+				question.AnswerIfNoSelectionMadeInMultipleChoiceSelection = titan;
+				question.SelectAnswer(question.GetAnswerWithCode("carbon"));
+				question.DeselectAnswer(question.GetAnswerWithCode("carbon"));
+				Assert.Equal(new[] { "titan" }, SelectedCodes(question));
+				Assert.Same(titan, question.SelectedAnswer);
+				Assert.True(titan.IsSelected);
 			}
 		}
 

@@ -318,6 +318,11 @@ namespace MELTAZA.ELNOREN.Tests
 			Assert.Equal("Lateral", imager.Active);
 			Call(editor, "viewSelector_RegionClick", selector, new Forms.Controls.RegionClickEventArgs(Direction.Anterior, EventArgs.Empty));
 			Assert.Equal("Anterior", imager.Active);
+
+			// The toolbar's Pan button lets the mouse drag the image.
+			Control pan = ((Control)Field(editor, "viewToolBar")).Controls["ViewToolBarDrag"];
+			typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pan, new object[] { EventArgs.Empty });
+			Assert.Equal(OBImager.Mouse.MouseDragImage, imager.MouseMode);
 		}
 
 		[Fact]

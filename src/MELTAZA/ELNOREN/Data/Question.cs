@@ -572,10 +572,10 @@ namespace MELTAZA.ELNOREN.Data
 				&& this.AnswerIfNoSelectionMadeInMultipleChoiceSelection != null
 				&& this.SelectedAnswers.Count == 0)
 				SelectAnswer(this.AnswerIfNoSelectionMadeInMultipleChoiceSelection);
-
-			// Runs after any fallback selection, so SelectedAnswer ends null even though the
-			// fallback stays in SelectedAnswers.
-			this.SelectedAnswer = null;
+			// Otherwise no answer is the most recent choice any more; a fallback just selected
+			// stays SelectedAnswer.
+			else
+				this.SelectedAnswer = null;
 		}
 
 		public void ClearSelectedAnswers()

@@ -530,8 +530,9 @@ namespace MELTAZA.ELNOREN.Editors
       handleContourEditing.Enabled = handleContourEditingEnabled;
       buttonRestartWizard.Enabled = buttonRestartWizardEnabled;
       buttonResumeWizard.Enabled = buttonResumeWizardEnabled;
-      // Only the menu item of the view that is not active is left enabled, so the user can switch
-      // to it. On the finish step both stay enabled, and both are off while the imager is hidden.
+      // During the wizard's steps only the active view's menu item is enabled, as the view selector
+      // is off then, so the user keeps to the step's view. On the finish step both are enabled,
+      // and both are off while the imager is hidden.
       if (obImager.Visible)
       {
         if (obImager.Active == "Anterior")

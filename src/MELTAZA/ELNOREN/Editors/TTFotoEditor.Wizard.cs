@@ -725,8 +725,8 @@ namespace MELTAZA.ELNOREN.Editors
 			}
 			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarDrag)
 			{
-                // The Pan button puts the mouse in Zoom mode, not Pan.
-                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseClickZoom;
+                // The Pan button lets the user drag the image.
+                this.obImager.MouseMode = CAFSControls.OBImager.Mouse.MouseDragImage;
 			}
 			else if (e.ButtonType == CAFSControls.ViewToolBarButton.ViewToolBarZoomFit)
 			{

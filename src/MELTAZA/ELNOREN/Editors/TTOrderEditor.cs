@@ -212,9 +212,9 @@ namespace MELTAZA.ELNOREN.Editors
 
             if (CheckForHarmonyAndValveClash())
             {
-                // A clash turns any status other than valid into verify, and an invalid result
-                // also becomes verify.
-                if (valid != ValidStatus.Valid) valid = ValidStatus.ValidWithWarning;
+                // A clash raises a better status to verify (ValidWithWarning) and keeps a worse
+                // one.
+                valid = GetCombinedStatus(valid, ValidStatus.ValidWithWarning);
                 controls.AddInvalidElement(null, GetTranslation(30000, "Note: Prostheses including the Harmony System do not require a separate valve"), ValidStatus.ValidWithWarning);
             }
             return valid;

@@ -43,7 +43,7 @@ namespace MELTAZA.ELNOREN.Editors
         /// </summary>
         /// <param name="wizard">Wizard to use this step</param>
 		/// <param name="translation">ITranslation to be used by this step</param>
-        public WizardStepPatches(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation) : base(wizard, translation, MELTAZA.ELNOREN.Direction.NoDirection) {}
+        public WizardStepPatches(Wizard wizard, MELTAZA.ELNOREN.Data.IOBTranslation translation) : this(wizard, translation, MELTAZA.ELNOREN.Direction.NoDirection) {}
         
         /// <summary>
         /// Constructor that takes a wizard, ITranslation and direction. This should be the only

@@ -46,13 +46,13 @@ namespace MELTAZA.ELNOREN.Tools
 			// trimline as the view shows it rather than along the model's stored axes.
 			GM.ExtrudeAboveTrimline("Trimline");
 
-			// And back again
-			if(GM.ShapeSide == Side.Right) GM.Rotate(Axis3D.Y, GM.GetViewFlexion());
-			else GM.Rotate(Axis3D.Y, -GM.GetViewFlexion());
+			// And back again, adduction first
 			// Each sign here is the opposite of the matching rotation above, with Right and Left
 			// mirrored, so that the model ends up back in its original orientation.
 			if(GM.ShapeSide == Side.Right) GM.Rotate(Axis3D.X, -GM.GetViewAdduction());
 			else GM.Rotate(Axis3D.X, GM.GetViewAdduction());
+			if(GM.ShapeSide == Side.Right) GM.Rotate(Axis3D.Y, GM.GetViewFlexion());
+			else GM.Rotate(Axis3D.Y, -GM.GetViewFlexion());
 		}
 
 		/// <summary>

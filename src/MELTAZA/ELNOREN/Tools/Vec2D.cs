@@ -89,9 +89,11 @@ namespace MELTAZA.ELNOREN.Tools
 		/// </summary>
 		public static double Angle(Vec2D u, Vec2D v, bool normalise)
 		{
-			// Normalising changes the caller's vectors in place, not copies of them.
+			// Normalising works on copies, so the caller's vectors keep their length.
 			if(normalise)
 			{
+				u = new Vec2D(u.X, u.Y);
+				v = new Vec2D(v.X, v.Y);
 				u.Normalize();
 				v.Normalize();
 			}
